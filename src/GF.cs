@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to GuiReceiver.
+/// </summary>
+public class GF : GuiReceiver {
+}
