@@ -1,0 +1,101 @@
+// The start: does the engine host's part for the game's scripts. It registers the scenes (Scenes.cs), starts at the
+// first one, runs the frame loop and takes typed commands on standard input, one a line (see README.md).
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Program {
+	public static int Main() {
+		Scenes.RegisterAll();
+		Engine.StartScene(Scenes.First);
+		string line;
+		while (!Engine.quitRequested && (line = Console.ReadLine()) != null) {
+			if (!Host.Execute(line)) break;
+		}
+		Console.WriteLine("[Host] quit");
+		return 0;
+	}
+}
+
+/// <summary>The typed commands.</summary>
+public static class Host {
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	/// <summary>Runs one command; false for quit.</summary>
+	public static bool Execute(string line) {
+		string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		try {
+			switch (w[0]) {
+				case "quit": return false;
+				case "wait": Engine.Run(F(w[1])); break;
+				case "load": Application.LoadLevel(w[1]); Engine.Frame(); break;
+				case "send": Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); Engine.Frame(); break;
+				case "key": Input.Press(w[1]); Engine.Frame(); break;
+				case "axis": Input.SetAxis(w[1], F(w[2])); break;
+				case "show": Console.WriteLine(Show(w[1])); break;
+				default: Console.WriteLine("[Host] unknown command: " + w[0]); break;
+			}
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+			Console.WriteLine("[Host] bad command: " + line);
+		}
+		return true;
+	}
+
+	static GameObject Find(string name) {
+		foreach (GameObject go in Engine.AllObjects()) if (go.name == name) return go;
+		Console.WriteLine("[Host] no object " + name);
+		return null;
+	}
+
+	/// <summary>SendMessage to the named object, as a GUI button or trigger does; the argument takes the receiver's
+	/// parameter type.</summary>
+	static void Send(string objectName, string method, string arg) {
+		GameObject go = Find(objectName);
+		if (go == null) return;
+		if (arg == null) { go.SendMessage(method); return; }
+		object value = arg;
+		foreach (Component c in go.GetComponents(typeof(MonoBehaviour))) {
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (m.Name == method && m.GetParameters().Length == 1) value = Convert(arg, m.GetParameters()[0].ParameterType);
+				}
+			}
+		}
+		go.SendMessage(method, value);
+	}
+
+	static object Convert(string arg, Type type) {
+		if (type == typeof(GameObject)) return Find(arg);
+		if (type.IsEnum) return Enum.Parse(type, arg, true);
+		if (type == typeof(bool) || type == typeof(int) || type == typeof(float)) return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+		return arg;
+	}
+
+	/// <summary>The object's active state, position and its components' public fields.</summary>
+	public static string Show(string name) {
+		GameObject go = Find(name);
+		if (go == null) return "";
+		StringBuilder sb = new StringBuilder();
+		sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive").Append(" at ").Append(go.transform.position).Append('\n');
+		foreach (Component c in go.GetComponents(typeof(Component))) {
+			if (c is Transform) continue;
+			sb.Append("  ").Append(c.GetType().Name).Append(c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "").Append('\n');
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				sb.Append("    ").Append(f.Name).Append(" = ").Append(Describe(f.GetValue(c))).Append('\n');
+			}
+		}
+		return sb.ToString().TrimEnd();
+	}
+
+	static string Describe(object v) {
+		if (v == null) return "null";
+		if (v is UnityEngine.Object) return (UnityEngine.Object)v ? ((UnityEngine.Object)v).name : "null";
+		if (v is string) return "\"" + v + "\"";
+		if (v is ICollection) return v.GetType().Name + "[" + ((ICollection)v).Count + "]";
+		return System.Convert.ToString(v, CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,7 @@
+public enum SlideAnimation {
+	none,
+	top,
+	down,
+	left,
+	right
+}

@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine's rendering types (Camera, Renderer, Material, Light, Projector, Resources, GUI):
+// plain data, nothing is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour {
+		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public float farClipPlane = 1000f;
+		public float nearClipPlane = 0.3f;
+		public float fieldOfView = 60f;
+		public float depth;
+		public int cullingMask = -1;
+		public float[] layerCullDistances = new float[32];
+		/// <summary>The first enabled camera tagged MainCamera.</summary>
+		public static Camera main {
+			get {
+				foreach (Component c in Engine.ActiveComponents(typeof(Camera))) if (c.tag == "MainCamera" && ((Camera)c).enabled) return (Camera)c;
+				return null;
+			}
+		}
+	}
+
+	public class Material : Object {
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public Material() { }
+		public Material(Material source) {
+			name = source.name;
+			foreach (KeyValuePair<string, float> p in source.floats) floats[p.Key] = p.Value;
+			foreach (KeyValuePair<string, Color> p in source.colors) colors[p.Key] = p.Value;
+		}
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0f; }
+		public void SetFloat(string property, float value) { floats[property] = value; }
+		public Color GetColor(string property) { Color v; return colors.TryGetValue(property, out v) ? v : Color.white; }
+		public void SetColor(string property, Color value) { colors[property] = value; }
+		public bool HasProperty(string property) { return true; }
+	}
+
+	public class Renderer : Component {
+		[SerializeField] bool isEnabled = true;
+		[SerializeField] Material shared;
+		bool instanced;
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool castShadows = true;
+		public bool receiveShadows = true;
+		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
+		/// <summary>The renderer's own copy of its material, made on first use, as in the engine.</summary>
+		public Material material {
+			get {
+				if (!instanced && shared != null) { shared = new Material(shared) { name = shared.name + " (Instance)" }; instanced = true; }
+				return shared;
+			}
+			set { shared = value; instanced = true; }
+		}
+		public Material[] materials { get { return shared == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { }
+
+	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
+	public class Light : Behaviour {
+		public LightType type = LightType.Point;
+		public Color color = Color.white;
+		public float intensity = 1f;
+		public float range = 10f;
+	}
+
+	public class Projector : Behaviour {
+		public Material material;
+		public float farClipPlane = 100f;
+		public float orthographicSize = 1f;
+	}
+
+	public static class Resources {
+		/// <summary>A blank asset of the asked type, named after its path.</summary>
+		public static Object Load(string path, Type type) {
+			Object o = (Object)Activator.CreateInstance(type);
+			o.name = path.Substring(path.LastIndexOf('/') + 1);
+			return o;
+		}
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+	}
+
+	/// <summary>Immediate-mode GUI: labels drawn this frame are kept for the host to show.</summary>
+	public static class GUI {
+		public static readonly List<string> labels = new List<string>();
+		internal static void BeginFrame() { labels.Clear(); }
+		public static void Label(Rect position, string text) { labels.Add(text); }
+	}
+}
