@@ -13,6 +13,6 @@ public static class AnalyticsController {
 	}
 
 	public static void reportLevelCompletedFirstTime(LevelData level) {
-		Debug.Log("Analytics: level completed first time " + level.levelParams.levelNumber);
+		Debug.Log("Analytics: level completed first time " + level.levelParams.makeString());
 	}
 }

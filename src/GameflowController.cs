@@ -144,14 +144,14 @@ public class GameflowController : GameflowControllersBase {
 		if(req==null)
 			req = Levels.Instance.getActiveLevelRequirements();
 		if(PrefsKeysMain.getTutorialFinished()) {
-			// Custom text wins over the generated Kill or Finish text; other objective types show
+			// Custom text wins over the generated Kill or Complete text; other objective types show
 			// no label.
 			if(req.customRequrementsText!=string.Empty && req.customRequrementsText.Length>0) {
 				showObjectiveLabel(req.customRequrementsText);
 			} else {
 				if(req.type == LevelRequirements.Objective.Kill) {
 					showObjectiveLabel(Localization.Get(StringKeys.KILL_OBJECTIVE)+" "+req.value+" "+Localization.Get(StringKeys.OBJECTIVE_ENEMIES));
-				}else if(req.type == LevelRequirements.Objective.Finish){
+				}else if(req.type == LevelRequirements.Objective.Complete){
 					showObjectiveLabel(Localization.Get(StringKeys.COMPLETE_OBJECTIVE));
 				}
 			}

@@ -80,7 +80,7 @@ public class NPCCombatAI : MonoBehaviour {
 				if(stats.Stats.overrideShootingAnimation && 
 					!stats.Stats.isShootingOnSeparateAnimation){
 					ai.playAnimation(stats.Stats.shootingAnimation.STATE_ANIMATION_NAME,
-						ai.speed / stats.Stats.shootingAnimation.baseSpeed);
+						ai.speed / stats.Stats.shootingAnimation.baseSpeed, true, true);
 				}
 				
 				notifyTurretsOfAiVisible();
@@ -288,7 +288,7 @@ public class NPCCombatAI : MonoBehaviour {
 		if(weapon.tryToShoot(directionToTarget)){
 			if(stats.Stats.isFiringCalledByAnimation
 				&& stats.Stats.isShootingOnSeparateAnimation){
-				ai.playAnimation(stats.Stats.shootingSeparateAnimation.STATE_ANIMATION_NAME,1f);
+				ai.playAnimation(stats.Stats.shootingSeparateAnimation.STATE_ANIMATION_NAME,1f, true, true);
 			}
 			lastShotTime = Time.time;
 			if(!stats.Stats.isFiringCalledByAnimation){

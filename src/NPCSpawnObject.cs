@@ -297,8 +297,8 @@ public class NPCSpawnObject
             // Called after all overrides and before changeState, so the new state starts with
             // refreshed data.
             aiScript.refreshDataAfterSpawn();
-            // NONE keeps the state the AI is already in.
-            if (state != NPC_AI.AiState.NONE)
+            // None keeps the state the AI is already in.
+            if (state != NPC_AI.AiState.None)
             {
                 aiScript.changeState(state);
             }

@@ -59,20 +59,19 @@ public class PlayerCombatStats : MonoBehaviour, DamageReceiverInterface {
 		receiveDamage(dmg,removeLifeAfterShieldDefault);
 	}
 	/// <summary>
-	/// dmg is added to the shield and life, so damage is passed as a negative number.
+	/// dmg is the damage, a positive number: it takes the shield first, then life.
 	/// </summary>
 	public void receiveDamage(int dmg, bool removeLifeIfShieldDestroyed) {
 		if(currentShield>0) {
-			dmg = modifyShieldByValue(dmg);
+			dmg = modifyShieldByValue(-dmg);
 			if(dmg<0) {
-				// The leftover is made positive before it is applied to life.
-				dmg = Mathf.Abs(dmg);
+				// The negative leftover is the damage the shield could not take.
 				if(removeLifeIfShieldDestroyed) {
 					modifyLifeByValue(dmg);
 				}
 			}
 		} else if(dmg>0) {
-			modifyLifeByValue(dmg);
+			modifyLifeByValue(-dmg);
 		}
 	}
 }

@@ -108,6 +108,8 @@ namespace UnityEngine {
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
+		/// <summary>The old form: the angle in radians, about a world axis through the object.</summary>
+		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
