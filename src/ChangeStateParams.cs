@@ -42,8 +42,7 @@ public class ChangeStateParams : MonoBehaviour {
 				break;
 		}
 		if(switchStateAfter) {
-			// The AI switches to stateToModify; stateToSwitchTo is not read here.
-			aiToChange.changeState(stateToModify);
+			aiToChange.changeState(stateToSwitchTo);
 		}
 		
 		if(stateChangeActual != null) {

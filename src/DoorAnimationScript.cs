@@ -101,7 +101,7 @@ public class DoorAnimationScript : MonoBehaviour
 	{
 		if (areaToMerge1 != null && areaToMerge2 != null)
 		{
-			SoundSpreadController.Instance.mergeAreas(areaToMerge1, areaToMerge2);
+			SoundSpreadController.Instance.unmergeAreas(areaToMerge1, areaToMerge2);
 		}
 	}
 	

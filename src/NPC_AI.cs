@@ -1434,8 +1434,7 @@ public class NPC_AI : MonoBehaviour
 
 		if(checkIfTargetIsVisible())
 		{
-			// The NPC's own position is what gets saved here, not the target's.
-			targetDetection.saveVisible(transform.position, Time.time);
+			targetDetection.saveVisible(target.position, Time.time);
 			if(!wasVisible)
 			{
 				targetVisibilityGained();

@@ -182,7 +182,7 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 		}
 			
 		
-		if(Mathf.Abs(rotationParameters.maxYrotation)<90 || Mathf.Abs(rotationParameters.minXrotation)<90){
+		if(Mathf.Abs(rotationParameters.maxYrotation)<90 || Mathf.Abs(rotationParameters.minYrotation)<90){
 			verticalLimited = true;
 		}	
 		
