@@ -4,7 +4,10 @@ using System;
 using System.Net.Sockets;
 
 public class ConnectionChecker {
-	private static string URL = "http://www.google.com";
+	/// <summary>
+	/// The address asked when the platform cannot tell; the CONNECTION_CHECK_URL setting names it.
+	/// </summary>
+	private static string URL = Environment.GetEnvironmentVariable("CONNECTION_CHECK_URL") ?? "http://127.0.0.1/";
 	/// <summary>
 	/// Returns true at the first check that passes. The reachability flags are tried first, and the
 	/// blocking HTTP probes come only after them.

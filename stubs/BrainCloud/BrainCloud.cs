@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using LitJson;
 using UnityEngine;
 
@@ -30,22 +29,23 @@ namespace BrainCloud {
 		public void ReadProperties(SuccessCallback success, FailureCallback failure, object cbObject) {
 			if (!client.IsAuthenticated()) { Internal.Server.Fail(failure, 403, 40304, "No session", cbObject); return; }
 			Internal.Server.Reply(() => {
-				StringBuilder data = new StringBuilder();
+				JsonData data = new JsonData();
+				data.SetJsonType(JsonType.Object);
 				string path = Environment.GetEnvironmentVariable("BRAINCLOUD_PROPERTIES_FILE");
 				if (!string.IsNullOrEmpty(path) && File.Exists(path)) {
 					JsonData props = JsonMapper.ToObject(File.ReadAllText(path));
 					foreach (string key in props.Keys) {
-						JsonWriter w = new JsonWriter();
-						w.WriteObjectStart();
-						w.WritePropertyName("name"); w.Write(key);
-						w.WritePropertyName("description"); w.Write("");
-						w.WritePropertyName("value"); w.Write(props[key].ToString());
-						w.WriteObjectEnd();
-						if (data.Length > 0) data.Append(',');
-						data.Append(JsonMapper.ToJson(key)).Append(':').Append(w.ToString());
+						JsonData prop = new JsonData();
+						prop["name"] = key;
+						prop["description"] = "";
+						prop["value"] = props[key].ToString();
+						data[key] = prop;
 					}
 				}
-				return "{\"status\":200,\"data\":{" + data + "}}";
+				JsonData reply = new JsonData();
+				reply["status"] = 200;
+				reply["data"] = data;
+				return reply.ToJson();
 			}, success, failure, cbObject);
 		}
 	}
@@ -74,7 +74,7 @@ namespace BrainCloud {
 			}
 			internal static void Fail(FailureCallback failure, int status, int reason, string message, object cbObject) {
 				if (Mode == "silent") return;
-				string json = "{\"status\":" + status + ",\"reason_code\":" + reason + ",\"status_message\":" + JsonMapper.ToJson(message) + "}";
+				string json = "{\"status\":" + status + ",\"reason_code\":" + reason + ",\"status_message\":\"" + message + "\"}";
 				Instance.replies.Add(() => { if (failure != null) failure(status, reason, json, cbObject); });
 			}
 		}
