@@ -15,6 +15,7 @@ public static class Program {
 		while (!Engine.quitRequested && (line = Console.ReadLine()) != null) {
 			if (!Host.Execute(line)) break;
 		}
+		Engine.SendToAll("OnApplicationQuit");
 		Console.WriteLine("[Host] quit");
 		return 0;
 	}
@@ -34,9 +35,12 @@ public static class Host {
 				case "wait": Engine.Run(F(w[1])); break;
 				case "load": Application.LoadLevel(w[1]); Engine.Frame(); break;
 				case "send": Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); Engine.Frame(); break;
+				case "pause": Engine.SendToAll("OnApplicationPause", true, true); Engine.SendToAll("OnApplicationFocus", false, true); break;
+				case "resume": Engine.SendToAll("OnApplicationPause", false, true); Engine.SendToAll("OnApplicationFocus", true, true); Engine.Frame(); break;
 				case "key": Input.Press(w[1]); Engine.Frame(); break;
 				case "axis": Input.SetAxis(w[1], F(w[2])); break;
 				case "show": Console.WriteLine(Show(w[1])); break;
+				case "set": Set(w[1], w[2], w[3], string.Join(" ", w, 4, w.Length - 4)); Engine.Frame(); break;
 				default: Console.WriteLine("[Host] unknown command: " + w[0]); break;
 			}
 		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
@@ -68,6 +72,16 @@ public static class Host {
 		go.SendMessage(method, value);
 	}
 
+	/// <summary>Sets a field or property of the named object's component, as a touch on a slider or field does.</summary>
+	static void Set(string objectName, string component, string member, string value) {
+		GameObject go = Find(objectName);
+		Component c = go == null ? null : go.GetComponent(component);
+		if (c == null) { Console.WriteLine("[Host] no " + component + " on " + objectName); return; }
+		PropertyInfo p = c.GetType().GetProperty(member);
+		if (p != null) p.SetValue(c, Convert(value, p.PropertyType));
+		else c.GetType().GetField(member).SetValue(c, Convert(value, c.GetType().GetField(member).FieldType));
+	}
+
 	static object Convert(string arg, Type type) {
 		if (type == typeof(GameObject)) return Find(arg);
 		if (type.IsEnum) return Enum.Parse(type, arg, true);
@@ -85,9 +99,11 @@ public static class Host {
 			if (c is Transform) continue;
 			sb.Append("  ").Append(c.GetType().Name).Append(c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "").Append('\n');
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				if (f.DeclaringType == typeof(UnityEngine.Object)) continue;
 				sb.Append("    ").Append(f.Name).Append(" = ").Append(Describe(f.GetValue(c))).Append('\n');
 			}
 		}
+		foreach (Transform child in go.transform) sb.Append("  child ").Append(child.name).Append(child.gameObject.activeSelf ? " active" : " inactive").Append('\n');
 		return sb.ToString().TrimEnd();
 	}
 

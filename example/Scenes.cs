@@ -10,7 +10,56 @@ public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene(First, BackendConnector);
 		Engine.RegisterScene(SceneManager.mainMenu, MainMenu);
+		Engine.RegisterScene(SceneManager.chooseLevel, ChooseLevel);
+		Engine.RegisterScene(SceneManager.settings, Settings);
 		Engine.RegisterScene(SceneManager.loading, () => new GameObject("LevelLoader").AddComponent<LevelLoader>());
+		for (int i = 0; i < LevelScenes.Length; i++) {
+			int number = i + 1;
+			Engine.RegisterScene(LevelScenes[i], () => Level(number));
+		}
+	}
+
+	/// <summary>An object set up while inactive, so that its fields are in place before its scripts wake,
+	/// as a scene file's are.</summary>
+	public static GameObject Inactive(string name, Transform parent = null) {
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.parent = parent;
+		return go;
+	}
+
+	/// <summary>A GUI panel that fades: its first child is the content shown while it is on screen.</summary>
+	public static PanelAnimationInfo Panel(string name, Transform parent = null, bool shown = false) {
+		GameObject go = Inactive(name, parent);
+		new GameObject(name + "Content").transform.parent = go.transform;
+		PanelAnimationInfo panel = go.AddComponent<PanelAnimationInfo>();
+		panel.Fade = true;
+		panel.FadeDuration = panel.SlideDuration = panel.ScaleDuration = 0.2f;
+		panel.startWithAnimation = shown;
+		go.SetActive(true);
+		return panel;
+	}
+
+	public static PopupDisplayer Popup(string name, int priority, bool confirmation = false) {
+		PanelAnimationInfo panel = Panel(name);
+		panel.gameObject.SetActive(false);
+		PopupDisplayer popup = panel.gameObject.AddComponent<PopupDisplayer>();
+		popup.data = new PopupData { priority = priority, confirmationPopup = confirmation };
+		popup.popupAnimations = new[] { panel };
+		panel.gameObject.SetActive(true);
+		return popup;
+	}
+
+	/// <summary>Is the popup or panel on screen?</summary>
+	public static bool Shown(Component panel) { return panel.transform.GetChild(0).gameObject.activeSelf; }
+
+	static GuiController Gui(PanelAnimationInfo fade = null) {
+		GameObject go = Inactive("GuiController");
+		GuiController gui = go.AddComponent<GuiController>();
+		gui.popupController = go.AddComponent<PopupController>();
+		gui.fadePanel = fade;
+		go.SetActive(true);
+		return gui;
 	}
 
 	static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
@@ -33,6 +82,10 @@ public static class Scenes {
 		return levels;
 	}
 
+	/// <summary>A level scene.</summary>
+	static void Level(int number) {
+	}
+
 	static void BackendConnector() {
 		Add<Levels>("Levels").levels = LevelList();
 		MusicPlayer music = Add<MusicPlayer>("MusicPlayer");
@@ -43,6 +96,8 @@ public static class Scenes {
 		prefs.mainPrefsInitializer = startUp.AddComponent<MainPrefsInitializer>();
 		prefs.mainPrefsInitializer.musicOn = prefs.mainPrefsInitializer.soundOn = true;
 		prefs.mainPrefsInitializer.musicVolume = prefs.mainPrefsInitializer.soundVolume = 1f;
+		prefs.mainPrefsInitializer.qualityInit = startUp.AddComponent<QualityInitializer>();
+		prefs.mainPrefsInitializer.qualityInit.androidSettings = startUp.AddComponent<QualityAndroidSettings>();
 		startUp.AddComponent<StartUpInitializer>().prefsInitializer = prefs;
 		startUp.SetActive(true);
 		Add<BrainCloudStats>("BrainCloudStats");
@@ -50,8 +105,56 @@ public static class Scenes {
 	}
 
 	static void MainMenu() {
-		GuiController gui = Add<GuiController>("GuiController");
-		gui.popupController = gui.gameObject.AddComponent<PopupController>();
+		Gui(Panel("FadePanel", null, true));
 		Add<MainMenuController>("MainMenuController");
+	}
+
+	/// <summary>One entry per level, each with its lock and completed symbols.</summary>
+	static void ChooseLevel() {
+		Gui();
+		GameObject go = Inactive("ChooseLevelController");
+		ChooseLevelController chooser = go.AddComponent<ChooseLevelController>();
+		chooser.levelLockedPopup = Popup("LevelLockedPopup", 10);
+		chooser.levelEntries = new LevelGUIComponents[LevelScenes.Length];
+		for (int i = 0; i < LevelScenes.Length; i++) {
+			LevelGUIComponents entry = Add<LevelGUIComponents>("Level" + (i + 1) + "Entry");
+			entry.levelParams = Params(i + 1);
+			entry.levelLockSymbol = new GameObject("Level" + (i + 1) + "Lock");
+			entry.levelCompletedSymbol = new GameObject("Level" + (i + 1) + "Completed");
+			chooser.levelEntries[i] = entry;
+		}
+		go.SetActive(true);
+	}
+
+	/// <summary>Sound and replays as checkboxes, music and sensitivity as sliders, quality as a text field.</summary>
+	static void Settings() {
+		GameObject go = Inactive("SettingsController");
+		SettingsController settings = go.AddComponent<SettingsController>();
+		settings.GameSound = Setting("Sound", typeof(UIToggle));
+		settings.GameMusic = Setting("Music", typeof(UISlider));
+		settings.GameQuality = Setting("Quality", null);
+		settings.GameSensitivity = Setting("Sensitivity", typeof(UISlider));
+		settings.GameEveryplay = Setting("Replays", typeof(UIToggle));
+		go.SetActive(true);
+	}
+
+	static SettingsGUIReceiverParent Setting(string name, System.Type control) {
+		GameObject parent = Inactive(name);
+		GameObject child = new GameObject(name + "Control");
+		child.transform.parent = parent.transform;
+		if (control == typeof(UIToggle)) {
+			UIToggle toggle = child.AddComponent<UIToggle>();
+			toggle.onChange.Add(new EventDelegate(child.AddComponent<SettingsGUIReceiverCheckbox>(), "toggleCheckBox"));
+		} else if (control == typeof(UISlider)) {
+			UISlider slider = child.AddComponent<UISlider>();
+			slider.onChange.Add(new EventDelegate(child.AddComponent<SettingsGUIReceiverSlider>(), "setSliderValueTouch"));
+		} else {
+			SettingsGUIReceiverTextField field = child.AddComponent<SettingsGUIReceiverTextField>();
+			field.label = child.AddComponent<UILabel>();
+			field.Data = System.Array.ConvertAll(new[] { "Fastest", "Fast", "Simple", "Good" }, key => new SettingsGUIReceiverTextField.TextFieldData { LocalizationKey = key, color = Color.white });
+		}
+		SettingsGUIReceiverParent receiver = parent.AddComponent<SettingsGUIReceiverParent>();
+		parent.SetActive(true);
+		return receiver;
 	}
 }

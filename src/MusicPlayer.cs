@@ -28,7 +28,6 @@ public class MusicPlayer : MonoBehaviour {
 			source = gameObject.AddComponent<AudioSource>();
 		}
 		source.loop = true;
-		musicOn = PrefsKeysMain.getMusicOn();
 	}
 
 	public void setMusic(bool on) {

@@ -38,6 +38,7 @@ public class UIToggle : MonoBehaviour {
 		get { return startsActive; }
 		set { if (startsActive != value) { startsActive = value; EventDelegate.Execute(onChange); } }
 	}
+	void OnClick() { value = !value; }
 }
 
 public class UIProgressBar : MonoBehaviour {

@@ -94,6 +94,12 @@ namespace UnityEngine {
 			Time.deltaTime = dt;
 		}
 
+		/// <summary>Sends an application message (OnApplicationQuit, OnApplicationPause, OnApplicationFocus) to every
+		/// active script.</summary>
+		public static void SendToAll(string message, object value = null, bool hasValue = false) {
+			foreach (MonoBehaviour mb in behaviours.ToArray()) if (!mb.destroyed && mb.awoken && mb.go.activeInHierarchy) Call(mb, message, value, hasValue);
+		}
+
 		static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.awoken && mb.enabledFlag && mb.go.activeInHierarchy; }
 		static void Each(string message) {
 			foreach (MonoBehaviour mb in behaviours.ToArray()) if (Runs(mb) && mb.started) Call(mb, message, null, false);

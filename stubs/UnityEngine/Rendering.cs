@@ -77,13 +77,18 @@ namespace UnityEngine {
 	}
 
 	public static class Resources {
-		/// <summary>A blank asset of the asked type, named after its path.</summary>
+		/// <summary>The project's assets by path under Resources/, as the host ships them.</summary>
+		public static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		/// <summary>The shipped asset, else a blank asset of the asked type, named after its path.</summary>
 		public static Object Load(string path, Type type) {
-			Object o = (Object)Activator.CreateInstance(type);
+			Object o;
+			if (assets.TryGetValue(path, out o) && type.IsInstanceOfType(o)) return o;
+			o = (Object)Activator.CreateInstance(type);
 			o.name = path.Substring(path.LastIndexOf('/') + 1);
 			return o;
 		}
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		/// <summary>The shipped asset, or null for a path with none.</summary>
+		public static Object Load(string path) { Object o; return assets.TryGetValue(path, out o) ? o : null; }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 	}
 

@@ -14,9 +14,8 @@ public class StartUpTests : World {
 		Engine.StartScene(Scenes.First);
 	}
 
-	public new void Dispose() {
+	public override void Dispose() {
 		File.Delete(propertiesFile);
-		Environment.SetEnvironmentVariable("BRAINCLOUD_FAIL", null);
 		base.Dispose();
 	}
 

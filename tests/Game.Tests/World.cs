@@ -11,6 +11,9 @@ public abstract class World : IDisposable {
 
 	protected World() {
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_FILE", prefsFile);
+		Environment.SetEnvironmentVariable("BRAINCLOUD_FAIL", null);
+		Environment.SetEnvironmentVariable("BRAINCLOUD_PROPERTIES_FILE", null);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.Reset();
 		Scenes.RegisterAll();
 	}
@@ -21,7 +24,7 @@ public abstract class World : IDisposable {
 		Scenes.RegisterAll();
 	}
 
-	public void Dispose() {
+	public virtual void Dispose() {
 		Engine.Reset();
 		File.Delete(prefsFile);
 	}

@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using IxreVex.Shared.SoundManager;
+using UnityEngine;
+using Xunit;
+
+// J3 main menu, J4 level choice, J5 settings, J20 launch stats, J21 quality chosen for the device.
+public class MenuTests : World {
+	void ToMainMenu() {
+		Engine.StartScene(Scenes.First);
+		Engine.Run(0.5f);
+		Assert.Equal(SceneManager.mainMenu, Application.loadedLevelName);
+	}
+
+	static void Send(string objectName, string method, object arg = null) {
+		GameObject go = GameObject.Find(objectName);
+		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
+		Engine.Frame();
+		Engine.Frame();
+	}
+
+	static string Logged(Action action) {
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
+	[Fact]
+	public void TheMainMenuFadesInPlaysItsMusicAndItsButtonsOpenTheirScreensAndLink() {
+		ToMainMenu();
+		Engine.Run(0.5f);
+		Assert.False(Scenes.Shown(GameObject.Find("FadePanel").transform));
+		AudioSource music = GameObject.Find("MusicPlayer").GetComponent<AudioSource>();
+		Assert.True(music.isPlaying);
+		Assert.Equal("menuLoop", music.clip.name);
+
+		Assert.Contains("Application.OpenURL: " + GlobalURLs.OTHER_GAMES_LINK_GP, Logged(() => Send("MainMenuController", "moreGamesPressed")));
+		Send("MainMenuController", "mainMenuSettingsPressed");
+		Assert.Equal(SceneManager.settings, Application.loadedLevelName);
+		Send("SettingsController", "exit");
+		Send("MainMenuController", "mainMenuChooseLevelPressed");
+		Assert.Equal(SceneManager.chooseLevel, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheLevelChoiceShowsLocksAndCompletionStartsUnlockedLevelsAndRefusesLockedOnes() {
+		ToMainMenu();
+		PrefsKeys.setLevelKeyBool(new LevelParams(PrefsKeys.LevelType.FirstChapter, 1), PrefsKeys.LevelKey.Completed, true);
+		Send("MainMenuController", "mainMenuChooseLevelPressed");
+		Assert.False(GameObject.Find("Level1Lock") != null);
+		Assert.True(GameObject.Find("Level1Completed") != null);
+		Assert.True(GameObject.Find("Level2Lock") != null);
+		Assert.False(GameObject.Find("Level2Completed") != null);
+
+		Send("ChooseLevelController", "levelPressed", GameObject.Find("Level2Entry"));
+		Assert.Equal(SceneManager.chooseLevel, Application.loadedLevelName);
+		Assert.True(Scenes.Shown(GameObject.Find("LevelLockedPopup").transform));
+
+		Send("ChooseLevelController", "levelPressed", GameObject.Find("Level1Entry"));
+		Assert.Equal(Scenes.LevelScenes[0], Application.loadedLevelName);
+		Assert.Equal(0, Levels.Instance.activeLevelIndex);
+
+		Application.LoadLevel(SceneManager.chooseLevel);
+		Engine.Frame();
+		Send("ChooseLevelController", "chooseLevelBackButtonPressed");
+		Assert.Equal(SceneManager.mainMenu, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ChangedSettingsAreSavedAppliedAndShownAgainAtTheNextStart() {
+		ToMainMenu();
+		Send("MainMenuController", "mainMenuSettingsPressed");
+		Assert.Equal("Fast", GameObject.Find("QualityControl").GetComponent<UILabel>().text);
+		Send("SoundControl", "OnClick");
+		GameObject.Find("MusicControl").GetComponent<UISlider>().value = 0.25f;
+		Send("QualityControl", "switchTextFieldValue");
+		Send("QualityControl", "switchTextFieldValue");
+		Send("SettingsController", "exit");
+
+		Assert.True(SoundManager.IsSFXMuted());
+		Assert.Equal(0.25f, GameObject.Find("MusicPlayer").GetComponent<AudioSource>().volume);
+		Assert.Equal(3, QualitySettings.GetQualityLevel());
+		Assert.Equal(60, Application.targetFrameRate);
+
+		Restart();
+		ToMainMenu();
+		Send("MainMenuController", "mainMenuSettingsPressed");
+		Assert.Equal("Good", GameObject.Find("QualityControl").GetComponent<UILabel>().text);
+		Assert.False(GameObject.Find("SoundControl").GetComponent<UIToggle>().value);
+		Assert.Equal(0.25f, GameObject.Find("MusicControl").GetComponent<UISlider>().value);
+	}
+
+	[Fact]
+	public void ActiveTimeAndScenesLoadedAreCountedOnceEach() {
+		ToMainMenu();
+		int scenes = PrefsKeysMain.getScenesLoaded();
+		Send("MainMenuController", "mainMenuSettingsPressed");
+		Assert.Equal(scenes + 1, PrefsKeysMain.getScenesLoaded());
+		Engine.Run(2f);
+		Engine.SendToAll("OnApplicationQuit");
+		float active = PrefsKeysMain.getTotalTimeAppActive(0f);
+		Assert.InRange(active, 2.4f, 3.5f);
+		Engine.SendToAll("OnApplicationQuit");
+		Assert.InRange(PrefsKeysMain.getTotalTimeAppActive(0f), active, active + 0.01f);
+	}
+
+	[Fact]
+	public void TheFirstStartChoosesTheQualityForTheDeviceAndLaterStartsApplyIt() {
+		int width = Screen.width;
+		try {
+			Screen.width = 800;
+			Screen.height = 480;
+			ToMainMenu();
+			Assert.Equal(0, PrefsKeysMain.getQuality(-1));
+			Assert.Equal(0, QualitySettings.GetQualityLevel());
+			Assert.Equal(30, Application.targetFrameRate);
+		} finally {
+			Screen.width = width;
+			Screen.height = 720;
+		}
+		QualitySettings.SetQualityLevel(3);
+		Restart();
+		ToMainMenu();
+		Assert.Equal(0, PrefsKeysMain.getQuality(-1));
+	}
+}
