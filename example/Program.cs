@@ -37,6 +37,11 @@ public static class Host {
 				case "send": Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); Engine.Frame(); break;
 				case "pause": Engine.SendToAll("OnApplicationPause", true, true); Engine.SendToAll("OnApplicationFocus", false, true); break;
 				case "resume": Engine.SendToAll("OnApplicationPause", false, true); Engine.SendToAll("OnApplicationFocus", true, true); Engine.Frame(); break;
+				case "joystick": Joystick(w[1] == "end" ? Vector2.zero : new Vector2(F(w[1]), F(w[2]))); break;
+				case "swipe": Swipe(new Vector2(F(w[1]), F(w[2]))); break;
+				case "tap": Tap(new Vector2(F(w[1]), F(w[2])), w[0]); break;
+				case "doubletap": Tap(new Vector2(F(w[1]), F(w[2])), w[0]); break;
+				case "button": EasyButton.RaiseButtonUp(w[1]); Engine.Frame(); break;
 				case "key": Input.Press(w[1]); Engine.Frame(); break;
 				case "axis": Input.SetAxis(w[1], F(w[2])); break;
 				case "show": Console.WriteLine(Show(w[1])); break;
@@ -47,6 +52,41 @@ public static class Host {
 			Console.WriteLine("[Host] bad command: " + line);
 		}
 		return true;
+	}
+
+	/// <summary>Moves the on-screen joystick, as a thumb on it does; zero releases it.</summary>
+	public static void Joystick(Vector2 value) {
+		EasyJoystick joystick = UnityEngine.Object.FindObjectOfType<EasyJoystick>();
+		if (joystick == null) { Console.WriteLine("[Host] no joystick"); return; }
+		joystick.On_Manual(value);
+		Engine.Frame();
+	}
+
+	/// <summary>A finger on the right of the screen, moved by delta pixels over a few frames and lifted.</summary>
+	public static void Swipe(Vector2 delta) {
+		Vector2 start = new Vector2(Screen.width * 0.75f, Screen.height * 0.5f);
+		Gesture g = new Gesture { position = start, startPosition = start };
+		EasyTouch.RaiseTouchStart(g);
+		EasyTouch.RaiseSwipeStart(g);
+		Engine.Frame();
+		for (int i = 0; i < 5; i++) {
+			g = new Gesture { startPosition = start, deltaPosition = delta / 5f, position = start + delta * ((i + 1) / 5f) };
+			EasyTouch.RaiseTouchDown(g);
+			EasyTouch.RaiseSwipe(g);
+			Engine.Frame();
+		}
+		EasyTouch.RaiseSwipeEnd(g);
+		EasyTouch.RaiseTouchUp(g);
+		Engine.Frame();
+	}
+
+	/// <summary>A tap (or double tap) at the screen position.</summary>
+	public static void Tap(Vector2 position, string kind) {
+		Gesture g = new Gesture { position = position, startPosition = position };
+		EasyTouch.RaiseTouchStart(g);
+		EasyTouch.RaiseTouchUp(g);
+		if (kind == "doubletap") EasyTouch.RaiseDoubleTap(g); else EasyTouch.RaiseSimpleTap(g);
+		Engine.Frame();
 	}
 
 	static GameObject Find(string name) {

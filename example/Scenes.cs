@@ -36,6 +36,8 @@ public static class Scenes {
 		panel.Fade = true;
 		panel.FadeDuration = panel.SlideDuration = panel.ScaleDuration = 0.2f;
 		panel.startWithAnimation = shown;
+		AnimationClip shake = new AnimationClip("shake", 0.3f);
+		panel.animations = new animationList { shakeTop = shake, shakeDown = shake, shakeLeft = shake, shakeRight = shake, shakeScale = shake };
 		go.SetActive(true);
 		return panel;
 	}
@@ -84,6 +86,7 @@ public static class Scenes {
 
 	/// <summary>A level scene.</summary>
 	static void Level(int number) {
+		LevelScene.Build(number);
 	}
 
 	static void BackendConnector() {

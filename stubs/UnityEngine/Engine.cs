@@ -41,7 +41,7 @@ namespace UnityEngine {
 
 		/// <summary>Forgets every object, scene, pref cache, time and input state (for tests).</summary>
 		public static void Reset() {
-			foreach (GameObject go in objects.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
+			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			scenes.Clear(); sceneOrder.Clear(); exceptions.Clear();
 			pendingLevel = null; quitRequested = false;
@@ -233,6 +233,7 @@ namespace UnityEngine {
 		}
 
 		internal static void ReportException(Exception e) {
+			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
 			exceptions.Add(e);
 			Console.WriteLine("[Exception] " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}

@@ -12,13 +12,6 @@ public class MenuTests : World {
 		Assert.Equal(SceneManager.mainMenu, Application.loadedLevelName);
 	}
 
-	static void Send(string objectName, string method, object arg = null) {
-		GameObject go = GameObject.Find(objectName);
-		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
-		Engine.Frame();
-		Engine.Frame();
-	}
-
 	static string Logged(Action action) {
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;

@@ -15,7 +15,27 @@ public abstract class World : IDisposable {
 		Environment.SetEnvironmentVariable("BRAINCLOUD_PROPERTIES_FILE", null);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.Reset();
+		UnityEngine.Random.seed = 7;
 		Scenes.RegisterAll();
+	}
+
+	/// <summary>Starts the program, lets it reach the main menu and plays the level as the level choice does,
+	/// with the tutorial done unless asked otherwise.</summary>
+	protected void PlayLevel(int number, bool tutorialDone = true) {
+		Engine.StartScene(Scenes.First);
+		Engine.Run(0.5f);
+		PrefsKeysMain.setTutorialFinished(tutorialDone);
+		Levels.Instance.loadLevel(new LevelParams(PrefsKeys.LevelType.FirstChapter, number), true);
+		Engine.Run(1.5f);
+	}
+
+	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+	protected static void Send(string objectName, string method, object arg = null) {
+		GameObject go = GameObject.Find(objectName);
+		if (arg == null) go.SendMessage(method); else go.SendMessage(method, arg);
+		Engine.Frame();
+		Engine.Frame();
 	}
 
 	/// <summary>A second start of the program on the same prefs file.</summary>

@@ -1,0 +1,506 @@
+// A level scene, set up in code as the engine's scene file would hold it: the game's singletons, the GUI, the input
+// receivers, the player with its weapons, the camera rig, a floor and walls. Level 2 adds its enemies and a weapon to
+// pick up. Art is blank placeholders: clips with a length and the events the scripts wait for.
+using System.Collections.Generic;
+using UnityEngine;
+using pmjo.FastSpawn;
+
+public static class LevelScene {
+	public const int IgnoreRaycastLayer = 2, GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, PickupLayer = 11;
+
+	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
+	static GameObject Child(string name, Transform parent, Vector3 localPosition = default(Vector3)) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = localPosition;
+		return go;
+	}
+
+	public static AnimationClip Clip(string name, float length, params object[] events) {
+		AnimationClip clip = new AnimationClip(name, length);
+		for (int i = 0; i + 1 < events.Length; i += 2) clip.AddEvent(new AnimationEvent((float)events[i], (string)events[i + 1]));
+		return clip;
+	}
+
+	static Animation Clips(GameObject go, params AnimationClip[] clips) {
+		Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+		animation.playAutomatically = false;
+		foreach (AnimationClip clip in clips) animation.AddClip(clip, clip.name);
+		return animation;
+	}
+
+	static UILabel Label(string name, Transform parent) { return Child(name, parent).AddComponent<UILabel>(); }
+
+	public static BoxCollider Box(string name, Vector3 position, Vector3 size, int layer = GroundLayer) {
+		GameObject go = new GameObject(name);
+		go.layer = layer;
+		go.transform.position = position;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		return box;
+	}
+
+	/// <summary>Builds level number's scene.</summary>
+	public static void Build(int number) {
+		LayerMask.layerNames[GroundLayer] = "Ground";
+		LayerMask.layerNames[PlayerLayer] = "Player";
+		LayerMask.layerNames[EnemyLayer] = "Enemy";
+		LayerMask.layerNames[PickupLayer] = "Pickup";
+		Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 60f));
+		Box("WallNorth", new Vector3(0f, 2f, 30f), new Vector3(60f, 4f, 1f));
+		Box("WallSouth", new Vector3(0f, 2f, -30f), new Vector3(60f, 4f, 1f));
+		Box("WallEast", new Vector3(30f, 2f, 0f), new Vector3(1f, 4f, 60f));
+		Box("WallWest", new Vector3(-30f, 2f, 0f), new Vector3(1f, 4f, 60f));
+
+		Quality();
+		new GameObject("NPCController").AddComponent<NPCController>();
+		MyFastSpawn spawn = Effects();
+		Sounds();
+		new GameObject("SoundSpreadController").AddComponent<SoundSpreadController>();
+		new GameObject("EasyTouch").AddComponent<EasyTouch>();
+		GameObject moveStateObject = Scenes.Inactive("MoveState");
+		MoveState moveState = Add<MoveState>(moveStateObject);
+		moveState.currentMoveState = MoveState.moveState.Walk;
+		moveState.canWalk = moveState.canJump = moveState.canRotate = moveState.canDoubleJump = moveState.canAttack = true;
+		moveStateObject.SetActive(true);
+
+		// Objects that point at each other are made inactive first and woken together, as a scene loads.
+		GameObject gameflowObject = Scenes.Inactive("GameflowController");
+		GameObject inputObject = Scenes.Inactive("InputController");
+		GameObject movementObject = Scenes.Inactive("MovementController");
+		GameObject guiObject = Scenes.Inactive("GuiController");
+		GameObject levelGuiObject = Scenes.Inactive("LevelGUIController");
+		GameflowController gameflow = Add<GameflowController>(gameflowObject);
+		InputController input = Add<InputController>(inputObject);
+		MovementController movement = Add<MovementController>(movementObject);
+		input.moveController = movement;
+		input.gameflowController = gameflow;
+		Add<KeyboardInputReceiver>(inputObject).inputController = input;
+		TouchBindings touchBindings = Add<TouchBindings>(inputObject);
+		touchBindings.inputController = input;
+		TouchInputReceiver touch = Add<TouchInputReceiver>(inputObject);
+		touch.touchBindings = touchBindings;
+		touch.swipeEnabled = touch.simpleTouchEnabled = true;
+
+		GameObject player = Player(spawn.transform, movement, out WeaponController weapons, out WalkingController walking);
+		CameraController cameras = CameraRig(player);
+		movement.walkController = walking;
+		movement.camController = cameras;
+		movement.wpnController = weapons;
+		movement.playerObject = player;
+		gameflow.moveController = movement;
+		gameflow.playerObject = player;
+		gameflow.npcController = NPCController.Instance;
+		gameflow.musicPlayer = MusicPlayer.Instance;
+
+		Gui(guiObject, levelGuiObject, input, inputObject);
+
+		Add<TimeController>(new GameObject("TimeController"));
+		Add<TimeEffectsController>(new GameObject("TimeEffectsController")).gameCamera = Camera.main;
+		GameObject cinematicObject = Scenes.Inactive("CinematicContrroller");
+		CinematicContrroller cinematic = Add<CinematicContrroller>(cinematicObject);
+		cinematic.playerDeathAnimation = Clips(Child("PlayerDeathCamera", null), Clip("PlayerDeath", 2f));
+		cinematic.bossChickenAnimation = Clips(Child("BossIntroCamera", null), Clip("BossChickenIntro", 3f));
+		cinematicObject.SetActive(true);
+		Add<LevelProgressController>(Scenes.Inactive("LevelProgressController")).gameFlowController = gameflow;
+
+		foreach (GameObject go in new[] { inputObject, movementObject, guiObject, levelGuiObject }) go.SetActive(true);
+		foreach (GameObject go in Engine.AllObjects()) if (go.name == "LevelProgressController") go.SetActive(true);
+		SoundArea("SoundArea", Vector3.zero, new Vector3(58f, 6f, 58f));
+		if (number == 2) LevelTwo.Build(spawn, player);
+		gameflowObject.SetActive(true);
+	}
+
+	/// <summary>A sound area: a trigger on the Ignore Raycast layer that sight and bullets pass through.</summary>
+	public static SoundSpreadArea SoundArea(string name, Vector3 position, Vector3 size) {
+		BoxCollider box = Box(name, position, size, IgnoreRaycastLayer);
+		box.isTrigger = true;
+		return Add<SoundSpreadArea>(box.gameObject);
+	}
+
+	static void Quality() {
+		GameObject go = Scenes.Inactive("QualityController");
+		QualityController quality = Add<QualityController>(go);
+		quality.androidSettings = Add<QualityPlatformLevel>(go);
+		quality.androidSettings.platformSettings = new List<QualityLevelParams>();
+		for (int level = 0; level < 4; level++) {
+			quality.androidSettings.platformSettings.Add(new QualityLevelParams {
+				cameraDistance = 30f + 10f * level, fogEnabled = level < 3, fogStart = 15f + 5f * level, fogEnd = 25f + 10f * level,
+				useCubemap = level > 0, blobShadowsEnabled = level > 0, cullingDistances = new List<float> { 10f + 10f * level },
+			});
+		}
+		quality.qualityCullingMasks = new List<LayerMask> { 1 << EnemyLayer };
+		quality.skyboxName = "Sky";
+		Resources.assets["Skyboxes/Sky"] = new Material { name = "Sky" };
+		go.SetActive(true);
+	}
+
+	static FastSpawnObject Prefab(string name, Transform parent) {
+		GameObject go = Child(name, parent);
+		go.SetActive(false);
+		return go.AddComponent<FastSpawnObject>();
+	}
+
+	/// <summary>The pool with its effect prefabs, the decal atlas and the effects front.</summary>
+	static MyFastSpawn Effects() {
+		GameObject go = Scenes.Inactive("MyFastSpawn");
+		MyFastSpawn spawn = Add<MyFastSpawn>(go);
+		spawn.bloodParticle = Prefab("BloodParticle", go.transform);
+		spawn.concreteParticle = Prefab("ConcreteParticle", go.transform);
+		spawn.metalParticle = Prefab("MetalParticle", go.transform);
+		spawn.shieldParticle = Prefab("ShieldParticle", go.transform);
+		spawn.destroyedTurretParticle = Prefab("DestroyedTurretParticle", go.transform);
+		spawn.muzzleFlashParticle = Prefab("MuzzleFlash", go.transform);
+		spawn.lightFlare = Prefab("LightFlare", go.transform);
+		Add<LightController>(spawn.lightFlare.gameObject);
+		Add<Light>(spawn.lightFlare.gameObject);
+		go.SetActive(true);
+		GameObject effectsObject = Scenes.Inactive("VisualEffectsSingleton");
+		VisualEffectsSingleton effects = Add<VisualEffectsSingleton>(effectsObject);
+		effects.mAtlasRenderer = Add<FastDecalsAtlasRenderer>(new GameObject("DecalAtlas"));
+		effects.mAtlasRenderer.atlas.atlasItems = new FastDecalsAtlasItem[15];
+		effectsObject.SetActive(true);
+		return spawn;
+	}
+
+	/// <summary>A bullet prefab: it flies and hits.</summary>
+	public static FastSpawnObject Bullet(string name, Transform parent) {
+		FastSpawnObject bullet = Prefab(name, parent);
+		Add<BulletBase>(bullet.gameObject).hitMask = ~(1 << PickupLayer | 1 << IgnoreRaycastLayer);
+		return bullet;
+	}
+
+	static void Sounds() {
+		GameObject go = Scenes.Inactive("UnpitchedSoundPlayer");
+		UnpitchedSoundPlayer sounds = Add<UnpitchedSoundPlayer>(go);
+		Add<AudioSource>(go);
+		sounds.levelCompletedSounds = new List<AudioClip> { new AudioClip("levelCompleted", 2f) };
+		sounds.afterKillEncouragementSounds = new List<AudioClip> { new AudioClip("niceShot", 1f) };
+		foreach (System.Reflection.FieldInfo f in typeof(UnpitchedSoundPlayer).GetFields()) {
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(sounds, new AudioClip(f.Name, 1f));
+		}
+		go.SetActive(true);
+	}
+
+	/// <summary>A player weapon with its shot and pick-up clips; lying ones wait to be picked up.</summary>
+	public static PlayerWeapon Weapon(string name, Transform parent, Vector3 position, FastSpawnObject bullet, bool hand, bool lying) {
+		GameObject go = Scenes.Inactive(name, parent);
+		go.transform.position = position;
+		go.layer = PickupLayer;
+		BoxCollider pickup = Add<BoxCollider>(go);
+		pickup.isTrigger = true;
+		pickup.enabled = lying;
+		PlayerWeapon weapon = Add<PlayerWeapon>(go);
+		weapon.isHand = hand;
+		weapon.infiniteAmmo = hand;
+		weapon.weaponID = hand ? PlayerWeapon.PlayerWeapons.HandWeapon : PlayerWeapon.PlayerWeapons.LaserPistol;
+		weapon.readyToShoot = !lying;
+		weapon.readyToPickUp = lying;
+		weapon.weaponStats.ammoCapacity = 3;
+		weapon.weaponStats.weaponPower = 60f;
+		weapon.weaponStats.soundRange = 15f;
+		weapon.weaponStats.useFlare = false;
+		weapon.weaponComponents.Barrels = new[] { Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)).transform };
+		weapon.weaponComponents.Bullet = hand ? null : bullet;
+		GameObject visual = Child(name + "Renderer", go.transform);
+		weapon.weaponVisuals.weaponRendererTransform = visual.transform;
+		weapon.weaponVisuals.weaponRenderer = Add<MeshRenderer>(visual);
+		weapon.weaponVisuals.normalMaterial = new Material { name = "Normal" };
+		weapon.weaponVisuals.outlineMaterial = new Material { name = "Outline" };
+		weapon.weaponVisuals.weaponRotate = Add<SimpleRotate>(go);
+		weapon.weaponVisuals.weaponRotate.enabled = lying;
+		GameObject physical = Child(name + "Physics", go.transform);
+		BoxCollider physicalBox = Add<BoxCollider>(physical);
+		physicalBox.size = new Vector3(0.1f, 0.1f, 0.5f);
+		weapon.physicalCollider = physicalBox;
+		weapon.physicalCollider.enabled = false;
+		weapon.animationSettings.shootAnimationName = "shoot";
+		weapon.animationSettings.pickUpAnimationName = "pickup";
+		weapon.animationSettings._animation = Clips(go, Clip("shoot", 0.3f, 0.05f, "fire", hand ? 0.1f : 0.3f, hand ? "activateBullet" : "shootAnimationEnded", 0.2f, hand ? "desactivateBullet" : "fire", 0.3f, "shootAnimationEnded"), Clip("pickup", 0.3f, 0.3f, "shootAnimationEnded"));
+		if (hand) {
+			BoxCollider fist = Add<BoxCollider>(Child("Fist", go.transform, new Vector3(0f, 0f, 0.8f)));
+			fist.isTrigger = true;
+			fist.size = new Vector3(0.6f, 1f, 0.8f);
+			Rigidbody fistBody = Add<Rigidbody>(fist.gameObject);
+			fistBody.isKinematic = true;
+			weapon.handBullet = Add<BulletBase>(fist.gameObject);
+			weapon.handBullet.isHandBullet = true;
+			weapon.handBullet.stats = new BulletStats { damage = 50 };
+		}
+		go.SetActive(true);
+		return weapon;
+	}
+
+	static GameObject Player(Transform pool, MovementController movement, out WeaponController weapons, out WalkingController walking) {
+		GameObject player = Scenes.Inactive("Player");
+		player.tag = "Player";
+		player.layer = PlayerLayer;
+		player.transform.position = new Vector3(0f, 1f, -10f);
+		Rigidbody body = Add<Rigidbody>(player);
+		body.constraints = RigidbodyConstraints.FreezeRotation;
+		CapsuleCollider capsule = Add<CapsuleCollider>(player);
+		capsule.radius = 0.4f;
+		capsule.height = 2f;
+		CharacterStats stats = Add<CharacterStats>(player);
+		stats.walkStats = Add<WalkingStats>(player);
+		stats.walkStats.data.WALK_SPEED = 3f;
+		stats.walkStats.data.RUN_SPEED = 5f;
+		stats.walkStats.data.JUMP_SPEED = 5f;
+		stats.walkStats.data.DOUBLE_JUMP_SPEED = 5f;
+		stats.walkStats.data.ROTATE_SPEED = 10f;
+		stats.walkStats.data.canDoubleJump = true;
+		stats.walkStats.groundMask = 1 << GroundLayer;
+		stats.attackStats = Add<AttackStats>(player);
+		stats.attackStats.stats.type = AttackStats.AttackType.Bullet;
+		stats.combatStats = Add<PlayerCombatStats>(player);
+		stats.combatStats.startLife = stats.combatStats.maxLife = 100;
+		stats.combatStats.maxShield = 50;
+		stats.combatStats.startShield = 20;
+		stats.combatStats.removeLifeAfterShieldDefault = true;
+		stats.followTransform = player.transform;
+		walking = Add<WalkingController>(player);
+		walking.jumpableMask = 1 << GroundLayer;
+		walking.movementAdjustsTime = true;
+		AnimationManager animations = Add<AnimationManager>(player);
+		animations.walking = Add<WalkAnimations>(player);
+		animations.walking.idle = "idle";
+		animations.walking.walk = "walk";
+		animations.walking.run = "run";
+		animations.walking.jump = "jump";
+		Clips(player, Clip("idle", 1f), Clip("walk", 1f), Clip("run", 1f), Clip("jump", 0.5f));
+		CollisionHandler collisions = Add<CollisionHandler>(player);
+		collisions.moveController = movement;
+		collisions.groundMask = 1 << GroundLayer;
+		collisions.collectibleLayers = 1 << PickupLayer;
+		VisibilityPoints points = Add<VisibilityPoints>(player);
+		points.targetPoint = Child("TargetPoint", player.transform, new Vector3(0f, 0.5f, 0f)).transform;
+		points.upperTargetPoint = Child("HeadPoint", player.transform, new Vector3(0f, 0.8f, 0f)).transform;
+		points.points = new List<Transform> { points.targetPoint, points.upperTargetPoint };
+		SoundSpreadEmitter emitter = Add<SoundSpreadEmitter>(player);
+		weapons = Add<WeaponController>(player);
+		weapons.soundEmitter = emitter;
+		weapons.weaponMount = Child("WeaponMount", player.transform, new Vector3(0.3f, 0.5f, 0.5f)).transform;
+		weapons.inventory.handWeapon = Weapon("HandWeapon", player.transform, player.transform.position, null, true, false);
+		weapons.inventory.currentWeapon = Weapon("Gun", weapons.weaponMount, weapons.weaponMount.position, Bullet("PlayerBullet", pool), false, false);
+		player.SetActive(true);
+		return player;
+	}
+
+	static CameraController CameraRig(GameObject player) {
+		GameObject rig = Scenes.Inactive("CameraRig");
+		GameObject follow = Child("FollowPoint", null, player.transform.position);
+		FollowPoint followPoint = Add<FollowPoint>(follow);
+		followPoint.target = player.transform;
+		followPoint.shouldFollow = true;
+		GameObject pivot = Child("CameraPivot", follow.transform, new Vector3(0f, 1.5f, 0f));
+		GameObject cameraObject = Child("MainCamera", pivot.transform, new Vector3(0f, 0.5f, -3f));
+		cameraObject.tag = "MainCamera";
+		Add<Camera>(cameraObject);
+		Add<AudioListener>(cameraObject);
+		Add<CameraCullingQuality>(cameraObject);
+		MoveCamera3rdPerson third = Add<MoveCamera3rdPerson>(rig);
+		third.camTransform = cameraObject.transform;
+		third.actualCamera = cameraObject.GetComponent<Camera>();
+		third.lookAtPoint = Child("LookAtPoint", pivot.transform).transform;
+		third.followingCameraPoint = followPoint;
+		third.rotateAroundTransform = pivot.transform;
+		MoveCamera1stPerson first = Add<MoveCamera1stPerson>(rig);
+		first.camTransform = cameraObject.transform;
+		first.actualCamera = third.actualCamera;
+		first.playerTransform = player.transform;
+		first.enabled = false;
+		CameraController cameras = Add<CameraController>(rig);
+		cameras.camera3Person = third;
+		cameras.camera1Person = first;
+		rig.SetActive(true);
+		return cameras;
+	}
+
+	static PanelAnimationInfo Panel(string name, Transform parent = null, bool shown = false) { return Scenes.Panel(name, parent, shown); }
+
+	static void Gui(GameObject guiObject, GameObject levelGuiObject, InputController input, GameObject touchReceiver) {
+		GuiController gui = Add<GuiController>(guiObject);
+		gui.popupController = Add<PopupController>(guiObject);
+		gui.popupController.globalPopup.settingsPopup = Scenes.Popup("SettingsPopup", 5, true);
+		gui.popupController.globalPopup.rateUsPopup = Scenes.Popup("RateUsPopup", 20);
+		gui.fadePanel = Panel("FadePanel");
+		gui.labelController = Add<LabelController>(guiObject);
+		LabelController.LabelAnchorTransforms anchors = gui.labelController.anchors;
+		anchors.CenterAnchor = Anchor("Center"); anchors.CenterLeftAnchor = Anchor("CenterLeft"); anchors.CenterRightAnchor = Anchor("CenterRight");
+		anchors.TopLeftAnchor = Anchor("TopLeft"); anchors.TopRightAnchor = Anchor("TopRight"); anchors.BottomLeftAnchor = Anchor("BottomLeft");
+		anchors.BottomRightAnchor = Anchor("BottomRight"); anchors.BottomCenterAnchor = Anchor("BottomCenter");
+
+		LevelGUIController levelGui = Add<LevelGUIController>(levelGuiObject);
+		LevelGUIController.LevelGUIElements hud = levelGui.levelGUIElements;
+		GameObject joystickObject = Scenes.Inactive("Joystick");
+		EasyJoystick joystick = Add<EasyJoystick>(joystickObject);
+		joystick.receiverGameObject = touchReceiver;
+		hud.joyStick = Add<JoyStickAlphaTween>(joystickObject);
+		hud.joyStick.fadeDuration = 0.2f;
+		joystickObject.SetActive(true);
+		hud.shootButton = Panel("ShootButton");
+		hud.pauseButton = Panel("PauseButton");
+		hud.pickUpWeaponButton = Panel("PickUpWeaponButton");
+		hud.timer = Panel("Timer");
+		hud.ammo = Panel("Ammo");
+		hud.crosshair = Panel("Crosshair");
+		hud.enemyRadar = Panel("EnemyRadarPanel");
+		hud.TopCrosshairTriangle = Child("TopCrosshairTriangle", hud.crosshair.transform).transform;
+		hud.LeftCrosshairTriangle = Child("LeftCrosshairTriangle", hud.crosshair.transform).transform;
+		hud.RightCrosshairTriangle = Child("RightCrosshairTriangle", hud.crosshair.transform).transform;
+		hud.ammoLabel = Label("AmmoLabel", hud.ammo.transform);
+		TimerDigits digits = Add<TimerDigits>(Scenes.Inactive("TimerDigits"));
+		digits.minutesFirstDigit = Label("Minutes1", digits.transform); digits.minutesSecondDigit = Label("Minutes2", digits.transform);
+		digits.secondsFirstDigit = Label("Seconds1", digits.transform); digits.secondsSecondDigit = Label("Seconds2", digits.transform);
+		digits.millisecondsFirstDigit = Label("Milliseconds1", digits.transform); digits.millisecondsSecondDigit = Label("Milliseconds2", digits.transform);
+		digits.gameObject.SetActive(true);
+		hud.timerDigits = digits;
+		hud.shootButtonTutorialArrow = new GameObject("ShootButtonTutorialArrow");
+		hud.shootButtonTutorialArrow.SetActive(false);
+		GameObject objectivesObject = Scenes.Inactive("PausePopupObjectives");
+		PausePopupObjectives objectives = Add<PausePopupObjectives>(objectivesObject);
+		objectives.objectives = System.Array.ConvertAll(new[] { LevelRequirements.Objective.Kill, LevelRequirements.Objective.Boss, LevelRequirements.Objective.Complete }, o => {
+			GameObject entry = Child(o + "Objective", objectivesObject.transform);
+			return new PausePopupObjectives.PauseObjectives { objective = o, objectiveGameObject = entry, objectiveLabel = Label(o + "ObjectiveLabel", entry.transform) };
+		});
+		objectivesObject.SetActive(true);
+		hud.popupObjectives = objectives;
+		GameObject radarObject = Scenes.Inactive("EnemyRadar");
+		EnemyRadar radar = Add<EnemyRadar>(radarObject);
+		radar.enemies = new UISprite[5];
+		for (int i = 0; i < radar.enemies.Length; i++) {
+			radar.enemies[i] = Add<UISprite>(Child("RadarEnemy" + i, radarObject.transform, new Vector3(0f, -100f, 0f)));
+		}
+		radarObject.SetActive(true);
+
+		LevelGUIController.LevelGUIPopups popups = levelGui.levelGUIPopups;
+		popups.pausePopup = Scenes.Popup("PausePopup", 10);
+		popups.quitGameConfirmationPopup = Scenes.Popup("QuitConfirmationPopup", 5, true);
+		popups.restartGameConfirmationPopup = Scenes.Popup("RestartConfirmationPopup", 5, true);
+		popups.levelFinishedPopup = Scenes.Popup("LevelFinishedPopup", 1);
+		popups.levelFailedPopup = Scenes.Popup("LevelFailedPopup", 1);
+		popups.lastLevelFinishedPopup = Scenes.Popup("LastLevelFinishedPopup", 1);
+		popups.levelFinishedPopupTitle = Label("LevelFinishedTitle", popups.levelFinishedPopup.transform);
+		popups.lastLevelFinishedPopupTitle = Label("LastLevelFinishedTitle", popups.lastLevelFinishedPopup.transform);
+		levelGui.shakeAnimation = Clip("shake", 0.3f);
+		levelGui.guiBindings = Add<GuiBindings>(new GameObject("GuiBindings"));
+		levelGui.guiBindings.inputController = input;
+		levelGui.loadingPanel = Panel("LoadingPanel", null, true);
+	}
+
+	/// <summary>A label anchor with its display: a label on a fading panel.</summary>
+	static Transform Anchor(string name) {
+		GameObject anchor = new GameObject(name + "Anchor");
+		PanelAnimationInfo display = Panel(name + "Label", anchor.transform);
+		display.gameObject.SetActive(false);
+		Add<UILabel>(display.gameObject);
+		display.gameObject.AddComponent<LabelDisplayController>().label = display.GetComponent<UILabel>();
+		display.gameObject.SetActive(true);
+		return anchor.transform;
+	}
+}
+
+/// <summary>Level 2: a kill objective, a shooting enemy and a second one, and a weapon lying to be picked up.</summary>
+public static class LevelTwo {
+	public static void Build(MyFastSpawn spawn, GameObject player) {
+		LevelScene.Weapon("LyingGun", null, new Vector3(2f, 0.5f, -6f), LevelScene.Bullet("LyingGunBullet", spawn.transform), false, true).weaponID = PlayerWeapon.PlayerWeapons.LaserRifle;
+		FastSpawnObject gun = EnemyGun(spawn.transform);
+		Enemy("Enemy1", new Vector3(0f, 1f, 10f), gun);
+		Enemy("Enemy2", new Vector3(8f, 1f, 12f), null);
+	}
+
+	/// <summary>The enemies' weapon: it fires at once, with no ammo to run out of.</summary>
+	static FastSpawnObject EnemyGun(Transform pool) {
+		GameObject go = new GameObject("EnemyGunPrefab");
+		go.SetActive(false);
+		go.transform.parent = pool;
+		FastSpawnObject prefab = go.AddComponent<FastSpawnObject>();
+		EnemyWeapon weapon = go.AddComponent<EnemyWeapon>();
+		weapon.infiniteAmmo = true;
+		weapon.weaponStats.weaponPower = 40f;
+		weapon.weaponStats.soundRange = 15f;
+		weapon.weaponStats.useFlare = false;
+		GameObject barrel = new GameObject("EnemyGunBarrel");
+		barrel.transform.parent = go.transform;
+		barrel.transform.localPosition = new Vector3(0f, 0f, 0.6f);
+		weapon.weaponComponents.Barrels = new[] { barrel.transform };
+		weapon.weaponComponents.Bullet = LevelScene.Bullet("EnemyBullet", pool);
+		weapon.weaponComponents.bulletStats = new BulletStats { damage = 10 };
+		return prefab;
+	}
+
+	/// <summary>An enemy that stands until it sees or hears the player, then chases in combat mode, shooting when
+	/// it has a weapon; it fades when it dies.</summary>
+	public static NPC_AI Enemy(string name, Vector3 position, FastSpawnObject gun) {
+		GameObject go = Scenes.Inactive(name);
+		go.layer = LevelScene.EnemyLayer;
+		go.transform.position = position;
+		go.transform.rotation = Quaternion.LookRotation(Vector3.back);
+		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+		CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
+		capsule.radius = 0.4f;
+		capsule.height = 2f;
+		LevelScene.Clip("idle", 1f);
+		Animation clips = go.AddComponent<Animation>();
+		clips.playAutomatically = false;
+		foreach (AnimationClip clip in new[] { LevelScene.Clip("idle", 1f), LevelScene.Clip("chase", 1f), LevelScene.Clip("death", 1f, 1f, "startDeathProcess") }) clips.AddClip(clip, clip.name);
+		SkinnedMeshRenderer body = go.AddComponent<SkinnedMeshRenderer>();
+		body.sharedMaterial = new Material { name = "EnemyBody" };
+
+		NPC_AI ai = go.AddComponent<NPC_AI>();
+		ai._animation = clips;
+		ai._renderer = body;
+		ai.state = NPC_AI.AiState.Idle;
+		ai.sight = 25f;
+		ai.headTransform = Child("Head", go.transform, new Vector3(0f, 0.8f, 0f));
+		ai.idleStats.animationData.STATE_ANIMATION_NAME = "idle";
+		ai.chasingStats.animationData.STATE_ANIMATION_NAME = "chase";
+		ai.chasingStats.chasingEnabled = true;
+		ai.chasingStats.speed = 2f;
+		ai.chasingStats.turnSpeed = 4f;
+		ai.chasingStats.requiredSqrDistanceToCatchTarget = 9f;
+		ai.chasingStats.stateToChangeAfterCatch = NPC_AI.AiState.Chase;
+		ai.deadStats.animationData.STATE_ANIMATION_NAME = "death";
+		ai.raycastData.navigationMask = 1 << LevelScene.GroundLayer;
+		ai.raycastData.sightMask = 1 << LevelScene.GroundLayer | 1 << LevelScene.PlayerLayer;
+		NPCDetectionBehaviour detection = ai.defaultDetectionBehaviour;
+		detection.checkForTargetVisibility = true;
+		detection.combatModeWhenFound = detection.combatModeWhenAlert = detection.combatModeWhenLost = true;
+		detection.stateToChangeWhenFound = detection.stateToChangeWhenAlert = detection.stateToChangeWhenLost = NPC_AI.AiState.Chase;
+
+		Eyes eyes = go.AddComponent<Eyes>();
+		eyes.sightMask = 1 << LevelScene.GroundLayer | 1 << LevelScene.PlayerLayer;
+		eyes.targetMask = 1 << LevelScene.PlayerLayer;
+		eyes.sight = 25f;
+		ai.eyes = eyes;
+
+		NPCCombatStats stats = go.AddComponent<NPCCombatStats>();
+		stats.startlife = stats.maxLife = 100;
+		stats.minTimeBetweenShooting = stats.maxTimeBetweenShooting = 0.5f;
+		NPCCombatAI combat = go.AddComponent<NPCCombatAI>();
+		combat.stats = stats;
+		combat.weaponFastPrefab = gun;
+		combat.weaponParent = Child("WeaponHand", go.transform, new Vector3(0.3f, 0.5f, 0.3f));
+		combat.maxAngleToShoot = 30f;
+		combat.modifyTargetbyLead = false;
+		ai.combatAI = combat;
+		NPCDeath death = go.AddComponent<NPCDeath>();
+		death.renderers = new System.Collections.Generic.List<Renderer> { body };
+		death.deathMaterial = new Material { name = "EnemyDeath" };
+		death.deathMaterial.SetFloat("_Alphacutoff", 1f);
+		go.AddComponent<SoundSpreadEmitter>();
+		SoundSpreadDetector ears = go.AddComponent<SoundSpreadDetector>();
+		ears.AI = ai;
+		ears.range = 30f;
+		go.SetActive(true);
+		return ai;
+	}
+
+	static Transform Child(string name, Transform parent, Vector3 localPosition) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = localPosition;
+		return go.transform;
+	}
+}

@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// A level played from the start: J6 start, J7 move and look, J8 weapons, J13 win, J14 fail, J15 pause, J16 next level,
+// J19 time, J23 labels and popups.
+public class LevelTests : World {
+	GameObject Player { get { return GameObject.Find("Player"); } }
+	static LevelParams Level(int number) { return new LevelParams(PrefsKeys.LevelType.FirstChapter, number); }
+
+	/// <summary>Time at the real rate, as the tutorial sets it, so that shots and cinematics take seconds.</summary>
+	static void RealTime() {
+		TimeController.Instance.adjustTime = false;
+		TimeController.Instance.gameMode();
+	}
+
+	static void Aim(GameObject player, string target) {
+		Vector3 d = GameObject.Find(target).transform.position - player.transform.position;
+		d.y = 0f;
+		player.transform.rotation = Quaternion.LookRotation(d);
+	}
+
+	static void Shoot() {
+		Send("LevelGUIController", "shootPressed");
+		Send("LevelGUIController", "shootReleased");
+		Engine.Run(0.5f);
+	}
+
+	[Fact]
+	public void TheLevelStartsWithItsObjectiveHudAndRunningTimerAndCountsThePlay() {
+		PlayLevel(2);
+		Assert.Equal("Kill 2 enemies", Find<UILabel>("CenterLabel").text);
+		Assert.Equal("0/2", Find<UILabel>("KillObjectiveLabel").text);
+		Assert.True(Scenes.Shown(Find<Transform>("ShootButton")));
+		Assert.True(Scenes.Shown(Find<Transform>("EnemyRadarPanel")));
+		Assert.False(Scenes.Shown(Find<Transform>("LoadingPanel")));
+		Assert.Equal(1, PrefsKeys.getLevelKeyInt(Level(2), PrefsKeys.LevelKey.TotalPlayedCnt, 0));
+		RealTime();
+		Engine.Run(2f);
+		Assert.NotEqual("0", Find<UILabel>("Seconds2").text);
+	}
+
+	[Fact]
+	public void TheJoystickAndKeysMoveAndJumpThePlayerAndSwipesTurnTheCameraThatFollows() {
+		PlayLevel(1);
+		RealTime();
+		Vector3 start = Player.transform.position;
+		Host.Joystick(new Vector2(0f, 1f));
+		Engine.Run(1f);
+		Host.Joystick(Vector2.zero);
+		Assert.True(Player.transform.position.z > start.z + 0.5f);
+
+		Vector3 moved = Player.transform.position;
+		Input.SetAxis("VerticalMain", 1f);
+		Engine.Run(1f);
+		Input.SetAxis("VerticalMain", 0f);
+		Assert.True(Player.transform.position.z > moved.z + 0.05f);
+		float heading = Player.transform.eulerAngles.y;
+		Input.SetAxis("HorizontalMain", 1f);
+		Engine.Run(1f);
+		Input.SetAxis("HorizontalMain", 0f);
+		Assert.NotEqual(heading, Player.transform.eulerAngles.y);
+		Engine.Run(0.5f);
+		Input.Press("Jump");
+		Engine.Run(0.2f);
+		Assert.True(Player.transform.position.y > start.y + 0.2f);
+		Engine.Run(3f);
+		Assert.InRange(Player.transform.position.y, start.y - 0.1f, start.y + 0.1f);
+
+		float yaw = GameObject.Find("CameraPivot").transform.eulerAngles.y;
+		Host.Swipe(new Vector2(200f, 0f));
+		Assert.NotEqual(yaw, GameObject.Find("CameraPivot").transform.eulerAngles.y);
+		Assert.True((GameObject.Find("FollowPoint").transform.position - Player.transform.position).magnitude < 1f);
+	}
+
+	[Fact]
+	public void ShotsTakeAmmoAndHurtEnemiesAnEmptyWeaponIsThrownAwayAndALyingOneIsPickedUp() {
+		PlayLevel(2);
+		RealTime();
+		PlayerWeapon gun = Find<PlayerWeapon>("Gun");
+		NPCCombatStats enemy = Find<NPCCombatStats>("Enemy1");
+		Aim(Player, "Enemy1");
+		Shoot();
+		Assert.Equal(2, gun.currentAmmo);
+		Assert.Equal("2", Find<UILabel>("AmmoLabel").text);
+		Assert.True(enemy.currentLife < enemy.maxLife);
+		Assert.True(GameObject.Find("Enemy1").GetComponent<NPC_AI>().isCombatModeOn);
+
+		Shoot();
+		Shoot();
+		Shoot();
+		WeaponController weapons = Player.GetComponent<WeaponController>();
+		Assert.True(weapons.inventory.currentWeapon.isHand);
+		Assert.Null(gun.transform.parent);
+
+		Player.transform.position = GameObject.Find("LyingGun").transform.position + Vector3.up * 0.5f;
+		Engine.Run(0.3f);
+		Assert.True(Scenes.Shown(Find<Transform>("PickUpWeaponButton")));
+		Send("LevelGUIController", "pickUpWeaponPressed");
+		Assert.Equal("LyingGun", weapons.inventory.currentWeapon.name);
+		Assert.Equal(3, weapons.inventory.currentWeapon.currentAmmo);
+	}
+
+	[Fact]
+	public void KillingTheObjectiveWinsUnlocksAndSavesTheNextLevelWhichLoadsThroughTheLoadingScene() {
+		PlayLevel(2);
+		RealTime();
+		foreach (string enemy in new[] { "Enemy1", "Enemy2" }) {
+			for (int i = 0; i < 20 && GameObject.Find(enemy).GetComponent<NPCCombatStats>().currentLife > 0; i++) {
+				Player.GetComponent<WeaponController>().inventory.currentWeapon.addAmmo(3);
+				Aim(Player, enemy);
+				Shoot();
+			}
+		}
+		Assert.Equal("2/2", Find<UILabel>("KillObjectiveLabel").text);
+		Engine.Run(8f);
+		Assert.True(Scenes.Shown(Find<Transform>("LevelFinishedPopup")));
+		Assert.True(PrefsKeys.getLevelKeyBool(Level(3), PrefsKeys.LevelKey.Unlocked, false));
+		Assert.True(PrefsKeys.getLevelKeyBool(Level(2), PrefsKeys.LevelKey.Completed, false));
+
+		Send("GuiBindings", "gameFinishedNextLevelPressed");
+		Assert.Equal(Scenes.LevelScenes[2], Application.loadedLevelName);
+		Assert.Equal(2, Levels.Instance.activeLevelIndex);
+	}
+
+	[Fact]
+	public void EnemyShotsTakeTheShieldThenLifeAndAtZeroTheLevelFails() {
+		PlayLevel(2);
+		RealTime();
+		PlayerCombatStats player = Player.GetComponent<PlayerCombatStats>();
+		for (int i = 0; i < 60 && player.currentLife > 0; i++) Engine.Run(1f);
+		Assert.Equal(0, player.currentShield);
+		Assert.Equal(0, player.currentLife);
+		Engine.Run(3f);
+		Assert.True(Scenes.Shown(Find<Transform>("LevelFailedPopup")));
+		Assert.Equal(1, PrefsKeys.getLevelKeyInt(Level(2), PrefsKeys.LevelKey.TotalFailedCount, 0));
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndResumeRestoresItRestartAndQuitAskFirst() {
+		PlayLevel(2);
+		Send("LevelGUIController", "pausePressed");
+		Engine.Run(0.3f);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(Scenes.Shown(Find<Transform>("ShootButton")));
+		Assert.True(Scenes.Shown(Find<Transform>("PausePopup")));
+		Assert.True(TimeEffectsController.Instance.greyOn);
+		Assert.Equal("0/2", Find<UILabel>("KillObjectiveLabel").text);
+		Send("GuiBindings", "settingsPressed");
+		Assert.True(Scenes.Shown(Find<Transform>("SettingsPopup")));
+		Send("LevelGUIController", "closeCurrentConfirmationPopup");
+
+		Send("GuiBindings", "resumePressed");
+		Engine.Run(0.5f);
+		Assert.True(Time.timeScale > 0f);
+		Assert.False(Scenes.Shown(Find<Transform>("PausePopup")));
+		Assert.True(Scenes.Shown(Find<Transform>("ShootButton")));
+
+		Send("GuiBindings", "restartPressed");
+		Assert.True(Scenes.Shown(Find<Transform>("RestartConfirmationPopup")));
+		Send("GuiBindings", "confirmationPopupYesPressed");
+		Engine.Run(1f);
+		Assert.Equal(Scenes.LevelScenes[1], Application.loadedLevelName);
+		Assert.Equal(2, PrefsKeys.getLevelKeyInt(Level(2), PrefsKeys.LevelKey.TotalPlayedCnt, 0));
+
+		Send("GuiBindings", "mainMenuPressed");
+		Assert.True(Scenes.Shown(Find<Transform>("QuitConfirmationPopup")));
+		Send("GuiBindings", "confirmationPopupNoPressed");
+		Engine.Run(0.3f);
+		Assert.False(Scenes.Shown(Find<Transform>("QuitConfirmationPopup")));
+		Send("GuiBindings", "mainMenuPressed");
+		Send("GuiBindings", "confirmationPopupYesPressed");
+		Assert.Equal(SceneManager.mainMenu, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TimeFollowsTheMovementWhenEnabled() {
+		PlayLevel(1);
+		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
+		Host.Joystick(new Vector2(0f, 1f));
+		Engine.Run(1f);
+		Assert.True(Time.timeScale > 0.3f);
+		Host.Joystick(Vector2.zero);
+		Engine.Run(1f);
+		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
+		TimeController.Instance.adjustTime = false;
+		Host.Joystick(new Vector2(0f, 1f));
+		Engine.Run(1f);
+		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
+		TimeController.Instance.cinematicMode(0.01f);
+		Assert.Equal(0.01f, Time.timeScale, 4);
+		Assert.Equal(0.0002f, Time.fixedDeltaTime, 6);
+	}
+
+	[Fact]
+	public void LabelsQueueByPriorityPerAnchorAndPopupsQueueWithOneConfirmationSlot() {
+		PlayLevel(1);
+		GuiController gui = GuiController.Instance;
+		gui.showLabel("low", 40, Color.white, 1f, false, LabelController.LabelAnchors.TopLeft, LabelController.LOW_PRIORITY);
+		gui.showLabel("later", 40, Color.white, 1f, false, LabelController.LabelAnchors.TopLeft, LabelController.LOW_PRIORITY);
+		gui.showLabel("high", 40, Color.white, 1f, false, LabelController.LabelAnchors.TopLeft, LabelController.HIGH_PRIORITY);
+		gui.showLabel("elsewhere", 40, Color.white, 1f, false, LabelController.LabelAnchors.TopRight);
+		Engine.Run(0.2f);
+		Assert.Equal("low", Find<UILabel>("TopLeftLabel").text);
+		Assert.Equal("elsewhere", Find<UILabel>("TopRightLabel").text);
+		List<string> shown = new List<string>();
+		for (int i = 0; i < 150; i++) {
+			Engine.Frame();
+			string text = Find<UILabel>("TopLeftLabel").text;
+			if (shown.Count == 0 || shown[shown.Count - 1] != text) shown.Add(text);
+		}
+		Assert.Equal(new[] { "low", "high", "later" }, shown);
+		gui.showLabel("shown", 40, Color.white, 3f, false, LabelController.LabelAnchors.TopLeft, LabelController.LOW_PRIORITY);
+		Engine.Run(0.2f);
+		gui.showLabel("waits", 40, Color.white, 1f, false, LabelController.LabelAnchors.TopLeft, LabelController.HIGH_PRIORITY);
+		Engine.Run(0.2f);
+		Assert.Equal("shown", Find<UILabel>("TopLeftLabel").text);
+		gui.showLabel("urgent", 40, Color.white, 1f, true, LabelController.LabelAnchors.TopLeft, LabelController.HIGH_PRIORITY);
+		Engine.Run(0.2f);
+		Assert.NotEqual("shown", Find<UILabel>("TopLeftLabel").text);
+
+		gui.showPausePopup();
+		gui.showRateUsPopup();
+		gui.showRestartGameConfirmationPopup();
+		Engine.Run(0.5f);
+		Assert.True(Scenes.Shown(Find<Transform>("PausePopup")));
+		Assert.False(Scenes.Shown(Find<Transform>("RateUsPopup")));
+		Assert.True(Scenes.Shown(Find<Transform>("RestartConfirmationPopup")));
+		gui.hideCurrentConfirmationPopup();
+		Engine.Run(0.5f);
+		Assert.False(Scenes.Shown(Find<Transform>("RestartConfirmationPopup")));
+		Assert.True(Scenes.Shown(Find<Transform>("PausePopup")));
+		gui.hideCurrentPopup();
+		Engine.Run(0.5f);
+		Assert.False(Scenes.Shown(Find<Transform>("PausePopup")));
+		Assert.True(Scenes.Shown(Find<Transform>("RateUsPopup")));
+	}
+}
