@@ -108,8 +108,26 @@ public static class LevelScene {
 		foreach (GameObject go in new[] { inputObject, movementObject, guiObject, levelGuiObject }) go.SetActive(true);
 		foreach (GameObject go in Engine.AllObjects()) if (go.name == "LevelProgressController") go.SetActive(true);
 		SoundArea("SoundArea", Vector3.zero, new Vector3(58f, 6f, 58f));
+		if (number == 1) Tutorial(spawn);
 		if (number == 2) LevelTwo.Build(spawn, player);
 		gameflowObject.SetActive(true);
+	}
+
+	/// <summary>Level 1's tutorial: its checkpoint, the navigation arrow, the laser it shows and a weapon to find.</summary>
+	static void Tutorial(MyFastSpawn spawn) {
+		GameObject go = Scenes.Inactive("TutorialSingleton");
+		Child("Checkpoint", go.transform, new Vector3(0f, 1f, -5f));
+		TutorialSingleton tutorial = Add<TutorialSingleton>(go);
+		tutorial.tutorialLaser = new GameObject("TutorialLaser");
+		tutorial.tutorialLaser.SetActive(false);
+		tutorial.weaponToPickUp = Weapon("WeaponToFind", null, new Vector3(6f, 0.5f, 5f), Bullet("WeaponToFindBullet", spawn.transform), false, true).transform;
+		go.SetActive(true);
+		GameObject arrowObject = Scenes.Inactive("NavigationArrowController");
+		NavigationArrowController arrow = Add<NavigationArrowController>(arrowObject);
+		arrow.arrow = Child("NavigationArrow", arrowObject.transform, Vector3.zero);
+		arrow.arrow.SetActive(false);
+		Clips(arrowObject, Clip("arrowIntro", 2f));
+		arrowObject.SetActive(true);
 	}
 
 	/// <summary>A sound area: a trigger on the Ignore Raycast layer that sight and bullets pass through.</summary>
