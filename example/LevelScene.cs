@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using pmjo.FastSpawn;
+using IxreVex.Shared.SoundManager;
 
 public static class LevelScene {
 	public const int IgnoreRaycastLayer = 2, GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, PickupLayer = 11;
@@ -19,6 +20,7 @@ public static class LevelScene {
 
 	public static AnimationClip Clip(string name, float length, params object[] events) {
 		AnimationClip clip = new AnimationClip(name, length);
+		if (name == "idle" || name == "walk" || name == "run" || name == "chase") clip.wrapMode = WrapMode.Loop;
 		for (int i = 0; i + 1 < events.Length; i += 2) clip.AddEvent(new AnimationEvent((float)events[i], (string)events[i + 1]));
 		return clip;
 	}
@@ -54,6 +56,7 @@ public static class LevelScene {
 		Box("WallWest", new Vector3(-30f, 2f, 0f), new Vector3(1f, 4f, 60f));
 
 		Quality();
+		if (SoundManager.Instance.sfxGroups.Count == 0) SoundManager.Instance.sfxGroups.Add(new SFXGroup { groupName = GAMESounds.footstepsFloorGroup, clips = new List<AudioClip> { new AudioClip("step", 0.3f) } });
 		new GameObject("NPCController").AddComponent<NPCController>();
 		MyFastSpawn spawn = Effects();
 		Sounds();
@@ -120,7 +123,7 @@ public static class LevelScene {
 		TutorialSingleton tutorial = Add<TutorialSingleton>(go);
 		tutorial.tutorialLaser = new GameObject("TutorialLaser");
 		tutorial.tutorialLaser.SetActive(false);
-		tutorial.weaponToPickUp = Weapon("WeaponToFind", null, new Vector3(6f, 0.5f, 5f), Bullet("WeaponToFindBullet", spawn.transform), false, true).transform;
+		tutorial.weaponToPickUp = Weapon("WeaponToFind", null, new Vector3(6f, 0.5f, 5f), Bullet("WeaponToFindBullet"), false, true).transform;
 		go.SetActive(true);
 		GameObject arrowObject = Scenes.Inactive("NavigationArrowController");
 		NavigationArrowController arrow = Add<NavigationArrowController>(arrowObject);
@@ -154,25 +157,27 @@ public static class LevelScene {
 		go.SetActive(true);
 	}
 
-	static FastSpawnObject Prefab(string name, Transform parent) {
-		GameObject go = Child(name, parent);
+	/// <summary>A pooled prefab: an asset that Instantiate copies.</summary>
+	public static FastSpawnObject Prefab(string name, System.Action<GameObject> setUp = null) {
+		GameObject go = new GameObject(name);
 		go.SetActive(false);
-		return go.AddComponent<FastSpawnObject>();
+		FastSpawnObject prefab = go.AddComponent<FastSpawnObject>();
+		if (setUp != null) setUp(go);
+		Engine.MakeAsset(go);
+		return prefab;
 	}
 
 	/// <summary>The pool with its effect prefabs, the decal atlas and the effects front.</summary>
 	static MyFastSpawn Effects() {
 		GameObject go = Scenes.Inactive("MyFastSpawn");
 		MyFastSpawn spawn = Add<MyFastSpawn>(go);
-		spawn.bloodParticle = Prefab("BloodParticle", go.transform);
-		spawn.concreteParticle = Prefab("ConcreteParticle", go.transform);
-		spawn.metalParticle = Prefab("MetalParticle", go.transform);
-		spawn.shieldParticle = Prefab("ShieldParticle", go.transform);
-		spawn.destroyedTurretParticle = Prefab("DestroyedTurretParticle", go.transform);
-		spawn.muzzleFlashParticle = Prefab("MuzzleFlash", go.transform);
-		spawn.lightFlare = Prefab("LightFlare", go.transform);
-		Add<LightController>(spawn.lightFlare.gameObject);
-		Add<Light>(spawn.lightFlare.gameObject);
+		spawn.bloodParticle = Prefab("BloodParticle");
+		spawn.concreteParticle = Prefab("ConcreteParticle");
+		spawn.metalParticle = Prefab("MetalParticle");
+		spawn.shieldParticle = Prefab("ShieldParticle");
+		spawn.destroyedTurretParticle = Prefab("DestroyedTurretParticle");
+		spawn.muzzleFlashParticle = Prefab("MuzzleFlash");
+		spawn.lightFlare = Prefab("LightFlare", flare => { Add<LightController>(flare); Add<Light>(flare); });
 		go.SetActive(true);
 		GameObject effectsObject = Scenes.Inactive("VisualEffectsSingleton");
 		VisualEffectsSingleton effects = Add<VisualEffectsSingleton>(effectsObject);
@@ -183,10 +188,8 @@ public static class LevelScene {
 	}
 
 	/// <summary>A bullet prefab: it flies and hits.</summary>
-	public static FastSpawnObject Bullet(string name, Transform parent) {
-		FastSpawnObject bullet = Prefab(name, parent);
-		Add<BulletBase>(bullet.gameObject).hitMask = ~(1 << PickupLayer | 1 << IgnoreRaycastLayer);
-		return bullet;
+	public static FastSpawnObject Bullet(string name) {
+		return Prefab(name, go => Add<BulletBase>(go).hitMask = ~(1 << PickupLayer | 1 << IgnoreRaycastLayer));
 	}
 
 	static void Sounds() {
@@ -205,6 +208,13 @@ public static class LevelScene {
 	public static PlayerWeapon Weapon(string name, Transform parent, Vector3 position, FastSpawnObject bullet, bool hand, bool lying) {
 		GameObject go = Scenes.Inactive(name, parent);
 		go.transform.position = position;
+		PlayerWeapon weapon = WeaponParts(go, bullet, lying, hand);
+		go.SetActive(true);
+		return weapon;
+	}
+
+	public static PlayerWeapon WeaponParts(GameObject go, FastSpawnObject bullet, bool lying, bool hand = false) {
+		string name = go.name;
 		go.layer = PickupLayer;
 		BoxCollider pickup = Add<BoxCollider>(go);
 		pickup.isTrigger = true;
@@ -246,7 +256,6 @@ public static class LevelScene {
 			weapon.handBullet.isHandBullet = true;
 			weapon.handBullet.stats = new BulletStats { damage = 50 };
 		}
-		go.SetActive(true);
 		return weapon;
 	}
 
@@ -286,7 +295,8 @@ public static class LevelScene {
 		animations.walking.walk = "walk";
 		animations.walking.run = "run";
 		animations.walking.jump = "jump";
-		Clips(player, Clip("idle", 1f), Clip("walk", 1f), Clip("run", 1f), Clip("jump", 0.5f));
+		Clips(player, Clip("idle", 1f), Clip("walk", 1f, 0.25f, "playFootstepSound", 0.75f, "playFootstepSound"), Clip("run", 0.6f, 0.15f, "playFootstepSound", 0.45f, "playFootstepSound"), Clip("jump", 0.5f));
+		Add<Footsteps>(player);
 		CollisionHandler collisions = Add<CollisionHandler>(player);
 		collisions.moveController = movement;
 		collisions.groundMask = 1 << GroundLayer;
@@ -300,7 +310,7 @@ public static class LevelScene {
 		weapons.soundEmitter = emitter;
 		weapons.weaponMount = Child("WeaponMount", player.transform, new Vector3(0.3f, 0.5f, 0.5f)).transform;
 		weapons.inventory.handWeapon = Weapon("HandWeapon", player.transform, player.transform.position, null, true, false);
-		weapons.inventory.currentWeapon = Weapon("Gun", weapons.weaponMount, weapons.weaponMount.position, Bullet("PlayerBullet", pool), false, false);
+		weapons.inventory.currentWeapon = Weapon("Gun", weapons.weaponMount, weapons.weaponMount.position, Bullet("PlayerBullet"), false, false);
 		player.SetActive(true);
 		return player;
 	}
@@ -419,50 +429,219 @@ public static class LevelScene {
 	}
 }
 
-/// <summary>Level 2: a kill objective, a shooting enemy and a second one, and a weapon lying to be picked up.</summary>
+/// <summary>Level 2: a kill objective, a shooting enemy and a second one, a weapon lying to be picked up; an activator
+/// trigger that starts a spawner and a turret in its silo, an enemy walking a path, doors between two sound areas, a
+/// scripted trigger that changes an enemy, and footsteps.</summary>
 public static class LevelTwo {
 	public static void Build(MyFastSpawn spawn, GameObject player) {
-		LevelScene.Weapon("LyingGun", null, new Vector3(2f, 0.5f, -6f), LevelScene.Bullet("LyingGunBullet", spawn.transform), false, true).weaponID = PlayerWeapon.PlayerWeapons.LaserRifle;
-		FastSpawnObject gun = EnemyGun(spawn.transform);
-		Enemy("Enemy1", new Vector3(0f, 1f, 10f), gun);
-		Enemy("Enemy2", new Vector3(8f, 1f, 12f), null);
+		LevelScene.Weapon("LyingGun", null, new Vector3(2f, 0.5f, -6f), LevelScene.Bullet("LyingGunBullet"), false, true).weaponID = PlayerWeapon.PlayerWeapons.LaserRifle;
+		FastSpawnObject gun = EnemyGun("EnemyGun");
+		NPCController npcs = NPCController.Instance;
+		npcs.laser = gun;
+		npcs.playerLaser = LevelScene.Prefab("DroppedLaser", go => LevelScene.WeaponParts(go, null, true));
+		npcs.whiteMaterial = new Material { name = "White" };
+		npcs.whiteDeadMaterial = new Material { name = "WhiteDead" };
+		NPC_AI shooter = Enemy("Enemy1", new Vector3(0f, 1f, 10f), gun, true);
+		shooter.combatAI.weaponLeftAfterDeath.weaponThorwAwayFastPrefab = npcs.playerLaser;
+		shooter.combatAI.weaponLeftAfterDeath.leaveWeaponProbability = 1f;
+		shooter.combatAI.weaponLeftAfterDeath.ammoToLeave = 2;
+		shooter.gameObject.SetActive(true);
+		Enemy("Enemy2", new Vector3(8f, 1f, 12f), null, false);
+		Walker(spawn);
+		Spawner();
+		Doors();
+		ScriptedTrigger();
 	}
 
+	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+
 	/// <summary>The enemies' weapon: it fires at once, with no ammo to run out of.</summary>
-	static FastSpawnObject EnemyGun(Transform pool) {
-		GameObject go = new GameObject("EnemyGunPrefab");
-		go.SetActive(false);
-		go.transform.parent = pool;
-		FastSpawnObject prefab = go.AddComponent<FastSpawnObject>();
-		EnemyWeapon weapon = go.AddComponent<EnemyWeapon>();
-		weapon.infiniteAmmo = true;
-		weapon.weaponStats.weaponPower = 40f;
-		weapon.weaponStats.soundRange = 15f;
-		weapon.weaponStats.useFlare = false;
-		GameObject barrel = new GameObject("EnemyGunBarrel");
-		barrel.transform.parent = go.transform;
-		barrel.transform.localPosition = new Vector3(0f, 0f, 0.6f);
-		weapon.weaponComponents.Barrels = new[] { barrel.transform };
-		weapon.weaponComponents.Bullet = LevelScene.Bullet("EnemyBullet", pool);
-		weapon.weaponComponents.bulletStats = new BulletStats { damage = 10 };
-		return prefab;
+	static FastSpawnObject EnemyGun(string name) {
+		FastSpawnObject bullet = LevelScene.Bullet(name + "Bullet");
+		return LevelScene.Prefab(name, go => {
+			go.AddComponent<Animation>();
+			EnemyWeapon weapon = go.AddComponent<EnemyWeapon>();
+			weapon.infiniteAmmo = true;
+			weapon.weaponStats.weaponPower = 40f;
+			weapon.weaponStats.soundRange = 15f;
+			weapon.weaponStats.useFlare = false;
+			weapon.weaponComponents.Barrels = new[] { Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)) };
+			weapon.weaponComponents.Bullet = bullet;
+			weapon.weaponComponents.bulletStats = new BulletStats { damage = 10 };
+		});
+	}
+
+	/// <summary>An enemy walking a path of three points until it notices the player.</summary>
+	static void Walker(MyFastSpawn spawn) {
+		GameObject pathObject = Scenes.Inactive("WalkerPath");
+		FakeTweenPath path = Add<FakeTweenPath>(pathObject);
+		path.tweenPoints = new List<Transform> { Child("PathPoint1", pathObject.transform, new Vector3(-20f, 1f, 20f)), Child("PathPoint2", pathObject.transform, new Vector3(-10f, 1f, 20f)), Child("PathPoint3", pathObject.transform, new Vector3(-10f, 1f, 25f)) };
+		path.loop = true;
+		pathObject.SetActive(true);
+		NPC_AI walker = Enemy("Walker", new Vector3(-20f, 1f, 20f), null, true);
+		walker.state = NPC_AI.AiState.Tween;
+		walker.tweenStats.fakePath = path;
+		walker.tweenStats.speed = 2f;
+		walker.tweenStats.turnSpeed = 4f;
+		walker.tweenStats.animationData.STATE_ANIMATION_NAME = "chase";
+		walker.gameObject.SetActive(true);
+	}
+
+	/// <summary>A trigger in front of the player's start that starts a spawner with two spawn points and a turret
+	/// that rises from its silo.</summary>
+	static void Spawner() {
+		FastSpawnObject enemy = LevelScene.Prefab("SpawnedEnemy", go => EnemyParts(go, null));
+		GameObject spawnerObject = Scenes.Inactive("Spawner");
+		NPCSpawner spawner = Add<NPCSpawner>(spawnerObject);
+		spawner.isRegularSpawner = true;
+		spawner.maxEnemiesOnTheScene = 5;
+		spawner.maxEnemiesToSpawn = 2;
+		spawner.timeBetweenSpawnTries = 0.2f;
+		spawner.minTimeBetweenSpawns = spawner.maxTimeBetweenSpawn = 0.5f;
+		spawner.spawnPoints = new List<NPCSpawnPoint> { SpawnPoint("SpawnPoint1", new Vector3(-12f, 1f, 0f)), SpawnPoint("SpawnPoint2", new Vector3(12f, 1f, 0f)) };
+		NPCSpawnData data = new NPCSpawnData { usePreset = true, enemiesLeftOfThisType = 3 };
+		data.predefinedNPC = new NPCSpawnPreset { type = NPCSpawnPreset.Type.White, weaponType = NPCSpawnPreset.Weapon.Laser, leaveWeaponProbability = 1f, leaveWeaponAmmo = 2 };
+		data.spawnObject = new NPCSpawnObject { npcFastSpawnPrefab = enemy, state = NPC_AI.AiState.Chase, weaponLeftAfterDeath = new StuffLeftBehind(), statesToOverride = new List<NPCStateOverrideData>() };
+		spawner.npcObjects = new List<NPCSpawnData> { data };
+		spawnerObject.SetActive(true);
+
+		BoxCollider box = LevelScene.Box("ActivatorTrigger", new Vector3(0f, 1f, -3f), new Vector3(20f, 4f, 1f), LevelScene.IgnoreRaycastLayer);
+		box.isTrigger = true;
+		box.gameObject.SetActive(false);
+		NPCActivatorTrigger trigger = Add<NPCActivatorTrigger>(box.gameObject);
+		trigger.isTagRequired = true;
+		trigger.spawnersToActivate = new List<NPCSpawner> { spawner };
+		trigger.turretsToActivate = new List<TowerController> { Turret() };
+		box.gameObject.SetActive(true);
+	}
+
+	static NPCSpawnPoint SpawnPoint(string name, Vector3 position) {
+		BoxCollider box = LevelScene.Box(name, position, new Vector3(2f, 2f, 2f), LevelScene.IgnoreRaycastLayer);
+		box.isTrigger = true;
+		box.gameObject.SetActive(false);
+		NPCSpawnPoint point = Add<NPCSpawnPoint>(box.gameObject);
+		point.spawnPosition = box.transform;
+		point.useEffect = true;
+		point.spawnEffect = Add<SpawnEffectController>(box.gameObject);
+		point.spawnEffect.effect = new GameObject(name + "Effect");
+		point.spawnEffect.effect.SetActive(false);
+		point.spawnSound.clips = new List<AudioClip> { new AudioClip("spawn", 1f) };
+		point.layersThatDisableSpawnPoint = 1 << LevelScene.EnemyLayer;
+		box.gameObject.SetActive(true);
+		return point;
+	}
+
+	/// <summary>A turret that rises from its silo, turns, sees and shoots.</summary>
+	static TowerController Turret() {
+		GameObject siloObject = Scenes.Inactive("Silo");
+		siloObject.transform.position = new Vector3(-6f, 0f, 4f);
+		Silo silo = Add<Silo>(siloObject);
+		Animation lift = Add<Animation>(siloObject);
+		lift.playAutomatically = false;
+		lift.AddClip(LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint"), "open");
+		siloObject.SetActive(true);
+
+		GameObject go = Scenes.Inactive("Turret", siloObject.transform);
+		go.layer = LevelScene.EnemyLayer;
+		go.transform.localPosition = new Vector3(0f, 1f, 0f);
+		BoxCollider body = Add<BoxCollider>(go);
+		body.size = new Vector3(1f, 1f, 1f);
+		TowerController turret = Add<TowerController>(go);
+		turret.silo = silo;
+		turret.startLife = 30;
+		turret.countToKillTotal = true;
+		Transform horizontal = Child("TurretYaw", go.transform, Vector3.zero);
+		Transform vertical = Child("TurretPitch", horizontal, new Vector3(0f, 0.3f, 0f));
+		turret.horizontalTransform = horizontal;
+		turret.verticalTransform = vertical;
+		turret.weaponPrefabs = new List<TowerController.WeaponSpawnPoint> { new TowerController.WeaponSpawnPoint { weaponPrefab = EnemyGun("TurretGun").gameObject, weaponParent = vertical, isMain = true } };
+		turret.soundParameters.rotationAudioSourceX = Add<AudioSource>(go);
+		turret.shootingParameters.minTimeBetweenShots = turret.shootingParameters.maxTimeBetweenShots = 0.5f;
+		turret.rotationParameters.rotationXspeed = turret.rotationParameters.rotationYspeed = 200f;
+		Eyes eyes = Add<Eyes>(vertical.gameObject);
+		eyes.sightMask = 1 << LevelScene.GroundLayer | 1 << LevelScene.PlayerLayer;
+		eyes.targetMask = 1 << LevelScene.PlayerLayer;
+		eyes.sight = 30f;
+		eyes.visibilityAngle = 360f;
+		turret.eyes = eyes;
+		Add<SoundSpreadEmitter>(go);
+		SoundSpreadDetector ears = Add<SoundSpreadDetector>(go);
+		ears.towerController = turret;
+		ears.range = 30f;
+		go.SetActive(true);
+		return turret;
+	}
+
+	/// <summary>Doors in a wall that splits a side room's sound area from the main one.</summary>
+	static void Doors() {
+		SoundSpreadArea side = LevelScene.SoundArea("SideRoomArea", new Vector3(20f, 2f, -20f), new Vector3(8f, 4f, 8f));
+		GameObject go = Scenes.Inactive("DoorTrigger");
+		go.layer = LevelScene.IgnoreRaycastLayer;
+		go.transform.position = new Vector3(15f, 1f, -20f);
+		BoxCollider box = Add<BoxCollider>(go);
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 3f, 4f);
+		DoorAnimationScript doors = Add<DoorAnimationScript>(go);
+		doors.activeMask = 1 << LevelScene.PlayerLayer | 1 << LevelScene.EnemyLayer;
+		doors.soundEmittingMask = 1 << LevelScene.PlayerLayer;
+		doors.closeAfterExitTime = 1f;
+		doors.areaToMerge1 = GameObject.Find("SoundArea") != null ? GameObject.Find("SoundArea").GetComponent<SoundSpreadArea>() : null;
+		doors.areaToMerge2 = side;
+		Add<SoundSpreadEmitter>(go);
+		GameObject wing = new GameObject("DoorWing");
+		wing.transform.parent = go.transform;
+		DoorMovable door = Add<DoorMovable>(wing);
+		door.openClip = "doorOpen";
+		door.closeClip = "doorClose";
+		Animation clips = Add<Animation>(wing);
+		clips.playAutomatically = false;
+		clips.AddClip(LevelScene.Clip("doorOpen", 0.5f, 0.5f, "doorsOpened"), "doorOpen");
+		clips.AddClip(LevelScene.Clip("doorClose", 0.5f, 0.5f, "doorsClosed"), "doorClose");
+		doors.doors = new List<DoorMovable> { door };
+		go.SetActive(true);
+	}
+
+	/// <summary>A trigger by the side room that sets the walker on the player: ChangeStateParams gives its normal
+	/// state new parameters and switches it to chase.</summary>
+	static void ScriptedTrigger() {
+		BoxCollider box = LevelScene.Box("ScriptedTrigger", new Vector3(-15f, 1f, -15f), new Vector3(4f, 3f, 4f), LevelScene.IgnoreRaycastLayer);
+		box.isTrigger = true;
+		box.gameObject.SetActive(false);
+		CustomTrigger trigger = Add<CustomTrigger>(box.gameObject);
+		trigger.isTagRequired = true;
+		ChangeStateParams change = Add<ChangeStateParams>(box.gameObject);
+		change.aiToChange = GameObject.Find("Walker").GetComponent<NPC_AI>();
+		change.stateToModify = NPC_AI.AiState.Normal;
+		change.stateToSwitchTo = NPC_AI.AiState.Chase;
+		change.newStateParams.speed = 4f;
+		change.newStateParams.turnSpeed = 6f;
+		change.newStateParams.animationData.STATE_ANIMATION_NAME = "chase";
+		trigger.callObject = box.gameObject;
+		trigger.methodName = "changeStateParams";
+		box.gameObject.SetActive(true);
 	}
 
 	/// <summary>An enemy that stands until it sees or hears the player, then chases in combat mode, shooting when
 	/// it has a weapon; it fades when it dies.</summary>
-	public static NPC_AI Enemy(string name, Vector3 position, FastSpawnObject gun) {
+	public static NPC_AI Enemy(string name, Vector3 position, FastSpawnObject gun, bool leaveInactive) {
 		GameObject go = Scenes.Inactive(name);
-		go.layer = LevelScene.EnemyLayer;
 		go.transform.position = position;
 		go.transform.rotation = Quaternion.LookRotation(Vector3.back);
+		NPC_AI ai = EnemyParts(go, gun);
+		if (!leaveInactive) go.SetActive(true);
+		return ai;
+	}
+
+	/// <summary>The parts of an enemy, on an object that is not awake yet.</summary>
+	static NPC_AI EnemyParts(GameObject go, FastSpawnObject gun) {
+		go.layer = LevelScene.EnemyLayer;
 		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
 		CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
 		capsule.radius = 0.4f;
 		capsule.height = 2f;
-		LevelScene.Clip("idle", 1f);
 		Animation clips = go.AddComponent<Animation>();
 		clips.playAutomatically = false;
-		foreach (AnimationClip clip in new[] { LevelScene.Clip("idle", 1f), LevelScene.Clip("chase", 1f), LevelScene.Clip("death", 1f, 1f, "startDeathProcess") }) clips.AddClip(clip, clip.name);
+		foreach (AnimationClip clip in new[] { LevelScene.Clip("idle", 1f), LevelScene.Clip("chase", 1f, 0.5f, "playClapSound"), LevelScene.Clip("death", 1f, 1f, "startDeathProcess") }) clips.AddClip(clip, clip.name);
 		SkinnedMeshRenderer body = go.AddComponent<SkinnedMeshRenderer>();
 		body.sharedMaterial = new Material { name = "EnemyBody" };
 
@@ -504,14 +683,15 @@ public static class LevelTwo {
 		combat.modifyTargetbyLead = false;
 		ai.combatAI = combat;
 		NPCDeath death = go.AddComponent<NPCDeath>();
-		death.renderers = new System.Collections.Generic.List<Renderer> { body };
+		death.renderers = new List<Renderer> { body };
 		death.deathMaterial = new Material { name = "EnemyDeath" };
 		death.deathMaterial.SetFloat("_Alphacutoff", 1f);
 		go.AddComponent<SoundSpreadEmitter>();
 		SoundSpreadDetector ears = go.AddComponent<SoundSpreadDetector>();
 		ears.AI = ai;
 		ears.range = 30f;
-		go.SetActive(true);
+		NPCAnimationSound sounds = go.AddComponent<NPCAnimationSound>();
+		sounds.clapSound.clips = new List<AudioClip> { new AudioClip("clap", 0.5f) };
 		return ai;
 	}
 

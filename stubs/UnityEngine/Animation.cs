@@ -121,7 +121,7 @@ namespace UnityEngine {
 		internal static void StepAll(float dt) {
 			all.RemoveAll(a => a.destroyed);
 			foreach (Animation a in all.ToArray()) {
-				if (a.go == null || !a.enabled || !a.go.activeInHierarchy) continue;
+				if (a.go == null || a.go.isAsset || !a.enabled || !a.go.activeInHierarchy) continue;
 				if (!a.autoPlayed) { a.autoPlayed = true; if (a.playAutomatically && a.defaultClip != null && !a.isPlaying) a.Play(); }
 				foreach (AnimationState s in new List<AnimationState>(a.States.Values)) if (s.playing) a.Advance(s, dt);
 			}

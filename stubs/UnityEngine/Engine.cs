@@ -52,6 +52,18 @@ namespace UnityEngine {
 			Physics.Reset();
 		}
 
+		/// <summary>Turns an inactive object set up by the host into an asset, as a prefab is: it is not in the scene
+		/// (no messages, not found), counts as active, and Instantiate makes live copies of it.</summary>
+		public static GameObject MakeAsset(GameObject go) {
+			foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) {
+				objects.Remove(t.gameObject);
+				t.gameObject.isAsset = true;
+				foreach (Component c in t.gameObject.components) if (c is MonoBehaviour) behaviours.Remove((MonoBehaviour)c);
+			}
+			go.MarkAsset();
+			return go;
+		}
+
 		public static GameObject[] AllObjects() { return objects.FindAll(o => !o.destroyed).ToArray(); }
 
 		/// <summary>Runs frames for the given real time.</summary>

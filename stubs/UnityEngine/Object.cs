@@ -84,6 +84,8 @@ namespace UnityEngine {
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
 		public bool CompareTag(string t) { return tag == t; }
+		internal bool isAsset;
+		internal void MarkAsset() { selfActive = true; }
 
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type, true); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

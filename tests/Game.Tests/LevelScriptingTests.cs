@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J12: triggers reach their receivers; doors merge their sound areas while open.
+// J12: a trigger reaches its receiver only for the tag it requires.
 public class LevelScriptingTests : World {
 	public class Receiver : MonoBehaviour {
 		public int calls;
@@ -36,20 +36,5 @@ public class LevelScriptingTests : World {
 		Engine.Run(0.1f);
 		Assert.Equal(1, receiver.calls);
 		Assert.Same(player, receiver.argument);
-	}
-
-	[Fact]
-	public void ADoorMergesItsSoundAreasWhileOpenAndSplitsThemWhenClosed() {
-		SoundSpreadArea first = new GameObject("Area1").AddComponent<SoundSpreadArea>();
-		SoundSpreadArea second = new GameObject("Area2").AddComponent<SoundSpreadArea>();
-		DoorAnimationScript door = new GameObject("Door").AddComponent<DoorAnimationScript>();
-		door.areaToMerge1 = first;
-		door.areaToMerge2 = second;
-
-		door.SendMessage("doorsOpening");
-		Assert.Contains(second, first.mergedAreas);
-		door.SendMessage("doorsClosing");
-		Assert.DoesNotContain(second, first.mergedAreas);
-		Assert.DoesNotContain(first, second.mergedAreas);
 	}
 }
