@@ -113,6 +113,7 @@ public static class LevelScene {
 		SoundArea("SoundArea", Vector3.zero, new Vector3(58f, 6f, 58f));
 		if (number == 1) Tutorial(spawn);
 		if (number == 2) LevelTwo.Build(spawn, player);
+		if (number == 3) LevelThree.Build(cinematic);
 		gameflowObject.SetActive(true);
 	}
 
@@ -456,7 +457,7 @@ public static class LevelTwo {
 	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
 	/// <summary>The enemies' weapon: it fires at once, with no ammo to run out of.</summary>
-	static FastSpawnObject EnemyGun(string name) {
+	public static FastSpawnObject EnemyGun(string name) {
 		FastSpawnObject bullet = LevelScene.Bullet(name + "Bullet");
 		return LevelScene.Prefab(name, go => {
 			go.AddComponent<Animation>();
@@ -633,7 +634,7 @@ public static class LevelTwo {
 	}
 
 	/// <summary>The parts of an enemy, on an object that is not awake yet.</summary>
-	static NPC_AI EnemyParts(GameObject go, FastSpawnObject gun) {
+	public static NPC_AI EnemyParts(GameObject go, FastSpawnObject gun) {
 		go.layer = LevelScene.EnemyLayer;
 		go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
 		CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
@@ -695,10 +696,98 @@ public static class LevelTwo {
 		return ai;
 	}
 
-	static Transform Child(string name, Transform parent, Vector3 localPosition) {
+	public static Transform Child(string name, Transform parent, Vector3 localPosition) {
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.localPosition = localPosition;
 		return go.transform;
+	}
+}
+
+/// <summary>Level 3, the last: the boss. A trigger opens its silo; the boss rises with the intro cinematic, its life
+/// bar and shield on the HUD, its life from the backend's value; its gun turret starts shooting when the intro says
+/// so; its death completes the level.</summary>
+public static class LevelThree {
+	public static void Build(CinematicContrroller cinematic) {
+		GameObject siloObject = Scenes.Inactive("BossSilo");
+		siloObject.transform.position = new Vector3(0f, 0f, 12f);
+		Silo silo = siloObject.AddComponent<Silo>();
+		Animation lift = siloObject.AddComponent<Animation>();
+		lift.playAutomatically = false;
+		lift.AddClip(LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint"), "open");
+
+		BossLifeDisplayer lifeBar = LifeBar();
+		GameObject boss = Scenes.Inactive("Boss");
+		boss.transform.parent = siloObject.transform;
+		boss.transform.localPosition = new Vector3(0f, 1f, 0f);
+		boss.transform.rotation = Quaternion.LookRotation(Vector3.back);
+		NPC_AI ai = LevelTwo.EnemyParts(boss, null);
+		ai.BOSS = true;
+		ai.state = NPC_AI.AiState.Normal;
+		boss.AddComponent<ChickenLifeSetter>();
+		NPCCombatStats stats = boss.GetComponent<NPCCombatStats>();
+		stats.lifeDisplayer = lifeBar;
+		NPCCombatAI combat = boss.GetComponent<NPCCombatAI>();
+		combat.shield.shieldEnabled = true;
+		combat.shield.shield = boss.AddComponent<ShieldController>();
+		combat.shield.shield.shieldObject = LevelTwo.Child("BossShield", boss.transform, Vector3.zero).gameObject;
+		combat.shield.shield.shieldObject.SetActive(false);
+		combat.shield.minTimeToActivate = 1f;
+		combat.shield.minBaseShieldTime = combat.shield.maxBaseShieldTime = 2f;
+		combat.shield.extraTimeForLifeLost = 0f;
+		TowerController gun = BossGun(boss.transform);
+		combat.turrets = new List<TowerController> { gun };
+		IntroChickenController intro = cinematic.bossChickenAnimation.gameObject.AddComponent<IntroChickenController>();
+		intro.towerController = gun;
+		cinematic.bossChickenAnimation.RemoveClip("BossChickenIntro");
+		cinematic.bossChickenAnimation.AddClip(LevelScene.Clip("BossChickenIntro", 3f, 2.5f, "enableShooting"), "BossChickenIntro");
+		boss.SetActive(true);
+		silo.objectsToCallOnOpen = new List<EventReceiverData> {
+			new EventReceiverData { receiver = cinematic.gameObject, method = "showBossChickenIntro" },
+			new EventReceiverData { receiver = lifeBar.gameObject, method = "showProgessBar" },
+		};
+		siloObject.SetActive(true);
+
+		GameObject activatorObject = Scenes.Inactive("BossActivator");
+		activatorObject.AddComponent<BossActivator>().siloToActivate = silo;
+		activatorObject.SetActive(true);
+		BoxCollider box = LevelScene.Box("BossTrigger", new Vector3(0f, 1f, -3f), new Vector3(20f, 4f, 1f), LevelScene.IgnoreRaycastLayer);
+		box.isTrigger = true;
+		box.gameObject.SetActive(false);
+		CustomTrigger trigger = box.gameObject.AddComponent<CustomTrigger>();
+		trigger.isTagRequired = true;
+		trigger.callObject = activatorObject;
+		trigger.methodName = "activateBoss";
+		box.gameObject.SetActive(true);
+	}
+
+	/// <summary>The HUD's boss life bar with its shield sign.</summary>
+	static BossLifeDisplayer LifeBar() {
+		PanelAnimationInfo panel = Scenes.Panel("BossLifeBar");
+		panel.gameObject.SetActive(false);
+		BossLifeDisplayer lifeBar = panel.gameObject.AddComponent<BossLifeDisplayer>();
+		lifeBar.progressBar = panel.gameObject.AddComponent<UIProgressBar>();
+		lifeBar.shieldObject = new GameObject("BossLifeBarShield");
+		lifeBar.shieldObject.SetActive(false);
+		panel.gameObject.SetActive(true);
+		return lifeBar;
+	}
+
+	/// <summary>The boss's gun: a turret that holds fire until the intro enables it.</summary>
+	static TowerController BossGun(Transform boss) {
+		GameObject go = Scenes.Inactive("BossGun", boss);
+		go.transform.localPosition = new Vector3(0f, 1.2f, 0f);
+		TowerController turret = go.AddComponent<TowerController>();
+		Transform horizontal = LevelTwo.Child("BossGunYaw", go.transform, Vector3.zero);
+		Transform vertical = LevelTwo.Child("BossGunPitch", horizontal, Vector3.zero);
+		turret.horizontalTransform = horizontal;
+		turret.verticalTransform = vertical;
+		turret.weaponPrefabs = new List<TowerController.WeaponSpawnPoint> { new TowerController.WeaponSpawnPoint { weaponPrefab = LevelTwo.EnemyGun("BossGunWeapon").gameObject, weaponParent = vertical, isMain = true } };
+		turret.soundParameters.rotationAudioSourceX = go.AddComponent<AudioSource>();
+		turret.shootingParameters.attackUnarmedTarget = false;
+		turret.shootingParameters.unarmedTargetTriggersAttack = false;
+		turret.rotationParameters.rotationXspeed = turret.rotationParameters.rotationYspeed = 200f;
+		go.SetActive(true);
+		return turret;
 	}
 }
