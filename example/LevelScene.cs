@@ -56,6 +56,7 @@ public static class LevelScene {
 		Box("WallWest", new Vector3(-30f, 2f, 0f), new Vector3(1f, 4f, 60f));
 
 		Quality();
+		new GameObject("FpsCounter").AddComponent<FpsCounter>();
 		if (SoundManager.Instance.sfxGroups.Count == 0) SoundManager.Instance.sfxGroups.Add(new SFXGroup { groupName = GAMESounds.footstepsFloorGroup, clips = new List<AudioClip> { new AudioClip("step", 0.3f) } });
 		new GameObject("NPCController").AddComponent<NPCController>();
 		MyFastSpawn spawn = Effects();
@@ -367,6 +368,8 @@ public static class LevelScene {
 		joystick.receiverGameObject = touchReceiver;
 		hud.joyStick = Add<JoyStickAlphaTween>(joystickObject);
 		hud.joyStick.fadeDuration = 0.2f;
+		Add<JoyStickScale>(joystickObject);
+		Add<ManualControl>(joystickObject).Joystick = joystick;
 		joystickObject.SetActive(true);
 		hud.shootButton = Panel("ShootButton");
 		hud.pauseButton = Panel("PauseButton");

@@ -13,6 +13,9 @@ public static class Scenes {
 		Engine.RegisterScene(SceneManager.chooseLevel, ChooseLevel);
 		Engine.RegisterScene(SceneManager.settings, Settings);
 		Engine.RegisterScene(SceneManager.loading, () => new GameObject("LevelLoader").AddComponent<LevelLoader>());
+		Engine.RegisterScene("StartMenu", MainMenu);
+		Engine.RegisterScene("helpers", Helpers);
+		Engine.RegisterScene("inventory", Inventory);
 		for (int i = 0; i < LevelScenes.Length; i++) {
 			int number = i + 1;
 			Engine.RegisterScene(LevelScenes[i], () => Level(number));
@@ -71,6 +74,9 @@ public static class Scenes {
 	/// <summary>Three levels of chapter one, each unlocking the next; the first is open from the start.</summary>
 	static List<LevelData> LevelList() {
 		List<LevelData> levels = new List<LevelData>();
+		Engine.RegisterScene("StartMenu", MainMenu);
+		Engine.RegisterScene("helpers", Helpers);
+		Engine.RegisterScene("inventory", Inventory);
 		for (int i = 0; i < LevelScenes.Length; i++) {
 			LevelData data = new LevelData {
 				displayName = "Level " + (i + 1), sceneName = LevelScenes[i], unlockedByDefault = i == 0,
@@ -82,6 +88,52 @@ public static class Scenes {
 			levels.Add(data);
 		}
 		return levels;
+	}
+
+	/// <summary>The small helpers that no level holds: a spinning world map, a billboard facing the camera, an
+	/// animation test and the exit button.</summary>
+	static void Helpers() {
+		GameObject cameraObject = new GameObject("HelpersCamera");
+		cameraObject.tag = "MainCamera";
+		cameraObject.AddComponent<Camera>();
+		cameraObject.transform.position = new Vector3(0f, 5f, -10f);
+		Add<Worldmap>("Worldmap");
+		Add<BillboardLaub>("Billboard").transform.position = new Vector3(3f, 0f, 0f);
+		GameObject test = Inactive("AnimationTest");
+		Animation clips = test.AddComponent<Animation>();
+		clips.playAutomatically = false;
+		clips.AddClip(new AnimationClip("wave", 1f), "wave");
+		test.AddComponent<AnimationTest>();
+		test.SetActive(true);
+		Add<ExitButton>("ExitButton");
+	}
+
+	/// <summary>NGUI's inventory sample: an item database, equipment with its items equipped at start, a button that
+	/// equips a random item, an equipment slot and a storage slot.</summary>
+	static void Inventory() {
+		InvDatabase database = Add<InvDatabase>("ItemDatabase");
+		string[] names = { "Sword", "Shield", "Armor", "Boots" };
+		InvBaseItem.Slot[] slots = { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Shield, InvBaseItem.Slot.Body, InvBaseItem.Slot.Boots };
+		for (int i = 0; i < names.Length; i++) database.items.Add(new InvBaseItem { id16 = i + 1, name = names[i], slot = slots[i], iconName = names[i] + "Icon", minItemLevel = 1, maxItemLevel = 10 });
+		GameObject equipment = Inactive("Equipment");
+		InvEquipment equip = equipment.AddComponent<InvEquipment>();
+		equipment.AddComponent<EquipItems>().itemIDs = new[] { 1, 2 };
+		equipment.SetActive(true);
+		Add<EquipRandomItem>("RandomItemButton").equipment = equip;
+		GameObject weaponSlot = Inactive("WeaponSlot");
+		UIEquipmentSlot slot = weaponSlot.AddComponent<UIEquipmentSlot>();
+		slot.equipment = equip;
+		slot.slot = InvBaseItem.Slot.Weapon;
+		slot.icon = weaponSlot.AddComponent<UISprite>();
+		slot.label = weaponSlot.AddComponent<UILabel>();
+		weaponSlot.SetActive(true);
+		UIItemStorage storage = Add<UIItemStorage>("Storage");
+		GameObject storageSlot = Inactive("StorageSlot0");
+		UIStorageSlot stored = storageSlot.AddComponent<UIStorageSlot>();
+		stored.storage = storage;
+		stored.slot = 0;
+		stored.label = storageSlot.AddComponent<UILabel>();
+		storageSlot.SetActive(true);
 	}
 
 	/// <summary>A level scene.</summary>
@@ -119,6 +171,9 @@ public static class Scenes {
 		ChooseLevelController chooser = go.AddComponent<ChooseLevelController>();
 		chooser.levelLockedPopup = Popup("LevelLockedPopup", 10);
 		chooser.levelEntries = new LevelGUIComponents[LevelScenes.Length];
+		Engine.RegisterScene("StartMenu", MainMenu);
+		Engine.RegisterScene("helpers", Helpers);
+		Engine.RegisterScene("inventory", Inventory);
 		for (int i = 0; i < LevelScenes.Length; i++) {
 			LevelGUIComponents entry = Add<LevelGUIComponents>("Level" + (i + 1) + "Entry");
 			entry.levelParams = Params(i + 1);
