@@ -299,6 +299,9 @@ public static class LevelScene {
 		animations.walking.jump = "jump";
 		Clips(player, Clip("idle", 1f), Clip("walk", 1f, 0.25f, "playFootstepSound", 0.75f, "playFootstepSound"), Clip("run", 0.6f, 0.15f, "playFootstepSound", 0.45f, "playFootstepSound"), Clip("jump", 0.5f));
 		Add<Footsteps>(player);
+		GameObject shadow = Child("BlobShadow", player.transform, new Vector3(0f, -0.9f, 0f));
+		Add<Projector>(shadow);
+		Add<BlobShadowQuality>(shadow);
 		CollisionHandler collisions = Add<CollisionHandler>(player);
 		collisions.moveController = movement;
 		collisions.groundMask = 1 << GroundLayer;

@@ -117,5 +117,34 @@ public class MenuTests : World {
 		Restart();
 		ToMainMenu();
 		Assert.Equal(0, PrefsKeysMain.getQuality(-1));
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+	}
+
+	[Fact]
+	public void ALevelAppliesTheQualityToFogSkyCameraDistancesCullingAndShadows() {
+		PlayLevel(1);
+		Assert.Equal(1, QualityController.Instance.QualityLevel);
+		Assert.True(RenderSettings.fog);
+		Assert.Equal(20f, RenderSettings.fogStartDistance);
+		Assert.Equal("Sky", RenderSettings.skybox.name);
+		Camera camera = Camera.main;
+		Assert.Equal(40f, camera.farClipPlane);
+		Assert.Equal(20f, camera.layerCullDistances[LevelScene.EnemyLayer]);
+		Assert.Equal(CameraClearFlags.Skybox, camera.clearFlags);
+		Assert.True(GameObject.Find("BlobShadow").GetComponent<Projector>().enabled);
+
+		Send("GuiBindings", "mainMenuPressed");
+		Send("GuiBindings", "confirmationPopupYesPressed");
+		Send("MainMenuController", "mainMenuSettingsPressed");
+		GameObject quality = GameObject.Find("QualityControl");
+		while (quality.GetComponent<UILabel>().text != "Fastest") Send("QualityControl", "switchTextFieldValue");
+		Send("SettingsController", "exit");
+		Levels.Instance.loadLevel(new LevelParams(PrefsKeys.LevelType.FirstChapter, 1), true);
+		Engine.Run(1.5f);
+		Assert.Null(RenderSettings.skybox);
+		Assert.Equal(30f, Camera.main.farClipPlane);
+		Assert.Equal(CameraClearFlags.SolidColor, Camera.main.clearFlags);
+		Assert.False(GameObject.Find("BlobShadow").GetComponent<Projector>().enabled);
+		Assert.Equal(30, Application.targetFrameRate);
 	}
 }

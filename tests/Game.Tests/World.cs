@@ -38,8 +38,10 @@ public abstract class World : IDisposable {
 		Engine.Frame();
 	}
 
-	/// <summary>A second start of the program on the same prefs file.</summary>
+	/// <summary>A second start of the program on the same prefs file: a new process would also start with the
+	/// settings not yet applied.</summary>
 	protected void Restart() {
+		typeof(SettingsController).GetField("isInited", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Engine.Reset();
 		Scenes.RegisterAll();
 	}
