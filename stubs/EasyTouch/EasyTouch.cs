@@ -35,7 +35,6 @@ public class EasyTouch : MonoBehaviour {
 public class MovingJoystick {
 	public string joystickName;
 	public Vector2 joystickValue;
-	public Vector2 joystickAxis { get { return joystickValue; } }
 }
 
 /// <summary>On_Manual moves the stick; the move messages go to receiverGameObject.</summary>
@@ -52,7 +51,6 @@ public class EasyJoystick : MonoBehaviour {
 	bool moving;
 
 	public Vector2 JoystickTouch { get { return touch; } set { touch = value; } }
-	public Vector2 JoystickAxis { get { return touch; } }
 
 	public void On_Manual(Vector2 movement) {
 		if (!enabled) return;

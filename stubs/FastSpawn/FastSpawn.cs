@@ -11,7 +11,6 @@ namespace pmjo.FastSpawn {
 		internal FastSpawnObject prefab;
 		internal void RaiseSpawn() { if (OnSpawn != null) OnSpawn(); }
 		internal void RaiseUnspawn() { if (OnUnspawn != null) OnUnspawn(); }
-		public bool IsSpawned { get { return gameObject.activeSelf; } }
 	}
 
 	public static class FastSpawnPool {
@@ -47,6 +46,5 @@ namespace pmjo.FastSpawn {
 			pool.Add(obj);
 		}
 
-		public static int FreeCount(FastSpawnObject prefab) { List<FastSpawnObject> pool; return free.TryGetValue(prefab, out pool) ? pool.Count : 0; }
 	}
 }

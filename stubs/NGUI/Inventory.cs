@@ -25,7 +25,6 @@ public class InvGameItem {
 	InvBaseItem mBaseItem;
 	public InvGameItem(int id) { mBaseItemID = id; }
 	public InvGameItem(int id, InvBaseItem bi) { mBaseItemID = id; mBaseItem = bi; }
-	public int baseItemID { get { return mBaseItemID; } }
 	public InvBaseItem baseItem { get { if (mBaseItem == null) mBaseItem = InvDatabase.FindByID(mBaseItemID); return mBaseItem; } }
 	public string name { get { return baseItem == null ? null : quality + " " + baseItem.name; } }
 }
@@ -48,7 +47,6 @@ public class InvDatabase : MonoBehaviour {
 
 public class InvEquipment : MonoBehaviour {
 	InvGameItem[] mItems;
-	public InvGameItem[] equippedItems { get { return mItems; } }
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item) {
 		if (item != null && item.baseItem != null && item.baseItem.slot != slot) return item;
 		if (mItems == null) mItems = new InvGameItem[(int)InvBaseItem.Slot._LastDoNotUse];
@@ -61,7 +59,6 @@ public class InvEquipment : MonoBehaviour {
 		if (item == null || item.baseItem == null) return item;
 		return Replace(item.baseItem.slot, item);
 	}
-	public InvGameItem Unequip(InvBaseItem.Slot slot) { return Replace(slot, null); }
 	public InvGameItem GetItem(InvBaseItem.Slot slot) {
 		if (slot == InvBaseItem.Slot.None || mItems == null) return null;
 		return mItems[(int)slot - 1];
@@ -75,8 +72,6 @@ public abstract class UIItemSlot : MonoBehaviour {
 	static InvGameItem mDraggedItem;
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
-	/// <summary>The item carried between slots.</summary>
-	public static InvGameItem draggedItem { get { return mDraggedItem; } set { mDraggedItem = value; } }
 	void OnClick() {
 		if (mDraggedItem != null) mDraggedItem = Replace(mDraggedItem);
 		else if (observedItem != null) mDraggedItem = Replace(null);

@@ -87,13 +87,10 @@ public abstract class UITweener : MonoBehaviour {
 	int direction = 1;
 	bool started;
 
-	public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); Sample(factor, false); } }
 	public void ResetToBeginning() { started = false; factor = direction > 0 ? 0f : 1f; Sample(factor, false); }
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 	public void Play(bool forward) { direction = forward ? 1 : -1; enabled = true; }
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
 	void Update() {
 		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;

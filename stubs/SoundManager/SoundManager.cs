@@ -20,7 +20,7 @@ namespace IxreVex.Shared.SoundManager {
 		public int capAmount = 3;
 		public AudioSource musicSource;
 		public List<SFXGroup> sfxGroups = new List<SFXGroup>();
-		bool mutedSFX, mutedMusic;
+		bool mutedSFX;
 		readonly Dictionary<string, List<AudioSource>> capped = new Dictionary<string, List<AudioSource>>();
 		readonly List<AudioSource> sfxSources = new List<AudioSource>();
 
@@ -71,10 +71,6 @@ namespace IxreVex.Shared.SoundManager {
 			playing.Add(source);
 			Destroy(go, clip.length);
 		}
-		public static int CappedPlaying(string cappedID) {
-			List<AudioSource> playing;
-			return Instance.capped.TryGetValue(cappedID, out playing) ? playing.FindAll(s => s != null && s.isPlaying).Count : 0;
-		}
 		/// <summary>A random clip of the named group.</summary>
 		public static AudioClip LoadFromGroup(string groupName) {
 			SFXGroup group = Instance.sfxGroups.Find(g => g.groupName == groupName);
@@ -91,8 +87,7 @@ namespace IxreVex.Shared.SoundManager {
 		}
 		public static bool IsSFXMuted() { return Instance.mutedSFX; }
 		/// <summary>Mutes music and effects.</summary>
-		public static void Mute() { Instance.mutedMusic = true; MuteSFX(true); }
-		public static bool IsMusicMuted() { return Instance.mutedMusic; }
+		public static void Mute() { if (Instance.musicSource != null) Instance.musicSource.mute = true; MuteSFX(true); }
 		/// <summary>Stops the manager's own music source, when it has one.</summary>
 		public static void StopMusic() { if (Instance.musicSource != null) Instance.musicSource.Stop(); }
 	}

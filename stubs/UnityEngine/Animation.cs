@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	public sealed class AnimationEvent {
 		public float time;
@@ -30,7 +29,6 @@ namespace UnityEngine {
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); events.Sort((a, b) => a.time.CompareTo(b.time)); }
-		public AnimationEvent[] eventList { get { return events.ToArray(); } }
 	}
 
 	public class AnimationState {
@@ -73,7 +71,6 @@ namespace UnityEngine {
 		public AnimationClip clip { get { return defaultClip; } set { defaultClip = value; } }
 		public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
-		public int GetClipCount() { return States.Count; }
 
 		public void AddClip(AnimationClip clip, string newName) {
 			if (clip == null) return;
@@ -109,7 +106,6 @@ namespace UnityEngine {
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation) { Play(animation); }
 		public void Stop() { foreach (AnimationState s in States.Values) { s.playing = false; s.time = 0f; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
@@ -220,7 +216,6 @@ namespace UnityEngine {
 		public void PlayOneShot(AudioClip c) { Start(c); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { Start(c); }
 		public void Stop() { loopPlaying = false; playEnd = -1f; }
-		public void Pause() { Stop(); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { if (c != null) history.Add(c.name); }
 	}

@@ -141,7 +141,6 @@ namespace UnityEngine {
 			destroyQueue.RemoveAll(p => Object.IsNull(p.obj));
 			Application.loadedLevelName = name;
 			Application.loadedLevel = SceneIndex(name);
-			Time.levelLoadTime = Time.time;
 			setUp();
 			if (!sendLoaded) return;
 			foreach (MonoBehaviour mb in behaviours.ToArray()) {

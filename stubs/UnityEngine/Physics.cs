@@ -12,7 +12,6 @@ namespace UnityEngine {
 	public struct Ray {
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit {
@@ -125,7 +124,6 @@ namespace UnityEngine {
 		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public bool freezeRotation { get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; } set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; } }
 		public RigidbodyConstraints constraints;
 		public RigidbodyInterpolation interpolation;
 		public bool detectCollisions = true;
@@ -143,16 +141,11 @@ namespace UnityEngine {
 				default: velocity += force; break;
 			}
 		}
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(Vector3 torque, ForceMode mode) {
 			if (isKinematic) return;
 			angularVelocity += mode == ForceMode.Force ? torque / mass * Time.fixedDeltaTime : (mode == ForceMode.Impulse ? torque / mass : torque);
 		}
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public struct Bounds {

@@ -38,7 +38,6 @@ namespace UnityEngine {
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public Color GetColor(string property) { Color v; return colors.TryGetValue(property, out v) ? v : Color.white; }
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public bool HasProperty(string property) { return true; }
 	}
 
 	public class Renderer : Component {

@@ -23,9 +23,7 @@ namespace UnityEngine {
 			get { return scale; }
 			set { if (value < 0f) Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100."); else scale = value; }
 		}
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		internal static float levelLoadTime, fixedAccumulator;
+		internal static float fixedAccumulator;
 
 		internal static void BeginFrame(float step) {
 			frameCount++;
@@ -36,7 +34,7 @@ namespace UnityEngine {
 			time += deltaTime;
 		}
 		internal static void ResetClock() {
-			time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = levelLoadTime = fixedAccumulator = 0f;
+			time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = fixedAccumulator = 0f;
 			frameCount = 0;
 			scale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -71,9 +69,6 @@ namespace UnityEngine {
 		public static NetworkReachability internetReachability = Settings.GetEnum("UNITY_INTERNET_REACHABILITY", NetworkReachability.ReachableViaLocalAreaNetwork);
 		public static bool runInBackground;
 		public static int targetFrameRate = -1;
-		public static bool isEditor { get { return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static int levelCount { get { return Engine.SceneNames.Count; } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 		public static void LoadLevel(int index) {
 			string name = Engine.SceneName(index);
@@ -167,7 +162,6 @@ namespace UnityEngine {
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
 	}
 
 	public enum KeyCode {
@@ -194,11 +188,8 @@ namespace UnityEngine {
 		internal static void Reset() { axes.Clear(); held.Clear(); pending.Clear(); down.Clear(); }
 
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return Mathf.Sign(GetAxis(name)) * Mathf.Ceil(Mathf.Abs(GetAxis(name))); }
 		public static bool GetButton(string name) { return held.Contains(name) || down.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
-		public static bool GetKey(string name) { return GetButton(name); }
-		public static bool GetKey(KeyCode key) { return GetButton(key.ToString()); }
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
 	}
