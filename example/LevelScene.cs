@@ -233,6 +233,7 @@ public static class LevelScene {
 		weapon.weaponStats.useFlare = false;
 		weapon.weaponComponents.Barrels = new[] { Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)).transform };
 		weapon.weaponComponents.Bullet = hand ? null : bullet;
+		weapon.weaponComponents.bulletStats = new BulletStats { damage = 25 };
 		GameObject visual = Child(name + "Renderer", go.transform);
 		weapon.weaponVisuals.weaponRendererTransform = visual.transform;
 		weapon.weaponVisuals.weaponRenderer = Add<MeshRenderer>(visual);
@@ -247,7 +248,8 @@ public static class LevelScene {
 		weapon.physicalCollider.enabled = false;
 		weapon.animationSettings.shootAnimationName = "shoot";
 		weapon.animationSettings.pickUpAnimationName = "pickup";
-		weapon.animationSettings._animation = Clips(go, Clip("shoot", 0.3f, 0.05f, "fire", hand ? 0.1f : 0.3f, hand ? "activateBullet" : "shootAnimationEnded", 0.2f, hand ? "desactivateBullet" : "fire", 0.3f, "shootAnimationEnded"), Clip("pickup", 0.3f, 0.3f, "shootAnimationEnded"));
+		AnimationClip shot = hand ? Clip("shoot", 0.4f, 0.05f, "fire", 0.1f, "activateBullet", 0.3f, "desactivateBullet", 0.4f, "shootAnimationEnded") : Clip("shoot", 0.3f, 0.05f, "fire", 0.3f, "shootAnimationEnded");
+		weapon.animationSettings._animation = Clips(go, shot, Clip("pickup", 0.3f, 0.3f, "shootAnimationEnded"));
 		if (hand) {
 			BoxCollider fist = Add<BoxCollider>(Child("Fist", go.transform, new Vector3(0f, 0f, 0.8f)));
 			fist.isTrigger = true;

@@ -93,6 +93,13 @@ public class LevelTests : World {
 		Assert.True(weapons.inventory.currentWeapon.isHand);
 		Assert.Null(gun.transform.parent);
 
+		NPCCombatStats second = Find<NPCCombatStats>("Enemy2");
+		int life = second.currentLife;
+		Player.transform.position = second.transform.position + second.transform.forward * 1.2f;
+		Aim(Player, "Enemy2");
+		Shoot();
+		Assert.Equal(life - 50, second.currentLife);
+
 		Player.transform.position = GameObject.Find("LyingGun").transform.position + Vector3.up * 0.5f;
 		Engine.Run(0.3f);
 		Assert.True(Scenes.Shown(Find<Transform>("PickUpWeaponButton")));
@@ -105,6 +112,8 @@ public class LevelTests : World {
 	public void KillingTheObjectiveWinsUnlocksAndSavesTheNextLevelWhichLoadsThroughTheLoadingScene() {
 		PlayLevel(2);
 		RealTime();
+		PlayerCombatStats stats = Player.GetComponent<PlayerCombatStats>();
+		stats.maxLife = stats.currentLife = 100000;
 		foreach (string enemy in new[] { "Enemy1", "Enemy2" }) {
 			for (int i = 0; i < 20 && GameObject.Find(enemy).GetComponent<NPCCombatStats>().currentLife > 0; i++) {
 				Player.GetComponent<WeaponController>().inventory.currentWeapon.addAmmo(3);
