@@ -9,9 +9,9 @@ using IxreVex.Shared.SoundManager;
 public static class LevelScene {
 	public const int IgnoreRaycastLayer = 2, GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, PickupLayer = 11;
 
-	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
+	public static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
-	static GameObject Child(string name, Transform parent, Vector3 localPosition = default(Vector3)) {
+	public static GameObject Child(string name, Transform parent, Vector3 localPosition = default(Vector3)) {
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.localPosition = localPosition;
@@ -352,14 +352,12 @@ public static class LevelScene {
 		return cameras;
 	}
 
-	static PanelAnimationInfo Panel(string name, Transform parent = null, bool shown = false) { return Scenes.Panel(name, parent, shown); }
-
 	static void Gui(GameObject guiObject, GameObject levelGuiObject, InputController input, GameObject touchReceiver) {
 		GuiController gui = Add<GuiController>(guiObject);
 		gui.popupController = Add<PopupController>(guiObject);
 		gui.popupController.globalPopup.settingsPopup = Scenes.Popup("SettingsPopup", 5, true);
 		gui.popupController.globalPopup.rateUsPopup = Scenes.Popup("RateUsPopup", 20);
-		gui.fadePanel = Panel("FadePanel");
+		gui.fadePanel = Scenes.Panel("FadePanel");
 		gui.labelController = Add<LabelController>(guiObject);
 		LabelController.LabelAnchorTransforms anchors = gui.labelController.anchors;
 		anchors.CenterAnchor = Anchor("Center"); anchors.CenterLeftAnchor = Anchor("CenterLeft"); anchors.CenterRightAnchor = Anchor("CenterRight");
@@ -376,13 +374,13 @@ public static class LevelScene {
 		Add<JoyStickScale>(joystickObject);
 		Add<ManualControl>(joystickObject).Joystick = joystick;
 		joystickObject.SetActive(true);
-		hud.shootButton = Panel("ShootButton");
-		hud.pauseButton = Panel("PauseButton");
-		hud.pickUpWeaponButton = Panel("PickUpWeaponButton");
-		hud.timer = Panel("Timer");
-		hud.ammo = Panel("Ammo");
-		hud.crosshair = Panel("Crosshair");
-		hud.enemyRadar = Panel("EnemyRadarPanel");
+		hud.shootButton = Scenes.Panel("ShootButton");
+		hud.pauseButton = Scenes.Panel("PauseButton");
+		hud.pickUpWeaponButton = Scenes.Panel("PickUpWeaponButton");
+		hud.timer = Scenes.Panel("Timer");
+		hud.ammo = Scenes.Panel("Ammo");
+		hud.crosshair = Scenes.Panel("Crosshair");
+		hud.enemyRadar = Scenes.Panel("EnemyRadarPanel");
 		hud.TopCrosshairTriangle = Child("TopCrosshairTriangle", hud.crosshair.transform).transform;
 		hud.LeftCrosshairTriangle = Child("LeftCrosshairTriangle", hud.crosshair.transform).transform;
 		hud.RightCrosshairTriangle = Child("RightCrosshairTriangle", hud.crosshair.transform).transform;
@@ -423,13 +421,13 @@ public static class LevelScene {
 		levelGui.shakeAnimation = Clip("shake", 0.3f);
 		levelGui.guiBindings = Add<GuiBindings>(new GameObject("GuiBindings"));
 		levelGui.guiBindings.inputController = input;
-		levelGui.loadingPanel = Panel("LoadingPanel", null, true);
+		levelGui.loadingPanel = Scenes.Panel("LoadingPanel", null, true);
 	}
 
 	/// <summary>A label anchor with its display: a label on a fading panel.</summary>
 	static Transform Anchor(string name) {
 		GameObject anchor = new GameObject(name + "Anchor");
-		PanelAnimationInfo display = Panel(name + "Label", anchor.transform);
+		PanelAnimationInfo display = Scenes.Panel(name + "Label", anchor.transform);
 		display.gameObject.SetActive(false);
 		Add<UILabel>(display.gameObject);
 		display.gameObject.AddComponent<LabelDisplayController>().label = display.GetComponent<UILabel>();
@@ -462,8 +460,6 @@ public static class LevelTwo {
 		ScriptedTrigger();
 	}
 
-	static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
 	/// <summary>The enemies' weapon: it fires at once, with no ammo to run out of.</summary>
 	public static FastSpawnObject EnemyGun(string name) {
 		FastSpawnObject bullet = LevelScene.Bullet(name + "Bullet");
@@ -474,7 +470,7 @@ public static class LevelTwo {
 			weapon.weaponStats.weaponPower = 40f;
 			weapon.weaponStats.soundRange = 15f;
 			weapon.weaponStats.useFlare = false;
-			weapon.weaponComponents.Barrels = new[] { Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)) };
+			weapon.weaponComponents.Barrels = new[] { LevelScene.Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)).transform };
 			weapon.weaponComponents.Bullet = bullet;
 			weapon.weaponComponents.bulletStats = new BulletStats { damage = 10 };
 		});
@@ -483,8 +479,8 @@ public static class LevelTwo {
 	/// <summary>An enemy walking a path of three points until it notices the player.</summary>
 	static void Walker(MyFastSpawn spawn) {
 		GameObject pathObject = Scenes.Inactive("WalkerPath");
-		FakeTweenPath path = Add<FakeTweenPath>(pathObject);
-		path.tweenPoints = new List<Transform> { Child("PathPoint1", pathObject.transform, new Vector3(-20f, 1f, 20f)), Child("PathPoint2", pathObject.transform, new Vector3(-10f, 1f, 20f)), Child("PathPoint3", pathObject.transform, new Vector3(-10f, 1f, 25f)) };
+		FakeTweenPath path = LevelScene.Add<FakeTweenPath>(pathObject);
+		path.tweenPoints = new List<Transform> { LevelScene.Child("PathPoint1", pathObject.transform, new Vector3(-20f, 1f, 20f)).transform, LevelScene.Child("PathPoint2", pathObject.transform, new Vector3(-10f, 1f, 20f)).transform, LevelScene.Child("PathPoint3", pathObject.transform, new Vector3(-10f, 1f, 25f)).transform };
 		path.loop = true;
 		pathObject.SetActive(true);
 		NPC_AI walker = Enemy("Walker", new Vector3(-20f, 1f, 20f), null, true);
@@ -501,7 +497,7 @@ public static class LevelTwo {
 	static void Spawner() {
 		FastSpawnObject enemy = LevelScene.Prefab("SpawnedEnemy", go => EnemyParts(go, null));
 		GameObject spawnerObject = Scenes.Inactive("Spawner");
-		NPCSpawner spawner = Add<NPCSpawner>(spawnerObject);
+		NPCSpawner spawner = LevelScene.Add<NPCSpawner>(spawnerObject);
 		spawner.isRegularSpawner = true;
 		spawner.maxEnemiesOnTheScene = 5;
 		spawner.maxEnemiesToSpawn = 2;
@@ -517,7 +513,7 @@ public static class LevelTwo {
 		BoxCollider box = LevelScene.Box("ActivatorTrigger", new Vector3(0f, 1f, -3f), new Vector3(20f, 4f, 1f), LevelScene.IgnoreRaycastLayer);
 		box.isTrigger = true;
 		box.gameObject.SetActive(false);
-		NPCActivatorTrigger trigger = Add<NPCActivatorTrigger>(box.gameObject);
+		NPCActivatorTrigger trigger = LevelScene.Add<NPCActivatorTrigger>(box.gameObject);
 		trigger.isTagRequired = true;
 		trigger.spawnersToActivate = new List<NPCSpawner> { spawner };
 		trigger.turretsToActivate = new List<TowerController> { Turret() };
@@ -528,10 +524,10 @@ public static class LevelTwo {
 		BoxCollider box = LevelScene.Box(name, position, new Vector3(2f, 2f, 2f), LevelScene.IgnoreRaycastLayer);
 		box.isTrigger = true;
 		box.gameObject.SetActive(false);
-		NPCSpawnPoint point = Add<NPCSpawnPoint>(box.gameObject);
+		NPCSpawnPoint point = LevelScene.Add<NPCSpawnPoint>(box.gameObject);
 		point.spawnPosition = box.transform;
 		point.useEffect = true;
-		point.spawnEffect = Add<SpawnEffectController>(box.gameObject);
+		point.spawnEffect = LevelScene.Add<SpawnEffectController>(box.gameObject);
 		point.spawnEffect.effect = new GameObject(name + "Effect");
 		point.spawnEffect.effect.SetActive(false);
 		point.spawnSound.clips = new List<AudioClip> { new AudioClip("spawn", 1f) };
@@ -544,8 +540,8 @@ public static class LevelTwo {
 	static TowerController Turret() {
 		GameObject siloObject = Scenes.Inactive("Silo");
 		siloObject.transform.position = new Vector3(-6f, 0f, 4f);
-		Silo silo = Add<Silo>(siloObject);
-		Animation lift = Add<Animation>(siloObject);
+		Silo silo = LevelScene.Add<Silo>(siloObject);
+		Animation lift = LevelScene.Add<Animation>(siloObject);
 		lift.playAutomatically = false;
 		lift.AddClip(LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint"), "open");
 		siloObject.SetActive(true);
@@ -553,28 +549,28 @@ public static class LevelTwo {
 		GameObject go = Scenes.Inactive("Turret", siloObject.transform);
 		go.layer = LevelScene.EnemyLayer;
 		go.transform.localPosition = new Vector3(0f, 1f, 0f);
-		BoxCollider body = Add<BoxCollider>(go);
+		BoxCollider body = LevelScene.Add<BoxCollider>(go);
 		body.size = new Vector3(1f, 1f, 1f);
-		TowerController turret = Add<TowerController>(go);
+		TowerController turret = LevelScene.Add<TowerController>(go);
 		turret.silo = silo;
 		turret.startLife = 30;
 		turret.countToKillTotal = true;
-		Transform horizontal = Child("TurretYaw", go.transform, Vector3.zero);
-		Transform vertical = Child("TurretPitch", horizontal, new Vector3(0f, 0.3f, 0f));
+		Transform horizontal = LevelScene.Child("TurretYaw", go.transform, Vector3.zero).transform;
+		Transform vertical = LevelScene.Child("TurretPitch", horizontal, new Vector3(0f, 0.3f, 0f)).transform;
 		turret.horizontalTransform = horizontal;
 		turret.verticalTransform = vertical;
 		turret.weaponPrefabs = new List<TowerController.WeaponSpawnPoint> { new TowerController.WeaponSpawnPoint { weaponPrefab = EnemyGun("TurretGun").gameObject, weaponParent = vertical, isMain = true } };
-		turret.soundParameters.rotationAudioSourceX = Add<AudioSource>(go);
+		turret.soundParameters.rotationAudioSourceX = LevelScene.Add<AudioSource>(go);
 		turret.shootingParameters.minTimeBetweenShots = turret.shootingParameters.maxTimeBetweenShots = 0.5f;
 		turret.rotationParameters.rotationXspeed = turret.rotationParameters.rotationYspeed = 200f;
-		Eyes eyes = Add<Eyes>(vertical.gameObject);
+		Eyes eyes = LevelScene.Add<Eyes>(vertical.gameObject);
 		eyes.sightMask = 1 << LevelScene.GroundLayer | 1 << LevelScene.PlayerLayer;
 		eyes.targetMask = 1 << LevelScene.PlayerLayer;
 		eyes.sight = 30f;
 		eyes.visibilityAngle = 360f;
 		turret.eyes = eyes;
-		Add<SoundSpreadEmitter>(go);
-		SoundSpreadDetector ears = Add<SoundSpreadDetector>(go);
+		LevelScene.Add<SoundSpreadEmitter>(go);
+		SoundSpreadDetector ears = LevelScene.Add<SoundSpreadDetector>(go);
 		ears.towerController = turret;
 		ears.range = 30f;
 		go.SetActive(true);
@@ -587,22 +583,22 @@ public static class LevelTwo {
 		GameObject go = Scenes.Inactive("DoorTrigger");
 		go.layer = LevelScene.IgnoreRaycastLayer;
 		go.transform.position = new Vector3(15f, 1f, -20f);
-		BoxCollider box = Add<BoxCollider>(go);
+		BoxCollider box = LevelScene.Add<BoxCollider>(go);
 		box.isTrigger = true;
 		box.size = new Vector3(4f, 3f, 4f);
-		DoorAnimationScript doors = Add<DoorAnimationScript>(go);
+		DoorAnimationScript doors = LevelScene.Add<DoorAnimationScript>(go);
 		doors.activeMask = 1 << LevelScene.PlayerLayer | 1 << LevelScene.EnemyLayer;
 		doors.soundEmittingMask = 1 << LevelScene.PlayerLayer;
 		doors.closeAfterExitTime = 1f;
 		doors.areaToMerge1 = GameObject.Find("SoundArea") != null ? GameObject.Find("SoundArea").GetComponent<SoundSpreadArea>() : null;
 		doors.areaToMerge2 = side;
-		Add<SoundSpreadEmitter>(go);
+		LevelScene.Add<SoundSpreadEmitter>(go);
 		GameObject wing = new GameObject("DoorWing");
 		wing.transform.parent = go.transform;
-		DoorMovable door = Add<DoorMovable>(wing);
+		DoorMovable door = LevelScene.Add<DoorMovable>(wing);
 		door.openClip = "doorOpen";
 		door.closeClip = "doorClose";
-		Animation clips = Add<Animation>(wing);
+		Animation clips = LevelScene.Add<Animation>(wing);
 		clips.playAutomatically = false;
 		clips.AddClip(LevelScene.Clip("doorOpen", 0.5f, 0.5f, "doorsOpened"), "doorOpen");
 		clips.AddClip(LevelScene.Clip("doorClose", 0.5f, 0.5f, "doorsClosed"), "doorClose");
@@ -616,9 +612,9 @@ public static class LevelTwo {
 		BoxCollider box = LevelScene.Box("ScriptedTrigger", new Vector3(-15f, 1f, -15f), new Vector3(4f, 3f, 4f), LevelScene.IgnoreRaycastLayer);
 		box.isTrigger = true;
 		box.gameObject.SetActive(false);
-		CustomTrigger trigger = Add<CustomTrigger>(box.gameObject);
+		CustomTrigger trigger = LevelScene.Add<CustomTrigger>(box.gameObject);
 		trigger.isTagRequired = true;
-		ChangeStateParams change = Add<ChangeStateParams>(box.gameObject);
+		ChangeStateParams change = LevelScene.Add<ChangeStateParams>(box.gameObject);
 		change.aiToChange = GameObject.Find("Walker").GetComponent<NPC_AI>();
 		change.stateToModify = NPC_AI.AiState.Normal;
 		change.stateToSwitchTo = NPC_AI.AiState.Chase;
@@ -659,7 +655,7 @@ public static class LevelTwo {
 		ai._renderer = body;
 		ai.state = NPC_AI.AiState.Idle;
 		ai.sight = 25f;
-		ai.headTransform = Child("Head", go.transform, new Vector3(0f, 0.8f, 0f));
+		ai.headTransform = LevelScene.Child("Head", go.transform, new Vector3(0f, 0.8f, 0f)).transform;
 		ai.idleStats.animationData.STATE_ANIMATION_NAME = "idle";
 		ai.chasingStats.animationData.STATE_ANIMATION_NAME = "chase";
 		ai.chasingStats.chasingEnabled = true;
@@ -687,7 +683,7 @@ public static class LevelTwo {
 		NPCCombatAI combat = go.AddComponent<NPCCombatAI>();
 		combat.stats = stats;
 		combat.weaponFastPrefab = gun;
-		combat.weaponParent = Child("WeaponHand", go.transform, new Vector3(0.3f, 0.5f, 0.3f));
+		combat.weaponParent = LevelScene.Child("WeaponHand", go.transform, new Vector3(0.3f, 0.5f, 0.3f)).transform;
 		combat.maxAngleToShoot = 30f;
 		combat.modifyTargetbyLead = false;
 		ai.combatAI = combat;
@@ -704,12 +700,6 @@ public static class LevelTwo {
 		return ai;
 	}
 
-	public static Transform Child(string name, Transform parent, Vector3 localPosition) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		return go.transform;
-	}
 }
 
 /// <summary>Level 3, the last: the boss. A trigger opens its silo; the boss rises with the intro cinematic, its life
@@ -738,7 +728,7 @@ public static class LevelThree {
 		NPCCombatAI combat = boss.GetComponent<NPCCombatAI>();
 		combat.shield.shieldEnabled = true;
 		combat.shield.shield = boss.AddComponent<ShieldController>();
-		combat.shield.shield.shieldObject = LevelTwo.Child("BossShield", boss.transform, Vector3.zero).gameObject;
+		combat.shield.shield.shieldObject = LevelScene.Child("BossShield", boss.transform, Vector3.zero).transform.gameObject;
 		combat.shield.shield.shieldObject.SetActive(false);
 		combat.shield.minTimeToActivate = 1f;
 		combat.shield.minBaseShieldTime = combat.shield.maxBaseShieldTime = 2f;
@@ -786,8 +776,8 @@ public static class LevelThree {
 		GameObject go = Scenes.Inactive("BossGun", boss);
 		go.transform.localPosition = new Vector3(0f, 1.2f, 0f);
 		TowerController turret = go.AddComponent<TowerController>();
-		Transform horizontal = LevelTwo.Child("BossGunYaw", go.transform, Vector3.zero);
-		Transform vertical = LevelTwo.Child("BossGunPitch", horizontal, Vector3.zero);
+		Transform horizontal = LevelScene.Child("BossGunYaw", go.transform, Vector3.zero).transform;
+		Transform vertical = LevelScene.Child("BossGunPitch", horizontal, Vector3.zero).transform;
 		turret.horizontalTransform = horizontal;
 		turret.verticalTransform = vertical;
 		turret.weaponPrefabs = new List<TowerController.WeaponSpawnPoint> { new TowerController.WeaponSpawnPoint { weaponPrefab = LevelTwo.EnemyGun("BossGunWeapon").gameObject, weaponParent = vertical, isMain = true } };

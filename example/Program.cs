@@ -118,8 +118,9 @@ public static class Host {
 		Component c = go == null ? null : go.GetComponent(component);
 		if (c == null) { Console.WriteLine("[Host] no " + component + " on " + objectName); return; }
 		PropertyInfo p = c.GetType().GetProperty(member);
+		FieldInfo f = p == null ? c.GetType().GetField(member) : null;
 		if (p != null) p.SetValue(c, Convert(value, p.PropertyType));
-		else c.GetType().GetField(member).SetValue(c, Convert(value, c.GetType().GetField(member).FieldType));
+		else f.SetValue(c, Convert(value, f.FieldType));
 	}
 
 	static object Convert(string arg, Type type) {

@@ -157,9 +157,9 @@ namespace UnityEngine {
 			foreach (Component c in go.components.ToArray()) {
 				if (!(c is MonoBehaviour) || c.destroyed) continue;
 				object arg = null;
-				MethodInfo m = FindEventMethod(c.GetType(), e.functionName);
-				if (m == null) continue;
-				ParameterInfo[] ps = m.GetParameters();
+				MethodInfo[] found = Engine.Methods(c.GetType(), e.functionName);
+				if (found.Length == 0) continue;
+				ParameterInfo[] ps = found[0].GetParameters();
 				if (ps.Length == 1) {
 					Type t = ps[0].ParameterType;
 					arg = t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? (object)e.intParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
@@ -168,15 +168,6 @@ namespace UnityEngine {
 				Engine.Call(c, e.functionName, arg, ps.Length == 1);
 			}
 			if (!received) Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");
-		}
-
-		static MethodInfo FindEventMethod(Type type, string name) {
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name == name && m.GetParameters().Length <= 1) return m;
-				}
-			}
-			return null;
 		}
 	}
 

@@ -195,7 +195,7 @@ namespace UnityEngine {
 
 		// ---- messages ----
 
-		static MethodInfo[] Methods(Type type, string name) {
+		internal static MethodInfo[] Methods(Type type, string name) {
 			string key = type.AssemblyQualifiedName + ":" + name;
 			MethodInfo[] found;
 			if (methodCache.TryGetValue(key, out found)) return found;

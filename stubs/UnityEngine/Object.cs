@@ -144,15 +144,7 @@ namespace UnityEngine {
 
 		public static GameObject Find(string name) {
 			foreach (GameObject go in Engine.objects.ToArray()) {
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				if (name.Contains("/")) {
-					string path = name.TrimStart('/');
-					string first = path.Split('/')[0];
-					if (go.name == first && (go.transform.parent == null || !name.StartsWith("/"))) {
-						Transform t = go.transform.Find(path.Substring(first.Length).TrimStart('/'));
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				} else if (go.name == name) return go;
+				if (!go.destroyed && go.activeInHierarchy && go.name == name) return go;
 			}
 			return null;
 		}

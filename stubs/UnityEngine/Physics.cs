@@ -193,10 +193,13 @@ namespace UnityEngine {
 		}
 
 		static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) {
+			return Cast(LiveColliders(), origin, radius, direction, out hit, maxDistance, layerMask);
+		}
+		static bool Cast(List<Collider> colliders, Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) {
 			hit = new RaycastHit();
 			Vector3 dir = direction.normalized;
 			bool found = false;
-			foreach (Collider c in LiveColliders()) {
+			foreach (Collider c in colliders) {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers) || c.Contains(origin)) continue;
 				float d; Vector3 n;
 				if (!c.Sweep(origin, dir, radius, out d, out n) || d > maxDistance || (found && d >= hit.distance)) continue;
@@ -222,9 +225,10 @@ namespace UnityEngine {
 		public static bool CapsuleCast(Vector3 point1, Vector3 point2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) {
 			hit = new RaycastHit();
 			bool found = false;
+			List<Collider> colliders = LiveColliders();
 			for (int i = 0; i <= 4; i++) {
 				RaycastHit h;
-				if (Cast(Vector3.Lerp(point1, point2, i / 4f), radius, direction, out h, maxDistance, layerMask) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
+				if (Cast(colliders, Vector3.Lerp(point1, point2, i / 4f), radius, direction, out h, maxDistance, layerMask) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
 			}
 			return found;
 		}
