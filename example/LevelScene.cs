@@ -87,6 +87,7 @@ public static class LevelScene {
 		touch.touchBindings = touchBindings;
 		touch.swipeEnabled = touch.simpleTouchEnabled = true;
 
+		Gui(guiObject, levelGuiObject, input, inputObject);
 		GameObject player = Player(spawn.transform, movement, out WeaponController weapons, out WalkingController walking);
 		CameraController cameras = CameraRig(player);
 		movement.walkController = walking;
@@ -97,8 +98,6 @@ public static class LevelScene {
 		gameflow.playerObject = player;
 		gameflow.npcController = NPCController.Instance;
 		gameflow.musicPlayer = MusicPlayer.Instance;
-
-		Gui(guiObject, levelGuiObject, input, inputObject);
 
 		Add<TimeController>(new GameObject("TimeController"));
 		Add<TimeEffectsController>(new GameObject("TimeEffectsController")).gameCamera = Camera.main;
@@ -151,6 +150,9 @@ public static class LevelScene {
 			quality.androidSettings.platformSettings.Add(new QualityLevelParams {
 				cameraDistance = 30f + 10f * level, fogEnabled = level < 3, fogStart = 15f + 5f * level, fogEnd = 25f + 10f * level,
 				useCubemap = level > 0, blobShadowsEnabled = level > 0, cullingDistances = new List<float> { 10f + 10f * level },
+				playerMuzzleFlash = level > 0, decalEnabled = level > 0, particleEnabled = level > 0, playerFlareNotImportant = level > 0,
+				enemyMuzzleFlash = level > 1, enemyFlareNotImportant = level > 1, playerFlareImportant = level > 1, playerLightsEnabled = level > 1,
+				enemyFlareImportant = level > 2, enemyLightsEnabled = level > 2,
 			});
 		}
 		quality.qualityCullingMasks = new List<LayerMask> { 1 << EnemyLayer };
@@ -231,6 +233,7 @@ public static class LevelScene {
 		weapon.weaponStats.weaponPower = 60f;
 		weapon.weaponStats.soundRange = 15f;
 		weapon.weaponStats.useFlare = false;
+		weapon.weaponStats.useMuzzleFlash = !hand;
 		weapon.weaponComponents.Barrels = new[] { Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)).transform };
 		weapon.weaponComponents.Bullet = hand ? null : bullet;
 		weapon.weaponComponents.bulletStats = new BulletStats { damage = 25 };

@@ -59,7 +59,7 @@ public class BrainCloudConnect : MonoBehaviour {
 		{
 			Debug.Log("NO INTERNET CONNECTION, SKIPPING BACKEND");
 
-			Application.LoadLevel(SceneManager.mainMenu);
+			loadNextSceneAfterConnector();
 		}
 	}
 

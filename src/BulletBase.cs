@@ -88,19 +88,19 @@ public class BulletBase : MonoBehaviour {
 		NPCCombatStats npc = findInParents<NPCCombatStats>(other.transform);
 		DamageReceiverInterface receiver = findInParents<DamageReceiverInterface>(other.transform);
 		if(shield != null && shield.IsActive && !firedByEnemy) {
-			if(effects != null) effects.showShieldParticle(point, normal);
+			effects.showShieldParticle(point, normal);
 		} else if(npc != null) {
 			if(!firedByEnemy) {
 				npc.receiveDamage(stats.damage, this);
-				if(effects != null) effects.showBloodParticle(point, normal);
+				effects.showBloodParticle(point, normal);
 			}
 		} else if(receiver != null) {
 			if(firedByEnemy == (receiver is PlayerCombatStats)) {
 				receiver.receiveDamage(stats.damage);
-				if(effects != null && !firedByEnemy) effects.showMetalParticle(point, normal);
+				if(!firedByEnemy) effects.showMetalParticle(point, normal);
 			}
-		} else if(effects != null) {
-			effects.SpawnWallDecal(point, normal, decalSize);
+		} else {
+			if(QualityController.Instance.getDecalsEnabled()) effects.SpawnWallDecal(point, normal, decalSize);
 			effects.showConcreteParticle(point, normal);
 		}
 	}
@@ -120,7 +120,7 @@ public class BulletBase : MonoBehaviour {
 
 	public void disappear() {
 		velocity = Vector3.zero;
-		if(spawnObject != null && MyFastSpawn.Instance != null) {
+		if(spawnObject != null) {
 			MyFastSpawn.Instance.UnspawnObject(spawnObject);
 		} else {
 			Destroy(gameObject);

@@ -45,6 +45,17 @@ public class EnemyWeapon : WeaponBase {
 		return shot;
 	}
 
+	/// <summary>
+	/// The base shot without its muzzle flash: fire() shows the flash or flare by the enemy's quality flags.
+	/// </summary>
+	public override bool shoot(out ShotResponse response) {
+		bool useMuzzleFlash = weaponStats.useMuzzleFlash;
+		weaponStats.useMuzzleFlash = false;
+		bool shot = base.shoot(out response);
+		weaponStats.useMuzzleFlash = useMuzzleFlash;
+		return shot;
+	}
+
 	private bool shootNow() {
 		ShotResponse response;
 		if(!shoot(out response)) {
@@ -68,6 +79,15 @@ public class EnemyWeapon : WeaponBase {
 		}
 		if(soundEmitter != null) {
 			soundEmitter.emitSoundFriendly(weaponStats.soundRange * weaponStats.soundRange);
+		}
+		Transform firstBarrel = weaponComponents.Barrels[0];
+		QualityController quality = QualityController.Instance;
+		if(weaponStats.useMuzzleFlash) {
+			if(quality.getEnemyMuzzleFlash()) {
+				VisualEffectsSingleton.Instance.showMuzzleFlash(firstBarrel.position, firstBarrel.forward);
+			}
+		} else if(weaponStats.useFlare && (quality.getEnemyFlareImportant() || quality.getEnemyFlareNotImportant())) {
+			VisualEffectsSingleton.Instance.showConventionalFlare(firstBarrel.position + firstBarrel.forward * weaponStats.flarePositionFromBarrel, firstBarrel, quality.getEnemyFlareImportant(), weaponStats.flareType, weaponStats.flareProbability, false);
 		}
 		if(!useBullet || weaponComponents.Bullet == null) {
 			return;

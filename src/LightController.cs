@@ -8,7 +8,6 @@ public class LightController : MonoBehaviour {
 		conventional
 	}
 
-	public FlareType flareType = FlareType.conventional;
 	public float flareTime = 0.05f;
 
 	void OnEnable() {

@@ -52,31 +52,40 @@ public class MyFastSpawn : MonoBehaviour {
 		StartCoroutine(unspawnAfter(effect, particleLifeTime));
 	}
 
+	/// <summary>
+	/// A hit's particle, shown when the quality allows particles.
+	/// </summary>
+	private void showHitParticle(FastSpawnObject prefab, Vector3 position, Vector3 direction, Transform parent) {
+		if(QualityController.Instance.getParticlesEnabled()) {
+			showEffect(prefab, position, direction, parent);
+		}
+	}
+
 	private IEnumerator unspawnAfter(FastSpawnObject effect, float time) {
 		yield return new WaitForSeconds(time);
 		UnspawnObject(effect);
 	}
 
 	public void showGlassParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(glassParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(glassParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showConcreteParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(concreteParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(concreteParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showBloodParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(bloodParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(bloodParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showMetalParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(metalParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(metalParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showPlasticParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(plasticParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(plasticParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showElectronicsParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(electronicsParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(electronicsParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showShieldParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
-		showEffect(shieldParticle, hitPoint, hitNormal, spawnInThisObject);
+		showHitParticle(shieldParticle, hitPoint, hitNormal, spawnInThisObject);
 	}
 	public void showDestroyedTurreyParticle(Vector3 hitPoint, Vector3 hitNormal, Transform spawnInThisObject) {
 		showEffect(destroyedTurretParticle, hitPoint, hitNormal, spawnInThisObject);
@@ -86,10 +95,14 @@ public class MyFastSpawn : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A flare light at the position, lit with the given probability.
+	/// A flare light at the position, lit with the given probability when the quality allows the player's or
+	/// an enemy's lights and its important or not important flares.
 	/// </summary>
 	public void showLightFlare(Vector3 position, Transform parent, LightController.FlareType type, bool important, float enabledProbability, bool playerAnimation) {
-		if(lightFlare == null || Random.value > enabledProbability) {
+		QualityController quality = QualityController.Instance;
+		bool lights = playerAnimation ? quality.getPlayerLightsEnabled() : quality.getEnemyLightsEnabled();
+		bool flare = playerAnimation ? (important ? quality.getPlayerFlareImportant() : quality.getPlayerFlareNotImportant()) : (important ? quality.getEnemyFlareImportant() : quality.getEnemyFlareNotImportant());
+		if(!lights || !flare || lightFlare == null || Random.value > enabledProbability) {
 			return;
 		}
 		showEffect(lightFlare, position, Vector3.zero, parent);

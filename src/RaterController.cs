@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// When to offer the rate-us popup: after enough level loads, for a completed level number between the
 /// two limits, until the player has rated; asked again only after as many loads again.
@@ -11,17 +9,17 @@ public static class RaterController {
 
 	public static int requiredLevelLoadsFirstTime {
 		get { return levelLoads; }
-		set { levelLoads = Mathf.Max(0, value); }
+		set { levelLoads = value; }
 	}
 
 	public static int minLevelCompletedToShowRater {
 		get { return minLevel; }
-		set { minLevel = Mathf.Max(1, value); }
+		set { minLevel = value; }
 	}
 
 	public static int maxLevelCompletedToShowRater {
 		get { return maxLevel; }
-		set { maxLevel = Mathf.Max(1, value); }
+		set { maxLevel = value; }
 	}
 
 	public static bool shouldAskForRater(int activeLevelIndex) {

@@ -6,11 +6,9 @@ public static class StaticHelpers {
 	}
 
 	/// <summary>
-	/// SendMessage that needs no receiver and accepts a null receiver or method; a parameterless method is
-	/// called too.
+	/// SendMessage that needs no receiver; a parameterless method is called too.
 	/// </summary>
 	public static void SendCustomMessage(GameObject receiver, string method, object argument) {
-		if (receiver == null || string.IsNullOrEmpty(method)) return;
 		receiver.SendMessage(method, argument, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -37,12 +37,12 @@ public class WeaponController : MonoBehaviour {
 	}
 
 	private GuiReceiver receiver {
-		get { return GuiController.Instance != null ? GuiController.Instance.GuiReceiver : null; }
+		get { return GuiController.Instance.GuiReceiver; }
 	}
 
 	private void updateGui(bool newWeapon) {
 		PlayerWeapon weapon = inventory.currentWeapon;
-		if(receiver == null || weapon == null) {
+		if(weapon == null) {
 			return;
 		}
 		string ammo = weapon.isHand || weapon.infiniteAmmo ? "" : weapon.currentAmmo.ToString();
@@ -113,9 +113,7 @@ public class WeaponController : MonoBehaviour {
 			}
 			return;
 		}
-		if(receiver != null) {
-			receiver.showPickUpWeaponButton();
-		}
+		receiver.showPickUpWeaponButton();
 	}
 
 	public void disableWeaponToPickup(PlayerWeapon weapon) {
@@ -123,9 +121,7 @@ public class WeaponController : MonoBehaviour {
 			return;
 		}
 		foundWeapon = null;
-		if(receiver != null) {
-			receiver.hidePickUpWeaponButton();
-		}
+		receiver.hidePickUpWeaponButton();
 	}
 
 	public void pickUpFoundWeapon() {

@@ -3,11 +3,10 @@ using Xunit;
 
 // J14's damage rule, through an enemy's bullet as a level fires it.
 public class CombatTests : World {
-	static PlayerCombatStats Player(int life, int shield, bool lifeAfterShield) {
-		GameObject player = new GameObject("Player");
-		player.tag = "Player";
-		player.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
-		PlayerCombatStats stats = player.AddComponent<PlayerCombatStats>();
+	PlayerCombatStats Player(int life, int shield, bool lifeAfterShield) {
+		PlayLevel(1);
+		RealTime();
+		PlayerCombatStats stats = Find<PlayerCombatStats>("Player");
 		stats.maxLife = stats.currentLife = life;
 		stats.maxShield = stats.currentShield = shield;
 		stats.removeLifeAfterShieldDefault = lifeAfterShield;
@@ -16,7 +15,7 @@ public class CombatTests : World {
 
 	static void Shoot(int damage) {
 		GameObject bullet = new GameObject("Bullet");
-		bullet.transform.position = new Vector3(0f, 0f, -5f);
+		bullet.transform.position = GameObject.Find("Player").transform.position + Vector3.back * 5f;
 		bullet.AddComponent<BulletBase>().fire(Vector3.forward, 50f, new BulletStats { damage = damage }, null, true);
 		Engine.Run(0.5f);
 	}

@@ -8,12 +8,6 @@ public class LevelTests : World {
 	GameObject Player { get { return GameObject.Find("Player"); } }
 	static LevelParams Level(int number) { return new LevelParams(PrefsKeys.LevelType.FirstChapter, number); }
 
-	/// <summary>Time at the real rate, as the tutorial sets it, so that shots and cinematics take seconds.</summary>
-	static void RealTime() {
-		TimeController.Instance.adjustTime = false;
-		TimeController.Instance.gameMode();
-	}
-
 	static void Aim(GameObject player, string target) {
 		Vector3 d = GameObject.Find(target).transform.position - player.transform.position;
 		d.y = 0f;

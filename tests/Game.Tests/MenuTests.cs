@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using IxreVex.Shared.SoundManager;
 using UnityEngine;
 using Xunit;
@@ -10,14 +9,6 @@ public class MenuTests : World {
 		Engine.StartScene(Scenes.First);
 		Engine.Run(0.5f);
 		Assert.Equal(SceneManager.mainMenu, Application.loadedLevelName);
-	}
-
-	static string Logged(Action action) {
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try { action(); } finally { Console.SetOut(console); }
-		return log.ToString();
 	}
 
 	[Fact]
@@ -86,17 +77,29 @@ public class MenuTests : World {
 	}
 
 	[Fact]
-	public void ActiveTimeAndScenesLoadedAreCountedOnceEach() {
+	public void ActiveTimeLeavesOutAPauseScenesAreCountedAndAPlayTimeMilestoneIsReportedOnce() {
 		ToMainMenu();
 		int scenes = PrefsKeysMain.getScenesLoaded();
 		Send("MainMenuController", "mainMenuSettingsPressed");
 		Assert.Equal(scenes + 1, PrefsKeysMain.getScenesLoaded());
 		Engine.Run(2f);
+		Host.Execute("pause");
+		Engine.Run(5f);
+		Host.Execute("resume");
 		Engine.SendToAll("OnApplicationQuit");
 		float active = PrefsKeysMain.getTotalTimeAppActive(0f);
 		Assert.InRange(active, 2.4f, 3.5f);
 		Engine.SendToAll("OnApplicationQuit");
 		Assert.InRange(PrefsKeysMain.getTotalTimeAppActive(0f), active, active + 0.01f);
+
+		PrefsKeysMain.setTotalRealTimePlayed(301f);
+		string log = Logged(() => {
+			for (int i = 0; i < 2; i++) {
+				Levels.Instance.loadLevel(new LevelParams(PrefsKeys.LevelType.FirstChapter, 1), true);
+				Engine.Run(1.5f);
+			}
+		});
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "Analytics: time milestone 0"));
 	}
 
 	[Fact]
@@ -132,6 +135,7 @@ public class MenuTests : World {
 		Assert.Equal(20f, camera.layerCullDistances[LevelScene.EnemyLayer]);
 		Assert.Equal(CameraClearFlags.Skybox, camera.clearFlags);
 		Assert.True(GameObject.Find("BlobShadow").GetComponent<Projector>().enabled);
+		Assert.Equal(new[] { true, true, true }, ShotEffects());
 
 		Send("GuiBindings", "mainMenuPressed");
 		Send("GuiBindings", "confirmationPopupYesPressed");
@@ -146,5 +150,17 @@ public class MenuTests : World {
 		Assert.Equal(CameraClearFlags.SolidColor, Camera.main.clearFlags);
 		Assert.False(GameObject.Find("BlobShadow").GetComponent<Projector>().enabled);
 		Assert.Equal(30, Application.targetFrameRate);
+		Assert.Equal(new[] { false, false, false }, ShotEffects());
+	}
+
+	/// <summary>What a shot at the west wall shows: the gun's muzzle flash, the hit's particle and its decal.</summary>
+	static bool[] ShotEffects() {
+		RealTime();
+		GameObject.Find("Player").transform.rotation = Quaternion.LookRotation(Vector3.left);
+		Send("LevelGUIController", "shootPressed");
+		Send("LevelGUIController", "shootReleased");
+		bool flash = GameObject.Find("MuzzleFlash(Clone)") != null;
+		Engine.Run(0.8f);
+		return new[] { flash, GameObject.Find("ConcreteParticle(Clone)") != null, Find<FastDecalsAtlasRenderer>("DecalAtlas").decals.Count > 0 };
 	}
 }

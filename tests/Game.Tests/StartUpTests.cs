@@ -55,15 +55,25 @@ public class StartUpTests : World {
 		Start();
 		Assert.True(PrefsKeys.getLevelKeyBool(new LevelParams(PrefsKeys.LevelType.FirstChapter, 1), PrefsKeys.LevelKey.Unlocked, false));
 		Assert.False(PrefsKeys.getLevelKeyBool(new LevelParams(PrefsKeys.LevelType.FirstChapter, 2), PrefsKeys.LevelKey.Unlocked, false));
-		int launches = PrefsKeysMain.getLaunchCnt();
-		Assert.True(launches > 0);
+		Assert.Equal(1, PrefsKeysMain.getLaunchCnt());
 		Engine.Run(0.5f);
-		Assert.Equal(launches, PrefsKeysMain.getLaunchCnt());
+		Assert.Equal(1, PrefsKeysMain.getLaunchCnt());
 		PrefsKeys.setLevelKeyBool(new LevelParams(PrefsKeys.LevelType.FirstChapter, 2), PrefsKeys.LevelKey.Unlocked, true);
 
 		Restart();
 		Start();
 		Assert.True(PrefsKeys.getLevelKeyBool(new LevelParams(PrefsKeys.LevelType.FirstChapter, 2), PrefsKeys.LevelKey.Unlocked, false));
-		Assert.Equal(2 * launches, PrefsKeysMain.getLaunchCnt());
+		Assert.Equal(2, PrefsKeysMain.getLaunchCnt());
+	}
+
+	[Fact]
+	public void OfflineAFailedSignInOnResumeLeavesThePlayerInTheLevel() {
+		Environment.SetEnvironmentVariable("BRAINCLOUD_FAIL", "1");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		PlayLevel(1);
+		Host.Execute("pause");
+		Host.Execute("resume");
+		Engine.Run(0.5f);
+		Assert.Equal(Scenes.LevelScenes[0], Application.loadedLevelName);
 	}
 }

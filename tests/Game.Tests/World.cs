@@ -15,8 +15,16 @@ public abstract class World : IDisposable {
 		Environment.SetEnvironmentVariable("BRAINCLOUD_PROPERTIES_FILE", null);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Engine.Reset();
+		NewProcess();
 		UnityEngine.Random.seed = 7;
 		Scenes.RegisterAll();
+	}
+
+	/// <summary>What a new process starts without: the settings not yet applied and no backend session.</summary>
+	static void NewProcess() {
+		System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+		typeof(SettingsController).GetField("isInited", statics).SetValue(null, false);
+		typeof(BrainCloudWrapper).GetField("instance", statics).SetValue(null, null);
 	}
 
 	/// <summary>Starts the program, lets it reach the main menu and plays the level as the level choice does,
@@ -29,6 +37,21 @@ public abstract class World : IDisposable {
 		Engine.Run(1.5f);
 	}
 
+	/// <summary>Time at the real rate, as the tutorial sets it, so that shots and cinematics take seconds.</summary>
+	protected static void RealTime() {
+		TimeController.Instance.adjustTime = false;
+		TimeController.Instance.gameMode();
+	}
+
+	/// <summary>What the program writes to standard output (the game's log) while the action runs.</summary>
+	protected static string Logged(Action action) {
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
 	protected static void Send(string objectName, string method, object arg = null) {
@@ -38,16 +61,22 @@ public abstract class World : IDisposable {
 		Engine.Frame();
 	}
 
-	/// <summary>A second start of the program on the same prefs file: a new process would also start with the
-	/// settings not yet applied.</summary>
+	/// <summary>A second start of the program on the same prefs file.</summary>
 	protected void Restart() {
-		typeof(SettingsController).GetField("isInited", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
-		Engine.Reset();
+		Reset();
+		NewProcess();
 		Scenes.RegisterAll();
 	}
 
-	public virtual void Dispose() {
+	/// <summary>Ends the run; an exception that the game's scripts threw fails the test.</summary>
+	static void Reset() {
+		Exception[] thrown = Engine.exceptions.ToArray();
 		Engine.Reset();
+		Assert.Empty(thrown);
+	}
+
+	public virtual void Dispose() {
 		File.Delete(prefsFile);
+		Reset();
 	}
 }
