@@ -45,10 +45,6 @@ public static class LevelScene {
 
 	/// <summary>Builds level number's scene.</summary>
 	public static void Build(int number) {
-		LayerMask.layerNames[GroundLayer] = "Ground";
-		LayerMask.layerNames[PlayerLayer] = "Player";
-		LayerMask.layerNames[EnemyLayer] = "Enemy";
-		LayerMask.layerNames[PickupLayer] = "Pickup";
 		Box("Floor", new Vector3(0f, -0.5f, 0f), new Vector3(60f, 1f, 60f));
 		Box("WallNorth", new Vector3(0f, 2f, 30f), new Vector3(60f, 4f, 1f));
 		Box("WallSouth", new Vector3(0f, 2f, -30f), new Vector3(60f, 4f, 1f));
@@ -106,10 +102,10 @@ public static class LevelScene {
 		cinematic.playerDeathAnimation = Clips(Child("PlayerDeathCamera", null), Clip("PlayerDeath", 2f));
 		cinematic.bossChickenAnimation = Clips(Child("BossIntroCamera", null), Clip("BossChickenIntro", 3f));
 		cinematicObject.SetActive(true);
-		Add<LevelProgressController>(Scenes.Inactive("LevelProgressController")).gameFlowController = gameflow;
+		GameObject progressObject = Scenes.Inactive("LevelProgressController");
+		Add<LevelProgressController>(progressObject).gameFlowController = gameflow;
 
-		foreach (GameObject go in new[] { inputObject, movementObject, guiObject, levelGuiObject }) go.SetActive(true);
-		foreach (GameObject go in Engine.AllObjects()) if (go.name == "LevelProgressController") go.SetActive(true);
+		foreach (GameObject go in new[] { inputObject, movementObject, guiObject, levelGuiObject, progressObject }) go.SetActive(true);
 		SoundArea("SoundArea", Vector3.zero, new Vector3(58f, 6f, 58f));
 		if (number == 1) Tutorial(spawn);
 		if (number == 2) LevelTwo.Build(spawn, player);
@@ -546,7 +542,8 @@ public static class LevelTwo {
 		Silo silo = LevelScene.Add<Silo>(siloObject);
 		Animation lift = LevelScene.Add<Animation>(siloObject);
 		lift.playAutomatically = false;
-		lift.AddClip(LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint"), "open");
+		lift.clip = LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint");
+		lift.AddClip(lift.clip, "open");
 		siloObject.SetActive(true);
 
 		GameObject go = Scenes.Inactive("Turret", siloObject.transform);
@@ -593,7 +590,7 @@ public static class LevelTwo {
 		doors.activeMask = 1 << LevelScene.PlayerLayer | 1 << LevelScene.EnemyLayer;
 		doors.soundEmittingMask = 1 << LevelScene.PlayerLayer;
 		doors.closeAfterExitTime = 1f;
-		doors.areaToMerge1 = GameObject.Find("SoundArea") != null ? GameObject.Find("SoundArea").GetComponent<SoundSpreadArea>() : null;
+		doors.areaToMerge1 = GameObject.Find("SoundArea").GetComponent<SoundSpreadArea>();
 		doors.areaToMerge2 = side;
 		LevelScene.Add<SoundSpreadEmitter>(go);
 		GameObject wing = new GameObject("DoorWing");
@@ -715,7 +712,8 @@ public static class LevelThree {
 		Silo silo = siloObject.AddComponent<Silo>();
 		Animation lift = siloObject.AddComponent<Animation>();
 		lift.playAutomatically = false;
-		lift.AddClip(LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint"), "open");
+		lift.clip = LevelScene.Clip("open", 1f, 0f, "lowerCheckpoint", 1f, "upperCheckpoint");
+		lift.AddClip(lift.clip, "open");
 
 		BossLifeDisplayer lifeBar = LifeBar();
 		GameObject boss = Scenes.Inactive("Boss");

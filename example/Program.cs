@@ -2,6 +2,7 @@
 // first one, runs the frame loop and takes typed commands on standard input, one a line (see README.md).
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
@@ -12,7 +13,7 @@ public static class Program {
 		Scenes.RegisterAll();
 		Engine.StartScene(Scenes.First);
 		string line;
-		while (!Engine.quitRequested && (line = Console.ReadLine()) != null) {
+		while ((line = Console.ReadLine()) != null) {
 			if (!Host.Execute(line)) break;
 		}
 		Engine.SendToAll("OnApplicationQuit");
@@ -34,7 +35,7 @@ public static class Host {
 				case "quit": return false;
 				case "wait": Engine.Run(F(w[1])); break;
 				case "load": Application.LoadLevel(w[1]); Engine.Frame(); break;
-				case "send": Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); Engine.Frame(); break;
+				case "send": Engine.RunPendingStarts(); Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); Engine.Frame(); break;
 				case "pause": Engine.SendToAll("OnApplicationPause", true, true); Engine.SendToAll("OnApplicationFocus", false, true); break;
 				case "resume": Engine.SendToAll("OnApplicationPause", false, true); Engine.SendToAll("OnApplicationFocus", true, true); Engine.Frame(); break;
 				case "joystick": Joystick(w[1] == "end" ? Vector2.zero : new Vector2(F(w[1]), F(w[2]))); break;
@@ -45,7 +46,7 @@ public static class Host {
 				case "key": Input.Press(w[1]); Engine.Frame(); break;
 				case "axis": Input.SetAxis(w[1], F(w[2])); break;
 				case "show": Console.WriteLine(Show(w[1])); break;
-				case "set": Set(w[1], w[2], w[3], string.Join(" ", w, 4, w.Length - 4)); Engine.Frame(); break;
+				case "set": Engine.RunPendingStarts(); Set(w[1], w[2], w[3], string.Join(" ", w, 4, w.Length - 4)); Engine.Frame(); break;
 				default: Console.WriteLine("[Host] unknown command: " + w[0]); break;
 			}
 		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
@@ -130,12 +131,19 @@ public static class Host {
 		return arg;
 	}
 
-	/// <summary>The object's active state, position and its components' public fields.</summary>
+	/// <summary>The object's active state, position and rotation, its components' public fields and the properties
+	/// of their own classes, the clips its Animation plays, what it drew last frame and its children's active state;
+	/// for RenderSettings, the fog, the skybox, the quality level and the frame rate.</summary>
 	public static string Show(string name) {
+		if (name == "RenderSettings") {
+			return "RenderSettings\n  fog = " + RenderSettings.fog + "\n  fogColor = " + RenderSettings.fogColor + "\n  fogStartDistance = " + Describe(RenderSettings.fogStartDistance)
+				+ "\n  fogEndDistance = " + Describe(RenderSettings.fogEndDistance) + "\n  skybox = " + Describe(RenderSettings.skybox)
+				+ "\n  quality level = " + QualitySettings.GetQualityLevel() + "\n  Application.targetFrameRate = " + Application.targetFrameRate;
+		}
 		GameObject go = Find(name);
 		if (go == null) return "";
 		StringBuilder sb = new StringBuilder();
-		sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive").Append(" at ").Append(go.transform.position).Append('\n');
+		sb.Append(go.name).Append(go.activeInHierarchy ? " active" : " inactive").Append(" at ").Append(go.transform.position).Append(" rotation ").Append(go.transform.eulerAngles).Append('\n');
 		foreach (Component c in go.GetComponents(typeof(Component))) {
 			if (c is Transform) continue;
 			sb.Append("  ").Append(c.GetType().Name).Append(c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : "").Append('\n');
@@ -143,7 +151,17 @@ public static class Host {
 				if (f.DeclaringType == typeof(UnityEngine.Object)) continue;
 				sb.Append("    ").Append(f.Name).Append(" = ").Append(Describe(f.GetValue(c))).Append('\n');
 			}
+			foreach (PropertyInfo p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)) {
+				if (p.DeclaringType.Namespace == "UnityEngine" || !p.CanRead || p.GetIndexParameters().Length > 0) continue;
+				object value;
+				try { value = p.GetValue(c); } catch (TargetInvocationException e) { value = e.InnerException.GetType().Name; }
+				sb.Append("    ").Append(p.Name).Append(" = ").Append(Describe(value)).Append('\n');
+			}
+			if (c is Animation) {
+				foreach (AnimationState state in (Animation)c) if (state.enabled) sb.Append("    playing ").Append(state.name).Append('\n');
+			}
 		}
+		foreach (KeyValuePair<GameObject, string> label in GUI.labels) if (label.Key == go) sb.Append("  drew \"").Append(label.Value).Append("\"\n");
 		foreach (Transform child in go.transform) sb.Append("  child ").Append(child.name).Append(child.gameObject.activeSelf ? " active" : " inactive").Append('\n');
 		return sb.ToString().TrimEnd();
 	}
@@ -152,7 +170,13 @@ public static class Host {
 		if (v == null) return "null";
 		if (v is UnityEngine.Object) return (UnityEngine.Object)v ? ((UnityEngine.Object)v).name : "null";
 		if (v is string) return "\"" + v + "\"";
-		if (v is ICollection) return v.GetType().Name + "[" + ((ICollection)v).Count + "]";
+		if (v is ICollection) {
+			Type element = v.GetType().IsArray ? v.GetType().GetElementType() : v.GetType().GetGenericArguments().Length == 1 ? v.GetType().GetGenericArguments()[0] : typeof(object);
+			if (!element.IsPrimitive && !element.IsEnum && element != typeof(string)) return v.GetType().Name + "[" + ((ICollection)v).Count + "]";
+			List<string> items = new List<string>();
+			foreach (object item in (ICollection)v) items.Add(Describe(item));
+			return "[" + string.Join(", ", items) + "]";
+		}
 		return System.Convert.ToString(v, CultureInfo.InvariantCulture);
 	}
 }

@@ -74,9 +74,6 @@ public static class Scenes {
 	/// <summary>Three levels of chapter one, each unlocking the next; the first is open from the start.</summary>
 	static List<LevelData> LevelList() {
 		List<LevelData> levels = new List<LevelData>();
-		Engine.RegisterScene("StartMenu", MainMenu);
-		Engine.RegisterScene("helpers", Helpers);
-		Engine.RegisterScene("inventory", Inventory);
 		for (int i = 0; i < LevelScenes.Length; i++) {
 			LevelData data = new LevelData {
 				displayName = "Level " + (i + 1), sceneName = LevelScenes[i], unlockedByDefault = i == 0,
@@ -91,7 +88,7 @@ public static class Scenes {
 	}
 
 	/// <summary>The small helpers that no level holds: a spinning world map, a billboard facing the camera, an
-	/// animation test and the exit button.</summary>
+	/// animation test and the exit button; and the FPS counter that the levels hold too.</summary>
 	static void Helpers() {
 		GameObject cameraObject = new GameObject("HelpersCamera");
 		cameraObject.tag = "MainCamera";
@@ -102,10 +99,12 @@ public static class Scenes {
 		GameObject test = Inactive("AnimationTest");
 		Animation clips = test.AddComponent<Animation>();
 		clips.playAutomatically = false;
-		clips.AddClip(new AnimationClip("wave", 1f), "wave");
+		clips.clip = new AnimationClip("wave", 1f);
+		clips.AddClip(clips.clip, "wave");
 		test.AddComponent<AnimationTest>();
 		test.SetActive(true);
 		Add<ExitButton>("ExitButton");
+		Add<FpsCounter>("FpsCounter");
 	}
 
 	/// <summary>NGUI's inventory sample: an item database, equipment with its items equipped at start, a button that
@@ -171,9 +170,6 @@ public static class Scenes {
 		ChooseLevelController chooser = go.AddComponent<ChooseLevelController>();
 		chooser.levelLockedPopup = Popup("LevelLockedPopup", 10);
 		chooser.levelEntries = new LevelGUIComponents[LevelScenes.Length];
-		Engine.RegisterScene("StartMenu", MainMenu);
-		Engine.RegisterScene("helpers", Helpers);
-		Engine.RegisterScene("inventory", Inventory);
 		for (int i = 0; i < LevelScenes.Length; i++) {
 			LevelGUIComponents entry = Add<LevelGUIComponents>("Level" + (i + 1) + "Entry");
 			entry.levelParams = Params(i + 1);

@@ -8,7 +8,6 @@ public class Gesture {
 	public Vector2 position;
 	public Vector2 startPosition;
 	public Vector2 deltaPosition;
-	public float actionTime;
 }
 
 public class EasyTouch : MonoBehaviour {
@@ -37,7 +36,8 @@ public class MovingJoystick {
 	public Vector2 joystickValue;
 }
 
-/// <summary>On_Manual moves the stick; the move messages go to receiverGameObject.</summary>
+/// <summary>On_Manual moves the stick; the move messages go to receiverGameObject, On_JoystickMove each frame while
+/// the stick is off centre.</summary>
 public class EasyJoystick : MonoBehaviour {
 	public string JoystickName = "Joystick";
 	public Color areaColor = Color.white;
@@ -57,9 +57,11 @@ public class EasyJoystick : MonoBehaviour {
 		touch = movement;
 		bool now = movement != Vector2.zero;
 		if (now && !moving) Send("On_JoystickMoveStart");
-		if (now) Send("On_JoystickMove");
 		if (!now && moving) Send("On_JoystickMoveEnd");
 		moving = now;
+	}
+	void Update() {
+		if (moving) Send("On_JoystickMove");
 	}
 	void Send(string message) {
 		if (receiverGameObject != null) receiverGameObject.SendMessage(message, new MovingJoystick { joystickName = JoystickName, joystickValue = touch }, SendMessageOptions.DontRequireReceiver);
@@ -69,7 +71,6 @@ public class EasyJoystick : MonoBehaviour {
 public class EasyButton : MonoBehaviour {
 	public delegate void ButtonUpHandler(string buttonName);
 	public static event ButtonUpHandler On_ButtonUp;
-	public string ButtonName = "Button";
 	public static void RaiseButtonUp(string buttonName) { if (On_ButtonUp != null) On_ButtonUp(buttonName); }
 }
 

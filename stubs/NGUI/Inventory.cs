@@ -6,63 +6,50 @@ using UnityEngine;
 
 [Serializable]
 public class InvBaseItem {
-	public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket, _LastDoNotUse }
+	public enum Slot { None, Weapon, Shield, Body, Boots }
 	public int id16;
 	public string name;
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
-	public Color color = Color.white;
 	public string iconName = "";
 }
 
 [Serializable]
 public class InvGameItem {
-	public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary, _LastDoNotUse }
-	[SerializeField] int mBaseItemID;
+	public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
-	InvBaseItem mBaseItem;
-	public InvGameItem(int id) { mBaseItemID = id; }
-	public InvGameItem(int id, InvBaseItem bi) { mBaseItemID = id; mBaseItem = bi; }
-	public InvBaseItem baseItem { get { if (mBaseItem == null) mBaseItem = InvDatabase.FindByID(mBaseItemID); return mBaseItem; } }
-	public string name { get { return baseItem == null ? null : quality + " " + baseItem.name; } }
+	public readonly InvBaseItem baseItem;
+	public InvGameItem(int id, InvBaseItem bi) { baseItem = bi; }
+	public string name { get { return quality + " " + baseItem.name; } }
 }
 
 public class InvDatabase : MonoBehaviour {
 	/// <summary>Every database component in the scene.</summary>
 	public static InvDatabase[] list { get { return FindObjectsOfType<InvDatabase>(); } }
-	public int databaseID;
 	public List<InvBaseItem> items = new List<InvBaseItem>();
-	/// <summary>The database id in the high 16 bits, the item's id16 in the low.</summary>
+	/// <summary>The item of that id in any database, or null.</summary>
 	public static InvBaseItem FindByID(int id) {
-		int dbID = id >> 16, itemID = id & 0xFFFF;
 		foreach (InvDatabase db in list) {
-			if (db.databaseID != dbID) continue;
-			foreach (InvBaseItem item in db.items) if (item.id16 == itemID) return item;
+			foreach (InvBaseItem item in db.items) if (item.id16 == id) return item;
 		}
 		return null;
 	}
 }
 
 public class InvEquipment : MonoBehaviour {
-	InvGameItem[] mItems;
+	readonly Dictionary<InvBaseItem.Slot, InvGameItem> mItems = new Dictionary<InvBaseItem.Slot, InvGameItem>();
+	/// <summary>Puts the item in the slot and hands back what was there; an item of another slot, or any item for
+	/// the None slot, is handed back.</summary>
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item) {
-		if (item != null && item.baseItem != null && item.baseItem.slot != slot) return item;
-		if (mItems == null) mItems = new InvGameItem[(int)InvBaseItem.Slot._LastDoNotUse];
-		int i = (int)slot - 1;
-		InvGameItem prev = mItems[i];
-		mItems[i] = item;
+		if (slot == InvBaseItem.Slot.None || (item != null && item.baseItem.slot != slot)) return item;
+		InvGameItem prev = GetItem(slot);
+		mItems[slot] = item;
 		return prev;
 	}
-	public InvGameItem Equip(InvGameItem item) {
-		if (item == null || item.baseItem == null) return item;
-		return Replace(item.baseItem.slot, item);
-	}
-	public InvGameItem GetItem(InvBaseItem.Slot slot) {
-		if (slot == InvBaseItem.Slot.None || mItems == null) return null;
-		return mItems[(int)slot - 1];
-	}
+	public InvGameItem Equip(InvGameItem item) { return Replace(item.baseItem.slot, item); }
+	public InvGameItem GetItem(InvBaseItem.Slot slot) { InvGameItem item; return mItems.TryGetValue(slot, out item) ? item : null; }
 }
 
 /// <summary>A slot shows its observed item and swaps it with the dragged item on a click.</summary>
@@ -79,22 +66,18 @@ public abstract class UIItemSlot : MonoBehaviour {
 	}
 	void Update() {
 		InvGameItem item = observedItem;
-		if (icon != null) icon.spriteName = item != null && item.baseItem != null ? item.baseItem.iconName : "";
+		if (icon != null) icon.spriteName = item != null ? item.baseItem.iconName : "";
 		if (label != null) label.text = item != null ? item.name : "";
 	}
 }
 
 public class UIItemStorage : MonoBehaviour {
-	public int maxItemCount = 8;
-	List<InvGameItem> mItems = new List<InvGameItem>();
-	public List<InvGameItem> items { get { while (mItems.Count < maxItemCount) mItems.Add(null); return mItems; } }
-	public InvGameItem GetItem(int slot) { return slot < items.Count ? mItems[slot] : null; }
+	readonly Dictionary<int, InvGameItem> mItems = new Dictionary<int, InvGameItem>();
+	public InvGameItem GetItem(int slot) { InvGameItem item; return mItems.TryGetValue(slot, out item) ? item : null; }
+	/// <summary>Puts the item in the slot and hands back what was there.</summary>
 	public InvGameItem Replace(int slot, InvGameItem item) {
-		if (slot < maxItemCount) {
-			InvGameItem prev = items[slot];
-			mItems[slot] = item;
-			return prev;
-		}
-		return item;
+		InvGameItem prev = GetItem(slot);
+		mItems[slot] = item;
+		return prev;
 	}
 }

@@ -27,7 +27,6 @@ public class UIPanel : MonoBehaviour {
 
 public class UIButton : MonoBehaviour {
 	public bool isEnabled = true;
-	public List<EventDelegate> onClick = new List<EventDelegate>();
 }
 
 public class UIToggle : MonoBehaviour {

@@ -15,7 +15,6 @@ namespace IxreVex.Shared.SoundManager {
 		static SoundManager instance;
 		public float volumeSFX = 1f;
 		public float pitchSFX = 1f;
-		public float volumeMusic = 1f;
 		/// <summary>How many sounds of one cap id may play at once.</summary>
 		public int capAmount = 3;
 		public AudioSource musicSource;

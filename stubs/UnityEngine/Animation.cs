@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation and its audio: clips with a length and events, states that
 // advance with scaled time (backwards at a negative speed) and send their events by SendMessage; audio sources
-// that play for their clip's length. Nothing is drawn or heard.
+// that play for their clip's length, each clip that starts written to the log as "[Sound] CLIP on OBJECT". Nothing is
+// drawn or heard.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,7 +78,6 @@ namespace UnityEngine {
 			int i = clipNames.IndexOf(newName);
 			if (i >= 0) { clips[i] = clip; clipNames[i] = newName; } else { clips.Add(clip); clipNames.Add(newName); }
 			States[newName] = new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode };
-			if (defaultClip == null) defaultClip = clip;
 		}
 		public void RemoveClip(string name) {
 			int i = clipNames.IndexOf(name);
@@ -178,37 +178,24 @@ namespace UnityEngine {
 	}
 
 	public class AudioSource : Behaviour {
-		/// <summary>The clips started by any source, in order (a record for the host).</summary>
-		public static readonly List<string> history = new List<string>();
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
 		public bool mute;
-		public bool playOnAwake = true;
-		public bool ignoreListenerVolume;
-		public bool ignoreListenerPause;
-		public float minDistance = 1f;
-		public float maxDistance = 500f;
-		public int priority = 128;
 		float playEnd = -1f;
 		bool loopPlaying;
 
 		public bool isPlaying { get { return clip != null && (loopPlaying || Time.realtimeSinceStartup < playEnd); } }
-		public float time { get; set; }
-		void Start(AudioClip c) {
+		public void Play() { Begin(clip); }
+		public void PlayOneShot(AudioClip c, float volumeScale) { Begin(c); }
+		void Begin(AudioClip c) {
 			if (c == null) return;
-			history.Add(c.name);
+			Console.WriteLine("[Sound] " + c.name + " on " + name);
 			float end = Time.realtimeSinceStartup + c.length / Mathf.Max(0.01f, Mathf.Abs(pitch));
 			if (c == clip) { loopPlaying = loop; playEnd = end; } else playEnd = Mathf.Max(playEnd, end);
 		}
-		public void Play() { Start(clip); }
-		public void Play(ulong delay) { Start(clip); }
-		public void PlayOneShot(AudioClip c) { Start(c); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { Start(c); }
 		public void Stop() { loopPlaying = false; playEnd = -1f; }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { PlayClipAtPoint(c, position, 1f); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume) { if (c != null) history.Add(c.name); }
 	}
 
 	public class AudioListener : Behaviour {

@@ -25,26 +25,23 @@ namespace UnityEngine {
 		public static float frameStep = 1f / 30f;
 		/// <summary>Exceptions thrown by the game's scripts, logged and kept as the engine does.</summary>
 		public static readonly List<Exception> exceptions = new List<Exception>();
-		public static bool quitRequested;
 
 		public static void RegisterScene(string name, Action setUp) {
 			if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
 			scenes[name] = setUp;
 		}
-		public static IList<string> SceneNames { get { return sceneOrder; } }
 
 		/// <summary>Sets up a scene at once, as the player does for its first scene.</summary>
 		public static void StartScene(string name) { LoadLevelNow(name, false); }
 		internal static void RequestLoad(string name) { pendingLevel = name; }
 		internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
-		internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
 		/// <summary>Forgets every object, scene, pref cache, time and input state (for tests).</summary>
 		public static void Reset() {
 			foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
 			objects.Clear(); behaviours.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear();
 			scenes.Clear(); sceneOrder.Clear(); exceptions.Clear();
-			pendingLevel = null; quitRequested = false;
+			pendingLevel = null;
 			Time.ResetClock();
 			Application.loadedLevelName = ""; Application.loadedLevel = -1;
 			Input.Reset();
@@ -69,7 +66,7 @@ namespace UnityEngine {
 		/// <summary>Runs frames for the given real time.</summary>
 		public static void Run(float seconds) {
 			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / frameStep));
-			for (int i = 0; i < frames && !quitRequested; i++) Frame();
+			for (int i = 0; i < frames; i++) Frame();
 		}
 
 		public static void Frame() {
@@ -80,12 +77,7 @@ namespace UnityEngine {
 				Time.fixedAccumulator -= Time.fixedDeltaTime;
 				FixedStep();
 			}
-			foreach (MonoBehaviour mb in behaviours.ToArray()) {
-				if (Runs(mb) && !mb.started) {
-					mb.started = true;
-					Call(mb, "Start", null, false);
-				}
-			}
+			RunPendingStarts();
 			Each("Update");
 			RunInvokes();
 			RunCoroutines(false);
@@ -94,6 +86,17 @@ namespace UnityEngine {
 			GUI.BeginFrame();
 			Each("OnGUI");
 			EndOfFrame();
+		}
+
+		/// <summary>Runs the Start of each script that has not started yet, as the engine does before a frame's
+		/// input reaches the scene.</summary>
+		public static void RunPendingStarts() {
+			foreach (MonoBehaviour mb in behaviours.ToArray()) {
+				if (Runs(mb) && !mb.started) {
+					mb.started = true;
+					Call(mb, "Start", null, false);
+				}
+			}
 		}
 
 		static void FixedStep() {
@@ -114,7 +117,11 @@ namespace UnityEngine {
 
 		static bool Runs(MonoBehaviour mb) { return !mb.destroyed && mb.awoken && mb.enabledFlag && mb.go.activeInHierarchy; }
 		static void Each(string message) {
-			foreach (MonoBehaviour mb in behaviours.ToArray()) if (Runs(mb) && mb.started) Call(mb, message, null, false);
+			foreach (MonoBehaviour mb in behaviours.ToArray()) {
+				if (!Runs(mb) || !mb.started) continue;
+				GUI.drawing = mb.go;
+				Call(mb, message, null, false);
+			}
 		}
 
 		static void EndOfFrame() {

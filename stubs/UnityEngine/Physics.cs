@@ -121,7 +121,6 @@ namespace UnityEngine {
 		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;

@@ -10,10 +10,6 @@ namespace UnityEngine {
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public float farClipPlane = 1000f;
-		public float nearClipPlane = 0.3f;
-		public float fieldOfView = 60f;
-		public float depth;
-		public int cullingMask = -1;
 		public float[] layerCullDistances = new float[32];
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main {
@@ -45,8 +41,6 @@ namespace UnityEngine {
 		[SerializeField] Material shared;
 		bool instanced;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 		public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
 		/// <summary>The renderer's own copy of its material, made on first use, as in the engine.</summary>
 		public Material material {
@@ -56,24 +50,13 @@ namespace UnityEngine {
 			}
 			set { shared = value; instanced = true; }
 		}
-		public Material[] materials { get { return shared == null ? new Material[0] : new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
-	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-	public class Light : Behaviour {
-		public LightType type = LightType.Point;
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
-	}
+	public class Light : Behaviour { }
 
-	public class Projector : Behaviour {
-		public Material material;
-		public float farClipPlane = 100f;
-		public float orthographicSize = 1f;
-	}
+	public class Projector : Behaviour { }
 
 	public static class Resources {
 		/// <summary>The project's assets by path under Resources/, as the host ships them.</summary>
@@ -91,10 +74,12 @@ namespace UnityEngine {
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 	}
 
-	/// <summary>Immediate-mode GUI: labels drawn this frame are kept for the host to show.</summary>
+	/// <summary>Immediate-mode GUI: the labels drawn this frame are kept, with the object that drew each, for the host
+	/// to show.</summary>
 	public static class GUI {
-		public static readonly List<string> labels = new List<string>();
+		public static readonly List<KeyValuePair<GameObject, string>> labels = new List<KeyValuePair<GameObject, string>>();
+		internal static GameObject drawing;
 		internal static void BeginFrame() { labels.Clear(); }
-		public static void Label(Rect position, string text) { labels.Add(text); }
+		public static void Label(Rect position, string text) { labels.Add(new KeyValuePair<GameObject, string>(drawing, text)); }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine {
 		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.333333f;
 		static float scale = 1f;
 		public static float timeScale {
 			get { return scale; }
@@ -70,13 +69,7 @@ namespace UnityEngine {
 		public static bool runInBackground;
 		public static int targetFrameRate = -1;
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
-		public static void LoadLevel(int index) {
-			string name = Engine.SceneName(index);
-			if (name == null) Debug.LogError("Level " + index + " couldn't be loaded because it has not been added to the build settings.");
-			else Engine.RequestLoad(name);
-		}
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); Engine.quitRequested = true; }
 	}
 
 	public static class iPhoneSettings {
@@ -147,7 +140,6 @@ namespace UnityEngine {
 	}
 
 	public static class Debug {
-		public static bool isDebugBuild = true;
 		static void Write(string level, object message) { Console.WriteLine("[" + level + "] " + (message == null ? "Null" : message.ToString())); }
 		public static void Log(object message) { Write("Log", message); }
 		public static void Log(object message, Object context) { Write("Log", message); }
@@ -155,7 +147,6 @@ namespace UnityEngine {
 		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
 		public static void LogError(object message, Object context) { Write("Error", message); }
-		public static void LogException(Exception e) { Engine.ReportException(e); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
@@ -177,18 +168,16 @@ namespace UnityEngine {
 	/// <summary>Held axes and buttons and one-frame presses, set by the host.</summary>
 	public static class Input {
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-		static readonly HashSet<string> held = new HashSet<string>(), pending = new HashSet<string>(), down = new HashSet<string>();
+		static readonly HashSet<string> pending = new HashSet<string>(), down = new HashSet<string>();
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		/// <summary>The key or button is down for the next frame.</summary>
 		public static void Press(string name) { pending.Add(name); }
-		public static void Hold(string name, bool value) { if (value) held.Add(name); else held.Remove(name); }
 		internal static void BeginFrame() { down.UnionWith(pending); pending.Clear(); }
 		internal static void EndFrame() { down.Clear(); }
-		internal static void Reset() { axes.Clear(); held.Clear(); pending.Clear(); down.Clear(); }
+		internal static void Reset() { axes.Clear(); pending.Clear(); down.Clear(); }
 
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static bool GetButton(string name) { return held.Contains(name) || down.Contains(name); }
 		public static bool GetButtonDown(string name) { return down.Contains(name); }
 		public static bool GetKeyDown(string name) { return down.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString()); }
@@ -203,30 +192,24 @@ namespace UnityEngine {
 		public static int width = (int)Settings.GetFloat("UNITY_SCREEN_WIDTH", 1280f);
 		public static int height = (int)Settings.GetFloat("UNITY_SCREEN_HEIGHT", 720f);
 		public static float dpi = Settings.GetFloat("UNITY_SCREEN_DPI", 320f);
-		public static int sleepTimeout;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 	}
 
 	public static class QualitySettings {
 		static int level = 3;
 		public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-		public static int vSyncCount;
-		public static int antiAliasing;
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}
 
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 	public static class RenderSettings {
 		public static bool fog;
 		public static Color fogColor = Color.gray;
 		public static float fogDensity = 0.01f;
 		public static float fogStartDistance;
 		public static float fogEndDistance = 300f;
-		public static FogMode fogMode = FogMode.ExponentialSquared;
 		public static Material skybox;
-		public static Color ambientLight = Color.gray;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

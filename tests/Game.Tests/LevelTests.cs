@@ -39,10 +39,11 @@ public class LevelTests : World {
 		PlayLevel(1);
 		RealTime();
 		Vector3 start = Player.transform.position;
-		Host.Joystick(new Vector2(0f, 1f));
-		Engine.Run(1f);
+		Host.Joystick(new Vector2(0.5f, 1f));
+		Engine.Run(0.3f);
 		Host.Joystick(Vector2.zero);
 		Assert.True(Player.transform.position.z > start.z + 0.5f);
+		Assert.InRange(Player.transform.eulerAngles.y, 10f, 90f);
 
 		Vector3 moved = Player.transform.position;
 		Input.SetAxis("VerticalMain", 1f);

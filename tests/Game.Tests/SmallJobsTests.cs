@@ -4,14 +4,15 @@ using Xunit;
 
 // J24 small helpers, J25 the inventory sample, J26 the prefab helpers.
 public class SmallJobsTests : World {
-	static bool FpsShown() { return GUI.labels.Exists(l => l.StartsWith("FPS : ")); }
+	static bool FpsShown() { return Host.Show("FpsCounter").Contains("drew \"FPS : "); }
 
 	[Fact]
 	public void TheFpsCounterToggleWithF1AndTheJoystickScalesFadesAndFollowsDesktopAxes() {
 		PlayLevel(2);
 		Engine.Run(1.2f);
-		string label = GUI.labels.Find(l => l.StartsWith("FPS : "));
-		Assert.InRange(float.Parse(label.Substring(6), System.Globalization.CultureInfo.InvariantCulture), 29f, 32f);
+		string shown = Host.Show("FpsCounter");
+		int at = shown.IndexOf("drew \"FPS : ") + 12;
+		Assert.InRange(float.Parse(shown.Substring(at, shown.IndexOf('"', at) - at), System.Globalization.CultureInfo.InvariantCulture), 29f, 32f);
 		Input.Press("F1");
 		Engine.Frame();
 		Assert.False(FpsShown());

@@ -22,9 +22,9 @@ public class TutorialTests : World {
 		Send("LevelGUIController", "shootReleased");
 		Engine.Run(2.5f);
 		Assert.Equal("Use the joystick to move around", Find<UILabel>("CenterLabel").text);
-		Input.SetAxis("VerticalMain", 1f);
+		Host.Joystick(new Vector2(0f, 1f));
 		Engine.Run(3f);
-		Input.SetAxis("VerticalMain", 0f);
+		Host.Joystick(Vector2.zero);
 		Engine.Run(2.5f);
 		Assert.True(GameObject.Find("NavigationArrow") != null);
 		Assert.False(PrefsKeysMain.getTutorialFinished());

@@ -68,10 +68,9 @@ public class WorldTests : World {
 		Engine.Run(2f);
 		Assert.Equal(0, Count("SpawnedEnemy(Clone)"));
 		Player.transform.position = new Vector3(0f, 1f, -3f);
-		Engine.Run(3f);
+		Assert.Contains("[Sound] spawn on ", Logged(() => Engine.Run(3f)));
 		Assert.Equal(1, Count("SpawnedEnemy(Clone)"));
 		Assert.Equal(spawner.maxEnemiesOnTheScene, NPCController.Instance.npcCount);
-		Assert.Contains("spawn", AudioSource.history);
 		spawner.maxEnemiesOnTheScene = 20;
 		Engine.Run(3f);
 		Assert.Equal(2, Count("SpawnedEnemy(Clone)"));
@@ -141,18 +140,13 @@ public class WorldTests : World {
 	public void FootstepsEnemySoundsAndTheAnnouncerReachTheSoundStandIn() {
 		PlayLevelTwo();
 		PrefsKeysMain.setSoundOn(true);
-		AudioSource.history.Clear();
-		Engine.Run(1.5f);
-		Assert.Contains("clap", AudioSource.history);
-		Assert.DoesNotContain("step", AudioSource.history);
+		string log = Logged(() => Engine.Run(1.5f));
+		Assert.Contains("[Sound] clap ", log);
+		Assert.DoesNotContain("[Sound] step ", log);
 		Host.Joystick(new Vector2(0f, 1f));
-		Engine.Run(1.5f);
-		Assert.Contains("step", AudioSource.history);
-		UnpitchedSoundPlayer.Instance.playSound(UnpitchedSoundPlayer.SoundTypes.levelCompleted, 1, 1);
-		Assert.Contains("levelCompleted", AudioSource.history);
+		Assert.Contains("[Sound] step ", Logged(() => Engine.Run(1.5f)));
+		Assert.Contains("[Sound] levelCompleted ", Logged(() => UnpitchedSoundPlayer.Instance.playSound(UnpitchedSoundPlayer.SoundTypes.levelCompleted, 1, 1)));
 		PrefsKeysMain.setSoundOn(false);
-		AudioSource.history.Clear();
-		UnpitchedSoundPlayer.Instance.playSound(UnpitchedSoundPlayer.SoundTypes.levelCompleted, 1, 1);
-		Assert.DoesNotContain("levelCompleted", AudioSource.history);
+		Assert.DoesNotContain("[Sound] levelCompleted ", Logged(() => UnpitchedSoundPlayer.Instance.playSound(UnpitchedSoundPlayer.SoundTypes.levelCompleted, 1, 1)));
 	}
 }
