@@ -99,7 +99,7 @@ public static class LevelScene {
 		Add<TimeEffectsController>(new GameObject("TimeEffectsController")).gameCamera = Camera.main;
 		GameObject cinematicObject = Scenes.Inactive("CinematicContrroller");
 		CinematicContrroller cinematic = Add<CinematicContrroller>(cinematicObject);
-		cinematic.playerDeathAnimation = Clips(Child("PlayerDeathCamera", null), Clip("PlayerDeath", 2f));
+		cinematic.playerDeathAnimation = Clips(Child("PlayerDeathCamera", cinematicObject.transform), Clip("PlayerDeath", 2f));
 		cinematic.bossChickenAnimation = Clips(Child("BossIntroCamera", null), Clip("BossChickenIntro", 3f));
 		cinematicObject.SetActive(true);
 		GameObject progressObject = Scenes.Inactive("LevelProgressController");
@@ -107,21 +107,34 @@ public static class LevelScene {
 
 		foreach (GameObject go in new[] { inputObject, movementObject, guiObject, levelGuiObject, progressObject }) go.SetActive(true);
 		SoundArea("SoundArea", Vector3.zero, new Vector3(58f, 6f, 58f));
-		if (number == 1) Tutorial(spawn);
+		if (number == 1) LevelOne(weapons.inventory.currentWeapon);
 		if (number == 2) LevelTwo.Build(spawn, player);
 		if (number == 3) LevelThree.Build(cinematic);
 		gameflowObject.SetActive(true);
 	}
 
-	/// <summary>Level 1's tutorial: its checkpoint, the navigation arrow, the laser it shows and a weapon to find.</summary>
-	static void Tutorial(MyFastSpawn spawn) {
+	/// <summary>Level 1: the tutorial with its checkpoint, the navigation arrow, the laser it shows and a weapon to
+	/// find; the gun holds the one round the tutorial's shoot step takes. Behind a wall beyond the weapon, out of
+	/// sight while the tutorial runs, the two enemies the objective counts.</summary>
+	static void LevelOne(PlayerWeapon gun) {
+		gun.weaponStats.ammoCapacity = 1;
 		GameObject go = Scenes.Inactive("TutorialSingleton");
 		Child("Checkpoint", go.transform, new Vector3(0f, 1f, -5f));
 		TutorialSingleton tutorial = Add<TutorialSingleton>(go);
 		tutorial.tutorialLaser = new GameObject("TutorialLaser");
 		tutorial.tutorialLaser.SetActive(false);
-		tutorial.weaponToPickUp = Weapon("WeaponToFind", null, new Vector3(6f, 0.5f, 5f), Bullet("WeaponToFindBullet"), false, true).transform;
+		PlayerWeapon found = Weapon("WeaponToFind", null, new Vector3(6f, 0.5f, 5f), Bullet("WeaponToFindBullet"), false, true);
+		found.weaponStats.ammoCapacity = 6;
+		tutorial.weaponToPickUp = found.transform;
 		go.SetActive(true);
+		Box("Cover", new Vector3(0f, 2f, 16f), new Vector3(30f, 4f, 1f));
+		FastSpawnObject enemyGun = LevelTwo.EnemyGun("EnemyGun");
+		for (int i = 1; i <= 2; i++) {
+			NPC_AI enemy = LevelTwo.Enemy("Enemy" + i, new Vector3(i == 1 ? -6f : 6f, 1f, 22f), enemyGun, true);
+			NPCCombatStats stats = enemy.GetComponent<NPCCombatStats>();
+			stats.startlife = stats.maxLife = 50;
+			enemy.gameObject.SetActive(true);
+		}
 		GameObject arrowObject = Scenes.Inactive("NavigationArrowController");
 		NavigationArrowController arrow = Add<NavigationArrowController>(arrowObject);
 		arrow.arrow = Child("NavigationArrow", arrowObject.transform, Vector3.zero);
@@ -245,6 +258,11 @@ public static class LevelScene {
 		physicalBox.size = new Vector3(0.1f, 0.1f, 0.5f);
 		weapon.physicalCollider = physicalBox;
 		weapon.physicalCollider.enabled = false;
+		if (!hand) {
+			SoundOnCollision dropSound = Add<SoundOnCollision>(go);
+			dropSound.sound.clips = new List<AudioClip> { new AudioClip("weaponDrop", 0.4f) };
+			dropSound.enabled = false;
+		}
 		weapon.animationSettings.shootAnimationName = "shoot";
 		weapon.animationSettings.pickUpAnimationName = "pickup";
 		AnimationClip shot = hand ? Clip("shoot", 0.4f, 0.05f, "fire", 0.1f, "activateBullet", 0.3f, "desactivateBullet", 0.4f, "shootAnimationEnded") : Clip("shoot", 0.3f, 0.05f, "fire", 0.3f, "shootAnimationEnded");
@@ -328,19 +346,20 @@ public static class LevelScene {
 		followPoint.target = player.transform;
 		followPoint.shouldFollow = true;
 		GameObject pivot = Child("CameraPivot", follow.transform, new Vector3(0f, 1.5f, 0f));
-		GameObject cameraObject = Child("MainCamera", pivot.transform, new Vector3(0f, 0.5f, -3f));
+		GameObject holder = Child("CameraHolder", pivot.transform, new Vector3(0f, 0.5f, -3f));
+		GameObject cameraObject = Child("MainCamera", holder.transform);
 		cameraObject.tag = "MainCamera";
 		Add<Camera>(cameraObject);
 		Add<AudioListener>(cameraObject);
 		Add<CameraCullingQuality>(cameraObject);
 		MoveCamera3rdPerson third = Add<MoveCamera3rdPerson>(rig);
-		third.camTransform = cameraObject.transform;
+		third.camTransform = holder.transform;
 		third.actualCamera = cameraObject.GetComponent<Camera>();
 		third.lookAtPoint = Child("LookAtPoint", pivot.transform).transform;
 		third.followingCameraPoint = followPoint;
 		third.rotateAroundTransform = pivot.transform;
 		MoveCamera1stPerson first = Add<MoveCamera1stPerson>(rig);
-		first.camTransform = cameraObject.transform;
+		first.camTransform = holder.transform;
 		first.actualCamera = third.actualCamera;
 		first.playerTransform = player.transform;
 		first.enabled = false;
@@ -444,7 +463,7 @@ public static class LevelTwo {
 		FastSpawnObject gun = EnemyGun("EnemyGun");
 		NPCController npcs = NPCController.Instance;
 		npcs.laser = gun;
-		npcs.playerLaser = LevelScene.Prefab("DroppedLaser", go => LevelScene.WeaponParts(go, null, true));
+		npcs.playerLaser = LevelScene.Prefab("DroppedLaser", go => LevelScene.WeaponParts(go, LevelScene.Bullet("DroppedLaserBullet"), true));
 		npcs.whiteMaterial = new Material { name = "White" };
 		npcs.whiteDeadMaterial = new Material { name = "WhiteDead" };
 		NPC_AI shooter = Enemy("Enemy1", new Vector3(0f, 1f, 10f), gun, true);
@@ -452,8 +471,9 @@ public static class LevelTwo {
 		shooter.combatAI.weaponLeftAfterDeath.leaveWeaponProbability = 1f;
 		shooter.combatAI.weaponLeftAfterDeath.ammoToLeave = 2;
 		shooter.gameObject.SetActive(true);
-		Enemy("Enemy2", new Vector3(8f, 1f, 12f), null, false);
+		Strafer(gun);
 		Walker(spawn);
+		Intro();
 		Spawner();
 		Doors();
 		ScriptedTrigger();
@@ -468,11 +488,44 @@ public static class LevelTwo {
 			weapon.infiniteAmmo = true;
 			weapon.weaponStats.weaponPower = 40f;
 			weapon.weaponStats.soundRange = 15f;
-			weapon.weaponStats.useFlare = false;
 			weapon.weaponComponents.Barrels = new[] { LevelScene.Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)).transform };
 			weapon.weaponComponents.Bullet = bullet;
 			weapon.weaponComponents.bulletStats = new BulletStats { damage = 10 };
 		});
+	}
+
+	/// <summary>A robot that strafes beside its place while it shoots at the player it has noticed, and breaks
+	/// apart when it dies.</summary>
+	static void Strafer(FastSpawnObject gun) {
+		NPC_AI strafer = Enemy("Enemy2", new Vector3(8f, 1f, 12f), gun, true);
+		NPCDetectionBehaviour detection = strafer.defaultDetectionBehaviour;
+		detection.stateToChangeWhenFound = detection.stateToChangeWhenAlert = NPC_AI.AiState.Strafing;
+		strafer.strafeStats.speed = 2f;
+		strafer.strafeStats.turnSpeed = 4f;
+		strafer.strafeStats.strafeMaxDistanceSide = 3f;
+		strafer.strafeStats.animationData.STATE_ANIMATION_NAME = "chase";
+		RobotDeath parts = strafer.gameObject.AddComponent<RobotDeath>();
+		parts.objectsToDetach = new List<GameObject>();
+		foreach (string part in new[] { "RobotArmLeft", "RobotArmRight" }) {
+			GameObject arm = LevelScene.Child(part, strafer.transform, new Vector3(part.EndsWith("Left") ? -0.5f : 0.5f, 0.3f, 0f));
+			arm.AddComponent<MeshRenderer>();
+			arm.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.6f, 0.2f);
+			parts.objectsToDetach.Add(arm);
+		}
+		parts.destroyedMaterial = new Material { name = "RobotDestroyed" };
+		parts.playSound = true;
+		parts.deathSound.clips = new List<AudioClip> { new AudioClip("robotBreak", 1f) };
+		strafer.gameObject.SetActive(true);
+	}
+
+	/// <summary>The level's short intro: HUD, radar, joystick and objectives come after its clip.</summary>
+	static void Intro() {
+		GameObject go = Scenes.Inactive("IntroController");
+		go.AddComponent<IntroController>();
+		Animation clips = go.AddComponent<Animation>();
+		clips.playAutomatically = false;
+		clips.AddClip(LevelScene.Clip("intro", 1f), "intro");
+		go.SetActive(true);
 	}
 
 	/// <summary>An enemy walking a path of three points until it notices the player.</summary>
@@ -538,7 +591,7 @@ public static class LevelTwo {
 	/// <summary>A turret that rises from its silo, turns, sees and shoots.</summary>
 	static TowerController Turret() {
 		GameObject siloObject = Scenes.Inactive("Silo");
-		siloObject.transform.position = new Vector3(-6f, 0f, 4f);
+		siloObject.transform.position = new Vector3(-18f, 0f, -2f);
 		Silo silo = LevelScene.Add<Silo>(siloObject);
 		Animation lift = LevelScene.Add<Animation>(siloObject);
 		lift.playAutomatically = false;
@@ -549,8 +602,10 @@ public static class LevelTwo {
 		GameObject go = Scenes.Inactive("Turret", siloObject.transform);
 		go.layer = LevelScene.EnemyLayer;
 		go.transform.localPosition = new Vector3(0f, 1f, 0f);
+		go.AddComponent<Rigidbody>().isKinematic = true;
 		BoxCollider body = LevelScene.Add<BoxCollider>(go);
-		body.size = new Vector3(1f, 1f, 1f);
+		body.center = new Vector3(0f, 0.5f, 0f);
+		body.size = new Vector3(1.2f, 2f, 1.2f);
 		TowerController turret = LevelScene.Add<TowerController>(go);
 		turret.silo = silo;
 		turret.startLife = 30;
@@ -559,7 +614,9 @@ public static class LevelTwo {
 		Transform vertical = LevelScene.Child("TurretPitch", horizontal, new Vector3(0f, 0.3f, 0f)).transform;
 		turret.horizontalTransform = horizontal;
 		turret.verticalTransform = vertical;
-		turret.weaponPrefabs = new List<TowerController.WeaponSpawnPoint> { new TowerController.WeaponSpawnPoint { weaponPrefab = EnemyGun("TurretGun").gameObject, weaponParent = vertical, isMain = true } };
+		FastSpawnObject gun = EnemyGun("TurretGun");
+		gun.GetComponent<EnemyWeapon>().weaponStats.useMuzzleFlash = true;
+		turret.weaponPrefabs = new List<TowerController.WeaponSpawnPoint> { new TowerController.WeaponSpawnPoint { weaponPrefab = gun.gameObject, weaponParent = vertical, isMain = true } };
 		turret.soundParameters.rotationAudioSourceX = LevelScene.Add<AudioSource>(go);
 		turret.shootingParameters.minTimeBetweenShots = turret.shootingParameters.maxTimeBetweenShots = 0.5f;
 		turret.rotationParameters.rotationXspeed = turret.rotationParameters.rotationYspeed = 200f;
@@ -664,6 +721,7 @@ public static class LevelTwo {
 		ai.chasingStats.requiredSqrDistanceToCatchTarget = 9f;
 		ai.chasingStats.stateToChangeAfterCatch = NPC_AI.AiState.Chase;
 		ai.deadStats.animationData.STATE_ANIMATION_NAME = "death";
+		ai.deadStats.isKinematicDefault = true;
 		ai.raycastData.navigationMask = 1 << LevelScene.GroundLayer;
 		ai.raycastData.sightMask = 1 << LevelScene.GroundLayer | 1 << LevelScene.PlayerLayer;
 		NPCDetectionBehaviour detection = ai.defaultDetectionBehaviour;
@@ -685,7 +743,6 @@ public static class LevelTwo {
 		combat.weaponFastPrefab = gun;
 		combat.weaponParent = LevelScene.Child("WeaponHand", go.transform, new Vector3(0.3f, 0.5f, 0.3f)).transform;
 		combat.maxAngleToShoot = 30f;
-		combat.modifyTargetbyLead = false;
 		ai.combatAI = combat;
 		NPCDeath death = go.AddComponent<NPCDeath>();
 		death.renderers = new List<Renderer> { body };

@@ -64,11 +64,15 @@ public class BulletBase : MonoBehaviour {
 		transform.position += velocity * Time.deltaTime;
 	}
 
+	/// <summary>
+	/// A hand bullet hits each body once a swing, however many of the body's colliders it touches.
+	/// </summary>
 	void OnTriggerEnter(Collider other) {
-		if(!isHandBullet || handHits.Contains(other.gameObject) || (shooter != null && other.transform.IsChildOf(shooter))) {
+		GameObject body = other.attachedRigidbody != null ? other.attachedRigidbody.gameObject : other.gameObject;
+		if(!isHandBullet || handHits.Contains(body) || (shooter != null && other.transform.IsChildOf(shooter))) {
 			return;
 		}
-		handHits.Add(other.gameObject);
+		handHits.Add(body);
 		hitObject(other, other.transform.position, -transform.forward);
 	}
 

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A level's intro: plays its clip, then hands over as the level's start does without one (HUD, radar,
-/// joystick, objectives). Instance is null when the scene has no intro or the intro is over.
+/// A level's intro: plays its clip in time at the normal rate, as a cinematic, then hands over as the level's
+/// start does without one (HUD, radar, joystick, objectives). Instance is null when the scene has no intro or
+/// the intro is over.
 /// </summary>
 public class IntroController : MonoBehaviour {
 	private static IntroController instance;
@@ -27,6 +28,7 @@ public class IntroController : MonoBehaviour {
 
 	public void playIntroAnimation(GameflowController gfc) {
 		gameflowController = gfc;
+		TimeController.Instance.cinematicMode(1f);
 		float length = 0f;
 		if(animation != null && animation[introAnimationName] != null) {
 			animation.Play(introAnimationName);
@@ -37,6 +39,7 @@ public class IntroController : MonoBehaviour {
 
 	void introFinished() {
 		instance = null;
+		TimeController.Instance.gameMode();
 		GuiController.Instance.GuiReceiver.showHUD(false, true, true, true, false, true);
 		GuiController.Instance.GuiReceiver.showRadar();
 		GuiController.Instance.showJoystick();

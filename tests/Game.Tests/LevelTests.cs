@@ -8,30 +8,31 @@ public class LevelTests : World {
 	GameObject Player { get { return GameObject.Find("Player"); } }
 	static LevelParams Level(int number) { return new LevelParams(PrefsKeys.LevelType.FirstChapter, number); }
 
-	static void Aim(GameObject player, string target) {
-		Vector3 d = GameObject.Find(target).transform.position - player.transform.position;
-		d.y = 0f;
-		player.transform.rotation = Quaternion.LookRotation(d);
-	}
-
-	static void Shoot() {
-		Send("LevelGUIController", "shootPressed");
-		Send("LevelGUIController", "shootReleased");
-		Engine.Run(0.5f);
+	/// <summary>The elapsed time the HUD's timer shows, in seconds.</summary>
+	static float ShownTime() {
+		string[] digits = System.Array.ConvertAll(new[] { "Minutes1", "Minutes2", "Seconds1", "Seconds2", "Milliseconds1", "Milliseconds2" }, d => Find<UILabel>(d).text);
+		return int.Parse(digits[0] + digits[1]) * 60 + int.Parse(digits[2] + digits[3]) + int.Parse(digits[4] + digits[5]) / 100f;
 	}
 
 	[Fact]
-	public void TheLevelStartsWithItsObjectiveHudAndRunningTimerAndCountsThePlay() {
-		PlayLevel(2);
+	public void TheLevelStartsWithItsIntroThenItsObjectiveHudAndRunningTimerAndCountsThePlay() {
+		PlayLevel(2, true, 0.6f);
+		Assert.True(Find<Animation>("IntroController").IsPlaying("intro"));
+		Assert.False(Scenes.Shown(Find<Transform>("ShootButton")));
+		Assert.False(Find<EasyJoystick>("Joystick").enabled);
+		Engine.Run(1f);
+		Assert.Null(IntroController.Instance);
 		Assert.Equal("Kill 2 enemies", Find<UILabel>("CenterLabel").text);
 		Assert.Equal("0/2", Find<UILabel>("KillObjectiveLabel").text);
 		Assert.True(Scenes.Shown(Find<Transform>("ShootButton")));
 		Assert.True(Scenes.Shown(Find<Transform>("EnemyRadarPanel")));
+		Assert.True(Find<EasyJoystick>("Joystick").enabled);
 		Assert.False(Scenes.Shown(Find<Transform>("LoadingPanel")));
 		Assert.Equal(1, PrefsKeys.getLevelKeyInt(Level(2), PrefsKeys.LevelKey.TotalPlayedCnt, 0));
 		RealTime();
+		float shown = ShownTime();
 		Engine.Run(2f);
-		Assert.NotEqual("0", Find<UILabel>("Seconds2").text);
+		Assert.Equal(shown + 2f, ShownTime(), 1);
 	}
 
 	[Fact]
@@ -74,7 +75,7 @@ public class LevelTests : World {
 		RealTime();
 		PlayerWeapon gun = Find<PlayerWeapon>("Gun");
 		NPCCombatStats enemy = Find<NPCCombatStats>("Enemy1");
-		Aim(Player, "Enemy1");
+		Aim("Enemy1");
 		Shoot();
 		Assert.Equal(2, gun.currentAmmo);
 		Assert.Equal("2", Find<UILabel>("AmmoLabel").text);
@@ -91,7 +92,7 @@ public class LevelTests : World {
 		NPCCombatStats second = Find<NPCCombatStats>("Enemy2");
 		int life = second.currentLife;
 		Player.transform.position = second.transform.position + second.transform.forward * 1.2f;
-		Aim(Player, "Enemy2");
+		Aim("Enemy2");
 		Shoot();
 		Assert.Equal(life - 50, second.currentLife);
 
@@ -103,28 +104,42 @@ public class LevelTests : World {
 		Assert.Equal(3, weapons.inventory.currentWeapon.currentAmmo);
 	}
 
-	[Fact]
-	public void KillingTheObjectiveWinsUnlocksAndSavesTheNextLevelWhichLoadsThroughTheLoadingScene() {
-		PlayLevel(2);
-		RealTime();
+	/// <summary>Level 1 played to its end: the weapon found is picked up, then both enemies are shot from behind
+	/// the cover; the last kill is a gun's. The enemies' shots do not kill the player.</summary>
+	void ShootBothEnemiesOfLevelOne() {
 		PlayerCombatStats stats = Player.GetComponent<PlayerCombatStats>();
 		stats.maxLife = stats.currentLife = 100000;
+		Player.transform.position = GameObject.Find("WeaponToFind").transform.position + Vector3.up * 0.5f;
+		Engine.Run(0.3f);
+		Send("LevelGUIController", "pickUpWeaponPressed");
+		Engine.Run(0.5f);
+		Player.transform.position = new Vector3(0f, 1f, 26f);
 		foreach (string enemy in new[] { "Enemy1", "Enemy2" }) {
-			for (int i = 0; i < 20 && GameObject.Find(enemy).GetComponent<NPCCombatStats>().currentLife > 0; i++) {
-				Player.GetComponent<WeaponController>().inventory.currentWeapon.addAmmo(3);
-				Aim(Player, enemy);
+			NPCCombatStats target = Find<NPCCombatStats>(enemy);
+			for (int i = 0; i < 6 && target.currentLife > 0; i++) {
+				Aim(enemy);
 				Shoot();
 			}
 		}
+	}
+
+	[Fact]
+	public void KillingTheObjectiveShowsTheLastKillWinsUnlocksAndSavesTheNextLevelWhichLoadsThroughTheLoadingScene() {
+		PlayLevel(1);
+		RealTime();
+		ShootBothEnemiesOfLevelOne();
 		Assert.Equal("2/2", Find<UILabel>("KillObjectiveLabel").text);
-		Engine.Run(8f);
+		Engine.Run(1.8f);
+		Transform head = GameObject.Find("Enemy2").GetComponent<NPC_AI>().headTransform;
+		Assert.InRange((Camera.main.transform.position - head.position).magnitude, 0.9f, 1.1f);
+		Engine.Run(6f);
 		Assert.True(Scenes.Shown(Find<Transform>("LevelFinishedPopup")));
-		Assert.True(PrefsKeys.getLevelKeyBool(Level(3), PrefsKeys.LevelKey.Unlocked, false));
-		Assert.True(PrefsKeys.getLevelKeyBool(Level(2), PrefsKeys.LevelKey.Completed, false));
+		Assert.True(PrefsKeys.getLevelKeyBool(Level(2), PrefsKeys.LevelKey.Unlocked, false));
+		Assert.True(PrefsKeys.getLevelKeyBool(Level(1), PrefsKeys.LevelKey.Completed, false));
 
 		Send("GuiBindings", "gameFinishedNextLevelPressed");
-		Assert.Equal(Scenes.LevelScenes[2], Application.loadedLevelName);
-		Assert.Equal(2, Levels.Instance.activeLevelIndex);
+		Assert.Equal(Scenes.LevelScenes[1], Application.loadedLevelName);
+		Assert.Equal(1, Levels.Instance.activeLevelIndex);
 	}
 
 	[Fact]
@@ -132,9 +147,13 @@ public class LevelTests : World {
 		PlayLevel(2);
 		RealTime();
 		PlayerCombatStats player = Player.GetComponent<PlayerCombatStats>();
-		for (int i = 0; i < 60 && player.currentLife > 0; i++) Engine.Run(1f);
+		for (int i = 0; i < 1800 && player.currentLife > 0; i++) Engine.Frame();
 		Assert.Equal(0, player.currentShield);
 		Assert.Equal(0, player.currentLife);
+		Engine.Frame();
+		Transform deathCamera = Camera.main.transform.parent;
+		Assert.Equal("PlayerDeathCamera", deathCamera.name);
+		Assert.Equal("CinematicContrroller", deathCamera.parent.name);
 		Engine.Run(3f);
 		Assert.True(Scenes.Shown(Find<Transform>("LevelFailedPopup")));
 		Assert.Equal(1, PrefsKeys.getLevelKeyInt(Level(2), PrefsKeys.LevelKey.TotalFailedCount, 0));
@@ -178,7 +197,7 @@ public class LevelTests : World {
 	}
 
 	[Fact]
-	public void TimeFollowsTheMovementWhenEnabled() {
+	public void TimeFollowsTheMovementWhenEnabledAndSlowsForTheLastKill() {
 		PlayLevel(1);
 		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
 		Host.Joystick(new Vector2(0f, 1f));
@@ -190,8 +209,11 @@ public class LevelTests : World {
 		TimeController.Instance.adjustTime = false;
 		Host.Joystick(new Vector2(0f, 1f));
 		Engine.Run(1f);
+		Host.Joystick(Vector2.zero);
 		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
-		TimeController.Instance.cinematicMode(0.01f);
+
+		RealTime();
+		ShootBothEnemiesOfLevelOne();
 		Assert.Equal(0.01f, Time.timeScale, 4);
 		Assert.Equal(0.0002f, Time.fixedDeltaTime, 6);
 	}
@@ -221,7 +243,7 @@ public class LevelTests : World {
 		Assert.Equal("shown", Find<UILabel>("TopLeftLabel").text);
 		gui.showLabel("urgent", 40, Color.white, 1f, true, LabelController.LabelAnchors.TopLeft, LabelController.HIGH_PRIORITY);
 		Engine.Run(0.2f);
-		Assert.NotEqual("shown", Find<UILabel>("TopLeftLabel").text);
+		Assert.Equal("waits", Find<UILabel>("TopLeftLabel").text);
 
 		gui.showPausePopup();
 		gui.showRateUsPopup();

@@ -19,6 +19,7 @@ public class TutorialTests : World {
 		Engine.Run(2.5f);
 		Assert.Equal("Press the shoot button to use your hand weapon", Find<UILabel>("CenterLabel").text);
 		Send("LevelGUIController", "shootPressed");
+		Assert.True(Find<Animation>("HandWeapon").IsPlaying("shoot"));
 		Send("LevelGUIController", "shootReleased");
 		Engine.Run(2.5f);
 		Assert.Equal("Use the joystick to move around", Find<UILabel>("CenterLabel").text);

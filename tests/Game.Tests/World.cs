@@ -28,13 +28,28 @@ public abstract class World : IDisposable {
 	}
 
 	/// <summary>Starts the program, lets it reach the main menu and plays the level as the level choice does,
-	/// with the tutorial done unless asked otherwise.</summary>
-	protected void PlayLevel(int number, bool tutorialDone = true) {
+	/// with the tutorial done unless asked otherwise, for the seconds its start takes.</summary>
+	protected void PlayLevel(int number, bool tutorialDone = true, float seconds = 1.5f) {
 		Engine.StartScene(Scenes.First);
 		Engine.Run(0.5f);
 		PrefsKeysMain.setTutorialFinished(tutorialDone);
 		Levels.Instance.loadLevel(new LevelParams(PrefsKeys.LevelType.FirstChapter, number), true);
-		Engine.Run(1.5f);
+		Engine.Run(seconds);
+	}
+
+	/// <summary>Turns the player towards the named object.</summary>
+	protected static void Aim(string target) {
+		Transform player = GameObject.Find("Player").transform;
+		Vector3 d = GameObject.Find(target).transform.position - player.position;
+		d.y = 0f;
+		player.rotation = Quaternion.LookRotation(d);
+	}
+
+	/// <summary>A press of the HUD's shoot button, and half a second.</summary>
+	protected static void Shoot() {
+		Send("LevelGUIController", "shootPressed");
+		Send("LevelGUIController", "shootReleased");
+		Engine.Run(0.5f);
 	}
 
 	/// <summary>Time at the real rate, as the tutorial sets it, so that shots and cinematics take seconds.</summary>

@@ -8,10 +8,12 @@ using Xunit;
 public class WorldTests : World {
 	GameObject Player { get { return GameObject.Find("Player"); } }
 
+	/// <summary>Level 2 at the real rate, with a player that the enemies' shots do not kill.</summary>
 	void PlayLevelTwo() {
 		PlayLevel(2);
-		TimeController.Instance.adjustTime = false;
-		TimeController.Instance.gameMode();
+		RealTime();
+		PlayerCombatStats player = Player.GetComponent<PlayerCombatStats>();
+		player.maxLife = player.currentLife = 100000;
 		Engine.Run(1f);
 	}
 
@@ -23,12 +25,38 @@ public class WorldTests : World {
 
 	static NPC_AI Ai(string name) { return GameObject.Find(name).GetComponent<NPC_AI>(); }
 
+	/// <summary>The player runs sideways; how far ahead of the player along its run the shots the enemies fire at it
+	/// meanwhile aim, on average.</summary>
+	float LeadOfShotsAtARunningPlayer() {
+		Transform target = Player.GetComponent<VisibilityPoints>().targetPoint;
+		Player.transform.position = new Vector3(-6f, 1f, 0f);
+		List<GameObject> flying = EnemyBullets();
+		List<float> leads = new List<float>();
+		for (int i = 0; i < 60; i++) {
+			Player.transform.position += Vector3.right * 0.2f;
+			Engine.Frame();
+			List<GameObject> now = EnemyBullets();
+			foreach (GameObject go in now) {
+				if (flying.Contains(go)) continue;
+				Vector3 aim = go.transform.position + go.transform.forward * (target.position - go.transform.position).magnitude;
+				leads.Add(aim.x - target.position.x);
+			}
+			flying = now;
+		}
+		return System.Linq.Enumerable.Average(leads);
+	}
+
+	static List<GameObject> EnemyBullets() {
+		return new List<GameObject>(System.Array.FindAll(Engine.AllObjects(), go => go.name == "EnemyGunBullet(Clone)" && go.activeInHierarchy));
+	}
+
 	[Fact]
-	public void EnemiesNoticeByNoiseAndSightChaseShootDieDropWeaponsAndShowOnTheRadar() {
+	public void EnemiesNoticeByNoiseAndSightChaseOrStrafeShootWithLeadDieDropWeaponsBreakApartAndShowOnTheRadar() {
 		PlayLevelTwo();
 		NPC_AI seer = Ai("Enemy1");
 		Assert.True(seer.targetDetection.targetFound);
 		Assert.Equal(NPC_AI.AiState.Chase, seer.state);
+		Assert.Equal(NPC_AI.AiState.Strafing, Ai("Enemy2").state);
 		Vector3 seen = Player.GetComponent<VisibilityPoints>().targetPoint.position;
 		Assert.True((seer.targetDetection.lastVisibleTargetPosition - seen).magnitude < 1f);
 		Player.transform.rotation = Quaternion.LookRotation(Vector3.back);
@@ -47,6 +75,7 @@ public class WorldTests : World {
 		Engine.Run(0.5f);
 		Assert.True(walker.targetDetection.targetAlert || walker.targetDetection.targetFound);
 		Assert.True(walker.isCombatModeOn);
+		Assert.InRange(LeadOfShotsAtARunningPlayer(), 0.2f, 5f);
 
 		NPCCombatStats stats = seer.GetComponent<NPCCombatStats>();
 		stats.receiveDamage(stats.currentLife, null);
@@ -57,7 +86,14 @@ public class WorldTests : World {
 		int alive = NPCController.Instance.npcCount;
 		Engine.Run(4f);
 		Assert.False(GameObject.Find("Enemy1") != null);
-		Assert.True(NPCController.Instance.npcCount <= alive);
+		Assert.Equal(alive, NPCController.Instance.npcCount);
+
+		NPCCombatStats robot = Find<NPCCombatStats>("Enemy2");
+		Assert.Contains("[Sound] robotBreak ", Logged(() => robot.receiveDamage(robot.currentLife, null)));
+		Assert.False(robot.GetComponent<Renderer>().enabled);
+		Rigidbody arm = Find<Rigidbody>("RobotArmLeft");
+		Assert.Null(arm.transform.parent);
+		Assert.False(arm.isKinematic);
 	}
 
 	[Fact]
@@ -83,29 +119,33 @@ public class WorldTests : World {
 	}
 
 	[Fact]
-	public void TheTurretRisesSeesAimsWithinItsPitchLimitShootsAndBreaksWhenShot() {
+	public void TheTurretWakesAtAShotRisesSeesAimsWithinItsPitchLimitShootsAndBulletsBreakIt() {
 		PlayLevelTwo();
 		TowerController turret = Find<TowerController>("Turret");
 		Assert.Equal(TowerController.State.Inactive, turret.currentState);
 		PlayerCombatStats player = Player.GetComponent<PlayerCombatStats>();
-		player.maxLife = player.currentLife = 100000;
-		Player.transform.position = new Vector3(0f, 1f, -3f);
-		Engine.Run(2f);
+		Vector3 nearby = new Vector3(-10f, 1f, -8f);
+		Player.transform.position = nearby;
+		Player.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		Shoot();
+		Engine.Run(1.5f);
 		Assert.True(GameObject.Find("Silo").GetComponent<Silo>().IsOpen);
 		Assert.Equal(TowerController.State.Aiming, turret.currentState);
 		int before = player.currentLife + player.currentShield;
 		Engine.Run(3f);
 		Assert.True(player.currentLife + player.currentShield < before);
 
-		LevelScene.Box("Platform", new Vector3(-6f, 8f, 7f), new Vector3(2f, 1f, 2f));
-		Player.transform.position = new Vector3(-6f, 9.5f, 7f);
+		LevelScene.Box("Platform", new Vector3(-18f, 8f, 1f), new Vector3(2f, 1f, 2f));
+		Player.transform.position = new Vector3(-18f, 9.5f, 1f);
 		Engine.Run(2f);
 		float pitch = Mathf.DeltaAngle(0f, turret.verticalTransform.localEulerAngles.x);
 		Assert.InRange(Mathf.Abs(pitch), 0f, 15.5f);
 
-		turret.receiveDamage(turret.startLife);
+		Player.transform.position = nearby;
+		Aim("Turret");
+		Shoot();
+		Shoot();
 		Assert.Equal(TowerController.State.Destroyed, turret.currentState);
-		Engine.Run(0.5f);
 		Assert.Equal("1/2", Find<UILabel>("KillObjectiveLabel").text);
 	}
 
