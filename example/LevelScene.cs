@@ -114,7 +114,7 @@ public static class LevelScene {
 	}
 
 	/// <summary>Level 1: the tutorial with its checkpoint, the navigation arrow, the laser it shows and a weapon to
-	/// find; the gun holds the one round the tutorial's shoot step takes. Behind a wall beyond the weapon, out of
+	/// find, and the arrow over the player's head; the gun holds the one round the tutorial's shoot step takes. Behind a wall beyond the weapon, out of
 	/// sight while the tutorial runs, the two enemies the objective counts.</summary>
 	static void LevelOne(PlayerWeapon gun) {
 		gun.weaponStats.ammoCapacity = 1;
@@ -135,7 +135,8 @@ public static class LevelScene {
 			stats.startlife = stats.maxLife = 50;
 			enemy.gameObject.SetActive(true);
 		}
-		GameObject arrowObject = Scenes.Inactive("NavigationArrowController");
+		GameObject arrowObject = Scenes.Inactive("NavigationArrowController", gun.transform.root);
+		arrowObject.transform.localPosition = new Vector3(0f, 2f, 0f);
 		NavigationArrowController arrow = Add<NavigationArrowController>(arrowObject);
 		arrow.arrow = Child("NavigationArrow", arrowObject.transform, Vector3.zero);
 		arrow.arrow.SetActive(false);
@@ -294,6 +295,7 @@ public static class LevelScene {
 		stats.walkStats = Add<WalkingStats>(player);
 		stats.walkStats.data.WALK_SPEED = 3f;
 		stats.walkStats.data.RUN_SPEED = 5f;
+		stats.walkStats.data.ACCELERATION = 20f;
 		stats.walkStats.data.JUMP_SPEED = 5f;
 		stats.walkStats.data.DOUBLE_JUMP_SPEED = 5f;
 		stats.walkStats.data.ROTATE_SPEED = 10f;

@@ -34,7 +34,7 @@ public static class Host {
 			switch (w[0]) {
 				case "quit": return false;
 				case "wait": Engine.Run(F(w[1])); break;
-				case "load": Application.LoadLevel(w[1]); Engine.Frame(); break;
+				case "load": Application.LoadLevel(w[1]); Engine.Frame(); Engine.Frame(); break;
 				case "send": Engine.RunPendingStarts(); Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); Engine.Frame(); break;
 				case "pause": Engine.SendToAll("OnApplicationPause", true, true); Engine.SendToAll("OnApplicationFocus", false, true); break;
 				case "resume": Engine.SendToAll("OnApplicationPause", false, true); Engine.SendToAll("OnApplicationFocus", true, true); Engine.Frame(); break;
