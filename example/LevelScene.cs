@@ -4,7 +4,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using pmjo.FastSpawn;
-using IxreVex.Shared.SoundManager;
 
 public static class LevelScene {
 	public const int IgnoreRaycastLayer = 2, GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10, PickupLayer = 11;
@@ -53,10 +52,9 @@ public static class LevelScene {
 
 		Quality();
 		new GameObject("FpsCounter").AddComponent<FpsCounter>();
-		if (SoundManager.Instance.sfxGroups.Count == 0) SoundManager.Instance.sfxGroups.Add(new SFXGroup { groupName = GAMESounds.footstepsFloorGroup, clips = new List<AudioClip> { new AudioClip("step", 0.3f) } });
 		new GameObject("NPCController").AddComponent<NPCController>();
 		MyFastSpawn spawn = Effects();
-		Sounds();
+		Scenes.UnpitchedSounds();
 		new GameObject("SoundSpreadController").AddComponent<SoundSpreadController>();
 		new GameObject("EasyTouch").AddComponent<EasyTouch>();
 		GameObject moveStateObject = Scenes.Inactive("MoveState");
@@ -206,18 +204,6 @@ public static class LevelScene {
 		return Prefab(name, go => Add<BulletBase>(go).hitMask = ~(1 << PickupLayer | 1 << IgnoreRaycastLayer));
 	}
 
-	static void Sounds() {
-		GameObject go = Scenes.Inactive("UnpitchedSoundPlayer");
-		UnpitchedSoundPlayer sounds = Add<UnpitchedSoundPlayer>(go);
-		Add<AudioSource>(go);
-		sounds.levelCompletedSounds = new List<AudioClip> { new AudioClip("levelCompleted", 2f) };
-		sounds.afterKillEncouragementSounds = new List<AudioClip> { new AudioClip("niceShot", 1f) };
-		foreach (System.Reflection.FieldInfo f in typeof(UnpitchedSoundPlayer).GetFields()) {
-			if (f.FieldType == typeof(AudioClip)) f.SetValue(sounds, new AudioClip(f.Name, 1f));
-		}
-		go.SetActive(true);
-	}
-
 	/// <summary>A player weapon with its shot and pick-up clips; lying ones wait to be picked up.</summary>
 	public static PlayerWeapon Weapon(string name, Transform parent, Vector3 position, FastSpawnObject bullet, bool hand, bool lying) {
 		GameObject go = Scenes.Inactive(name, parent);
@@ -318,8 +304,12 @@ public static class LevelScene {
 		animations.walking.walk = "walk";
 		animations.walking.run = "run";
 		animations.walking.jump = "jump";
-		Clips(player, Clip("idle", 1f), Clip("walk", 1f, 0.25f, "playFootstepSound", 0.75f, "playFootstepSound"), Clip("run", 0.6f, 0.15f, "playFootstepSound", 0.45f, "playFootstepSound"), Clip("jump", 0.5f));
+		Clips(player, Clip("idle", 1f), Clip("walk", 1f, 0.25f, "playFootstepSound", 0.75f, "playFootstepSound"), Clip("run", 0.6f, 0.15f, "playFootstepSound", 0.45f, "playFootstepSound"), Clip("jump", 0.5f, 0.05f, "playCrySound"));
 		Add<Footsteps>(player);
+		CharacterSounds voice = Add<CharacterSounds>(player);
+		voice.playRegularSound = true;
+		voice.regularSounds.clips = new List<AudioClip> { new AudioClip("breath", 1f) };
+		Add<CharacterAnimationSounds>(player).crySound.clips = new List<AudioClip> { new AudioClip("jumpCry", 0.5f) };
 		GameObject shadow = Child("BlobShadow", player.transform, new Vector3(0f, -0.9f, 0f));
 		Add<Projector>(shadow);
 		Add<BlobShadowQuality>(shadow);
@@ -456,11 +446,12 @@ public static class LevelScene {
 	}
 }
 
-/// <summary>Level 2: a kill objective, a shooting enemy and a second one, a weapon lying to be picked up; an activator
-/// trigger that starts a spawner and a turret in its silo, an enemy walking a path, doors between two sound areas, a
-/// scripted trigger that changes an enemy, and footsteps.</summary>
+/// <summary>Level 2, on grass: a short intro, a kill objective, an enemy that chases and one that strafes, a weapon
+/// lying to be picked up; an activator trigger that starts a spawner and a turret in its silo, an enemy walking a path,
+/// doors between two sound areas, a scripted trigger that changes an enemy, and the scripted corner.</summary>
 public static class LevelTwo {
 	public static void Build(MyFastSpawn spawn, GameObject player) {
+		player.GetComponent<Footsteps>().groundType = Footsteps.GroundType.Grass;
 		LevelScene.Weapon("LyingGun", null, new Vector3(2f, 0.5f, -6f), LevelScene.Bullet("LyingGunBullet"), false, true).weaponID = PlayerWeapon.PlayerWeapons.LaserRifle;
 		FastSpawnObject gun = EnemyGun("EnemyGun");
 		NPCController npcs = NPCController.Instance;
@@ -479,6 +470,7 @@ public static class LevelTwo {
 		Spawner();
 		Doors();
 		ScriptedTrigger();
+		ScriptedCorner();
 	}
 
 	/// <summary>The enemies' weapon: it fires at once, with no ammo to run out of.</summary>
@@ -492,7 +484,7 @@ public static class LevelTwo {
 			weapon.weaponStats.soundRange = 15f;
 			weapon.weaponComponents.Barrels = new[] { LevelScene.Child(name + "Barrel", go.transform, new Vector3(0f, 0f, 0.6f)).transform };
 			weapon.weaponComponents.Bullet = bullet;
-			weapon.weaponComponents.bulletStats = new BulletStats { damage = 10 };
+			weapon.weaponComponents.bulletStats = new BulletStats { damage = 5 };
 		});
 	}
 
@@ -665,6 +657,116 @@ public static class LevelTwo {
 		go.SetActive(true);
 	}
 
+	/// <summary>A trigger box on the Ignore Raycast layer that only the player sets off, calling the method on the
+	/// object.</summary>
+	static CustomTrigger PlayerTrigger(string name, Vector3 position, GameObject callObject, string methodName) {
+		BoxCollider box = LevelScene.Box(name, position, new Vector3(8f, 3f, 2f), LevelScene.IgnoreRaycastLayer);
+		box.isTrigger = true;
+		box.gameObject.SetActive(false);
+		CustomTrigger trigger = LevelScene.Add<CustomTrigger>(box.gameObject);
+		trigger.isTagRequired = true;
+		trigger.callObject = callObject;
+		trigger.methodName = methodName;
+		box.gameObject.SetActive(true);
+		return trigger;
+	}
+
+	/// <summary>An unarmed NPC that stands in its clip until the level's scripting changes it; set on the player,
+	/// it comes up to it.</summary>
+	static NPC_AI Bystander(string name, Vector3 position) {
+		NPC_AI ai = Enemy(name, position, null, true);
+		ai.chasingStats.requiredSqrDistanceToCatchTarget = 1f;
+		NPCDetectionBehaviour detection = ai.defaultDetectionBehaviour;
+		detection.checkForTargetVisibility = detection.combatModeWhenFound = detection.combatModeWhenAlert = detection.combatModeWhenLost = false;
+		detection.stateToChangeWhenFound = detection.stateToChangeWhenAlert = detection.stateToChangeWhenLost = NPC_AI.AiState.None;
+		return ai;
+	}
+
+	/// <summary>The scripted corner along the east wall, walked into from the south. The first trigger wakes a
+	/// sleeping NPC, sets a guard on the player with a wave, drops a crate (whose landing lights a sign) and switches
+	/// on a second trigger, which removes a ghost and raises the plasma; then a simple door opens for whoever comes
+	/// near, a coin is taken and a drone dies when the player bumps into it.</summary>
+	static void ScriptedCorner() {
+		NPC_AI sleeper = Bystander("Sleeper", new Vector3(27f, 1f, 8f));
+		sleeper.enabled = false;
+		sleeper.GetComponent<Rigidbody>().isKinematic = true;
+		sleeper.defaultDetectionBehaviour.checkForTargetVisibility = true;
+		sleeper.defaultDetectionBehaviour.stateToChangeWhenFound = NPC_AI.AiState.Chase;
+		ActivateNPC wake = sleeper.gameObject.AddComponent<ActivateNPC>();
+		sleeper.gameObject.SetActive(true);
+		NPC_AI guard = Bystander("Guard", new Vector3(21f, 1f, 8f));
+		guard.GetComponent<Animation>().AddClip(LevelScene.Clip("wave", 1f), "wave");
+		guard.gameObject.SetActive(true);
+		NPC_AI ghost = Bystander("Ghost", new Vector3(27f, 1f, 15f));
+		ghost.gameObject.SetActive(true);
+
+		GameObject crate = LevelScene.Box("Crate", new Vector3(21f, 3f, 10f), Vector3.one, 0).gameObject;
+		crate.AddComponent<Rigidbody>().isKinematic = true;
+		GameObject sign = new GameObject("Sign");
+		sign.transform.position = new Vector3(27f, 2f, 10f);
+		sign.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = "SignOff" };
+		sign.AddComponent<ChangeRendererProperties>().newMaterial = new Material { name = "SignOn" };
+		CustomCollision landing = crate.AddComponent<CustomCollision>();
+		landing.collisionMask = 1 << LevelScene.GroundLayer;
+		landing.eventReceiver = sign;
+		landing.methodName = "changeRenderers";
+
+		GameObject plasma = new GameObject("Plasma");
+		plasma.transform.position = new Vector3(21f, -1f, 15f);
+		PlasmaLevel rising = plasma.AddComponent<PlasmaLevel>();
+		rising.startLevel = LevelScene.Child("PlasmaLow", null, plasma.transform.position).transform;
+		rising.endLevel = LevelScene.Child("PlasmaHigh", null, new Vector3(21f, 0f, 15f)).transform;
+		CustomDisappear remover = new GameObject("GhostRemover").AddComponent<CustomDisappear>();
+		remover.objectToRemove = ghost;
+		remover.npcController = NPCController.Instance;
+		CustomTrigger hidden = PlayerTrigger("HiddenTrigger", new Vector3(24f, 1f, 13f), remover.gameObject, "removeNPC");
+		hidden.otherObjectsToCall = new List<EventReceiverData> { new EventReceiverData { receiver = plasma, method = "changePlasmaLevel" } };
+		hidden.collider.enabled = false;
+
+		GameObject script = Scenes.Inactive("CornerScript");
+		ActivateNpcsAndRigidbodies changes = script.AddComponent<ActivateNpcsAndRigidbodies>();
+		changes.activateNpcs = new List<ActivateNPC> { wake };
+		InvokeStateChange chase = script.AddComponent<InvokeStateChange>();
+		chase.aiToChange = guard;
+		chase.newState = NPC_AI.AiState.Chase;
+		changes.changeStates = new List<InvokeStateChange> { chase };
+		ChangeRigidbodyProperties drop = script.AddComponent<ChangeRigidbodyProperties>();
+		drop.rigidbodies = new List<Rigidbody> { crate.GetComponent<Rigidbody>() };
+		changes.rigidbodyChangers = new List<ChangeRigidbodyProperties> { drop };
+		ChangeNPCAnimation wave = script.AddComponent<ChangeNPCAnimation>();
+		wave.thisAI = guard;
+		wave.newClip = "wave";
+		wave.changeAfterDelayClip = "chase";
+		wave.changeBack = true;
+		wave.timeToChangeBack = 1f;
+		changes.animationChanges = new List<ChangeNPCAnimation> { wave };
+		script.AddComponent<ToggleTrigger>().collidersToToggle = new List<Collider> { hidden.collider };
+		script.SetActive(true);
+		CustomTrigger corner = PlayerTrigger("CornerTrigger", new Vector3(24f, 1f, 4f), script, "proceedChangeAll");
+		corner.otherObjectsToCall = new List<EventReceiverData> { new EventReceiverData { receiver = script, method = "triggerOn" } };
+
+		GameObject door = new GameObject("SimpleDoor");
+		door.transform.position = new Vector3(24f, 2f, 20f);
+		door.AddComponent<Door>();
+		Animation opening = door.AddComponent<Animation>();
+		opening.playAutomatically = false;
+		opening.AddClip(LevelScene.Clip("open", 1f), "open");
+		BoxCollider doorway = LevelScene.Box("SimpleDoorTrigger", new Vector3(24f, 1f, 18f), new Vector3(8f, 3f, 2f), LevelScene.IgnoreRaycastLayer);
+		doorway.isTrigger = true;
+		doorway.gameObject.AddComponent<DoorManager>().door1 = door.GetComponent<Door>();
+
+		BoxCollider coin = LevelScene.Box("Coin", new Vector3(24f, 1f, 22f), new Vector3(0.5f, 0.5f, 0.5f), LevelScene.PickupLayer);
+		coin.isTrigger = true;
+		coin.gameObject.AddComponent<Collectibles>();
+		BoxCollider drone = LevelScene.Box("Drone", new Vector3(24f, 0.5f, 25f), new Vector3(0.6f, 0.6f, 0.6f), 0);
+		drone.gameObject.SetActive(false);
+		drone.gameObject.AddComponent<Rigidbody>();
+		DieOnCollision dies = drone.gameObject.AddComponent<DieOnCollision>();
+		dies.playerLayer = 1 << LevelScene.PlayerLayer;
+		dies.dieSound.clips = new List<AudioClip> { new AudioClip("droneBreak", 0.5f) };
+		drone.gameObject.SetActive(true);
+	}
+
 	/// <summary>A trigger by the side room that sets the walker on the player: ChangeStateParams gives its normal
 	/// state new parameters and switches it to chase.</summary>
 	static void ScriptedTrigger() {
@@ -685,8 +787,9 @@ public static class LevelTwo {
 		box.gameObject.SetActive(true);
 	}
 
-	/// <summary>An enemy that stands until it sees or hears the player, then chases in combat mode, shooting when
-	/// it has a weapon; it fades when it dies.</summary>
+	/// <summary>An enemy that stands until it sees or hears the player, then chases it in combat mode up to six
+	/// units and stands facing it, shooting when it has a weapon; it growls while it chases and fades when it
+	/// dies.</summary>
 	public static NPC_AI Enemy(string name, Vector3 position, FastSpawnObject gun, bool leaveInactive) {
 		GameObject go = Scenes.Inactive(name);
 		go.transform.position = position;
@@ -720,8 +823,13 @@ public static class LevelTwo {
 		ai.chasingStats.chasingEnabled = true;
 		ai.chasingStats.speed = 2f;
 		ai.chasingStats.turnSpeed = 4f;
-		ai.chasingStats.requiredSqrDistanceToCatchTarget = 9f;
-		ai.chasingStats.stateToChangeAfterCatch = NPC_AI.AiState.Chase;
+		ai.chasingStats.requiredSqrDistanceToCatchTarget = 36f;
+		ai.chasingStats.isCatchOnCollision = false;
+		ai.chasingStats.stateToChangeAfterCatch = NPC_AI.AiState.Idle;
+		ai.idleStats.isFacingPlayer = ai.idleStats.isKinematicDefault = true;
+		ai.chasingStats.audio.playAudio = ai.chasingStats.audio.playRepeatedly = true;
+		ai.chasingStats.audio.defaultFrequency = 3f;
+		ai.chasingStats.audio.audioClips = new[] { new AudioClip("growl", 1f) };
 		ai.deadStats.animationData.STATE_ANIMATION_NAME = "death";
 		ai.deadStats.isKinematicDefault = true;
 		ai.raycastData.navigationMask = 1 << LevelScene.GroundLayer;
@@ -739,7 +847,8 @@ public static class LevelTwo {
 
 		NPCCombatStats stats = go.AddComponent<NPCCombatStats>();
 		stats.startlife = stats.maxLife = 100;
-		stats.minTimeBetweenShooting = stats.maxTimeBetweenShooting = 0.5f;
+		stats.minTimeBetweenShooting = 1f;
+		stats.maxTimeBetweenShooting = 1.5f;
 		NPCCombatAI combat = go.AddComponent<NPCCombatAI>();
 		combat.stats = stats;
 		combat.weaponFastPrefab = gun;
@@ -761,8 +870,8 @@ public static class LevelTwo {
 
 }
 
-/// <summary>Level 3, the last: the boss. A trigger opens its silo; the boss rises with the intro cinematic, its life
-/// bar and shield on the HUD, its life from the backend's value; its gun turret starts shooting when the intro says
+/// <summary>Level 3, the last: the boss. A trigger opens its silo; the boss, whose AI is off until then, rises with the
+/// intro cinematic, its life bar and shield on the HUD, its life from the backend's value; its gun turret starts shooting when the intro says
 /// so; its death completes the level.</summary>
 public static class LevelThree {
 	public static void Build(CinematicContrroller cinematic) {
@@ -782,6 +891,9 @@ public static class LevelThree {
 		NPC_AI ai = LevelTwo.EnemyParts(boss, null);
 		ai.BOSS = true;
 		ai.state = NPC_AI.AiState.Normal;
+		ai.enabled = false;
+		boss.GetComponent<Rigidbody>().isKinematic = true;
+		boss.AddComponent<ActivateNPC>();
 		boss.AddComponent<ChickenLifeSetter>();
 		NPCCombatStats stats = boss.GetComponent<NPCCombatStats>();
 		stats.lifeDisplayer = lifeBar;
@@ -803,6 +915,7 @@ public static class LevelThree {
 		silo.objectsToCallOnOpen = new List<EventReceiverData> {
 			new EventReceiverData { receiver = cinematic.gameObject, method = "showBossChickenIntro" },
 			new EventReceiverData { receiver = lifeBar.gameObject, method = "showProgessBar" },
+			new EventReceiverData { receiver = boss, method = "ActivateAI" },
 		};
 		siloObject.SetActive(true);
 

@@ -134,6 +134,10 @@ public static class Host {
 	/// <summary>The object's active state, position and rotation, its components' public fields and the properties
 	/// of their own classes, the clips its Animation plays, what it drew last frame and its children's active state;
 	/// for RenderSettings, the fog, the skybox, the quality level and the frame rate.</summary>
+	/// <summary>The engine's base classes, whose properties (name, transform, the shortcuts) every component shares;
+	/// a renderer's material is left out too, since reading it makes the renderer's own copy, as in the engine.</summary>
+	static readonly Type[] EngineBases = { typeof(UnityEngine.Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
+
 	public static string Show(string name) {
 		if (name == "RenderSettings") {
 			return "RenderSettings\n  fog = " + RenderSettings.fog + "\n  fogColor = " + RenderSettings.fogColor + "\n  fogStartDistance = " + Describe(RenderSettings.fogStartDistance)
@@ -152,7 +156,8 @@ public static class Host {
 				sb.Append("    ").Append(f.Name).Append(" = ").Append(Describe(f.GetValue(c))).Append('\n');
 			}
 			foreach (PropertyInfo p in c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)) {
-				if (p.DeclaringType.Namespace == "UnityEngine" || !p.CanRead || p.GetIndexParameters().Length > 0) continue;
+				if (Array.IndexOf(EngineBases, p.DeclaringType) >= 0 || !p.CanRead || p.GetIndexParameters().Length > 0) continue;
+				if (p.DeclaringType == typeof(Renderer) && p.Name == "material") continue;
 				object value;
 				try { value = p.GetValue(c); } catch (TargetInvocationException e) { value = e.InnerException.GetType().Name; }
 				sb.Append("    ").Append(p.Name).Append(" = ").Append(Describe(value)).Append('\n');

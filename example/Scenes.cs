@@ -1,6 +1,7 @@
 // The scenes, set up in code as the engine's scene files would hold them: the objects and the field values the game
 // needs. Art is blank placeholders.
 using System.Collections.Generic;
+using IxreVex.Shared.SoundManager;
 using UnityEngine;
 
 public static class Scenes {
@@ -141,6 +142,9 @@ public static class Scenes {
 	}
 
 	static void BackendConnector() {
+		SoundManager sounds = Add<SoundManager>("SoundManager");
+		sounds.sfxGroups.Add(new SFXGroup { groupName = GAMESounds.footstepsFloorGroup, clips = new List<AudioClip> { new AudioClip("step", 0.3f) } });
+		sounds.sfxGroups.Add(new SFXGroup { groupName = GAMESounds.footstepsGrassGroup, clips = new List<AudioClip> { new AudioClip("grassStep", 0.3f) } });
 		Add<Levels>("Levels").levels = LevelList();
 		MusicPlayer music = Add<MusicPlayer>("MusicPlayer");
 		music.loops = new[] { new AudioClip("menuLoop", 60f), new AudioClip("levelLoop", 90f) };
@@ -160,12 +164,38 @@ public static class Scenes {
 
 	static void MainMenu() {
 		Gui(Panel("FadePanel", null, true));
-		Add<MainMenuController>("MainMenuController");
+		MainMenuController menu = Add<MainMenuController>("MainMenuController");
+		Button("ChooseLevelButton", menu, "mainMenuChooseLevelPressed");
+		Button("SettingsButton", menu, "mainMenuSettingsPressed");
+		Button("MoreGamesButton", menu, "moreGamesPressed");
+		UnpitchedSounds();
+	}
+
+	/// <summary>An NGUI button: a click runs the receiver's method and plays the UI click.</summary>
+	static void Button(string name, MonoBehaviour receiver, string method) {
+		GameObject go = Inactive(name);
+		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(receiver, method));
+		go.AddComponent<UIPlayUnpitchedSound>().soundType = UnpitchedSoundPlayer.SoundTypes.guiClick;
+		go.SetActive(true);
+	}
+
+	/// <summary>The announcer and UI sounds, played when the sound is on.</summary>
+	public static void UnpitchedSounds() {
+		GameObject go = Inactive("UnpitchedSoundPlayer");
+		UnpitchedSoundPlayer sounds = go.AddComponent<UnpitchedSoundPlayer>();
+		go.AddComponent<AudioSource>();
+		sounds.levelCompletedSounds = new List<AudioClip> { new AudioClip("levelCompleted", 2f) };
+		sounds.afterKillEncouragementSounds = new List<AudioClip> { new AudioClip("niceShot", 1f) };
+		foreach (System.Reflection.FieldInfo f in typeof(UnpitchedSoundPlayer).GetFields()) {
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(sounds, new AudioClip(f.Name, 1f));
+		}
+		go.SetActive(true);
 	}
 
 	/// <summary>One entry per level, each with its lock and completed symbols.</summary>
 	static void ChooseLevel() {
 		Gui();
+		UnpitchedSounds();
 		GameObject go = Inactive("ChooseLevelController");
 		ChooseLevelController chooser = go.AddComponent<ChooseLevelController>();
 		chooser.levelLockedPopup = Popup("LevelLockedPopup", 10);
@@ -182,6 +212,7 @@ public static class Scenes {
 
 	/// <summary>Sound and replays as checkboxes, music and sensitivity as sliders, quality as a text field.</summary>
 	static void Settings() {
+		UnpitchedSounds();
 		GameObject go = Inactive("SettingsController");
 		SettingsController settings = go.AddComponent<SettingsController>();
 		settings.GameSound = Setting("Sound", typeof(UIToggle));

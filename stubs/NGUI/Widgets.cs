@@ -25,8 +25,11 @@ public class UIPanel : MonoBehaviour {
 	public float alpha = 1f;
 }
 
+/// <summary>A click runs onClick while the button is enabled.</summary>
 public class UIButton : MonoBehaviour {
 	public bool isEnabled = true;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+	void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
 }
 
 public class UIToggle : MonoBehaviour {

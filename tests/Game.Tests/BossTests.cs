@@ -4,15 +4,17 @@ using Xunit;
 // J18: the boss of the last level.
 public class BossTests : World {
 	[Fact]
-	public void TheBossIntroPlaysItsLifeComesFromTheBackendItsShieldComesUpAndItsDeathCompletesTheGame() {
+	public void TheBossWaitsInItsSiloItsIntroPlaysItsLifeComesFromTheBackendItsShieldComesUpAndItsDeathCompletesTheGame() {
 		ChickenLifeSetter.ChickenLife = 100;
 		PlayLevel(3);
-		TimeController.Instance.adjustTime = false;
-		TimeController.Instance.gameMode();
+		RealTime();
 		GameObject player = GameObject.Find("Player");
 		player.GetComponent<PlayerCombatStats>().maxLife = player.GetComponent<PlayerCombatStats>().currentLife = 100000;
 		NPCCombatStats boss = Find<NPCCombatStats>("Boss");
 		Assert.Equal(100, boss.maxLife);
+		Vector3 inSilo = boss.transform.position;
+		Engine.Run(3f);
+		Assert.Equal(inSilo, boss.transform.position);
 
 		player.transform.position = new Vector3(0f, 1f, -3f);
 		Engine.Run(1.5f);
@@ -23,6 +25,7 @@ public class BossTests : World {
 		Engine.Run(5f);
 		Assert.True(Scenes.Shown(Find<Transform>("ShootButton")));
 		Assert.True(Find<TowerController>("BossGun").shootingParameters.attackUnarmedTarget);
+		Assert.Equal(NPC_AI.AiState.Chase, boss.GetComponent<NPC_AI>().state);
 
 		boss.receiveDamage(30, null);
 		Assert.Equal(0.7f, Find<UIProgressBar>("BossLifeBar").value, 3);

@@ -165,6 +165,39 @@ public class WorldTests : World {
 		Assert.Empty(side.mergedAreas);
 	}
 
+	/// <summary>The player steps onto the spot, and half a second passes.</summary>
+	void WalkTo(float x, float z) {
+		Player.transform.position = new Vector3(x, 1f, z);
+		Engine.Run(0.5f);
+	}
+
+	[Fact]
+	public void WalkingThroughTheScriptedCornerSetsOffEachPieceOnItsObjects() {
+		PlayLevelTwo();
+		Assert.False(Find<NPC_AI>("Sleeper").enabled);
+		Assert.False(Find<Collider>("HiddenTrigger").enabled);
+		WalkTo(24f, 4f);
+		Assert.True(Find<NPC_AI>("Sleeper").enabled);
+		Assert.Equal(NPC_AI.AiState.Chase, Ai("Guard").state);
+		Assert.True(Find<Animation>("Guard").IsPlaying("wave"));
+		Assert.False(Find<Rigidbody>("Crate").isKinematic);
+		Assert.True(Find<Collider>("HiddenTrigger").enabled);
+		Engine.Run(1f);
+		Assert.Equal("SignOn", Find<Renderer>("Sign").sharedMaterial.name);
+		Assert.True(Find<Animation>("Guard").IsPlaying("chase"));
+
+		WalkTo(24f, 13f);
+		Assert.False(GameObject.Find("Ghost") != null);
+		float plasma = GameObject.Find("Plasma").transform.position.y;
+		WalkTo(24f, 18f);
+		Assert.True(GameObject.Find("Plasma").transform.position.y > plasma);
+		Assert.True(Find<Animation>("SimpleDoor").IsPlaying("open"));
+		WalkTo(24f, 22f);
+		Assert.False(GameObject.Find("Coin") != null);
+		WalkTo(24f, 25f);
+		Assert.False(GameObject.Find("Drone") != null);
+	}
+
 	[Fact]
 	public void TheScriptedTriggerChangesItsEnemysParametersAndSwitchesItToTheGivenState() {
 		PlayLevelTwo();
@@ -176,17 +209,36 @@ public class WorldTests : World {
 		Assert.Equal(4f, walker.normalStats.speed);
 	}
 
+	/// <summary>The log of a click on the main menu's choose-level button, then of level 2: a walk on its grass, a
+	/// jump, and the enemies that chase the player.</summary>
+	string HeardInTheMenuAndLevelTwo() {
+		return Logged(() => {
+			Send("ChooseLevelButton", "OnClick");
+			Levels.Instance.loadLevel(new LevelParams(PrefsKeys.LevelType.FirstChapter, 2), true);
+			Engine.Run(1.5f);
+			RealTime();
+			Host.Joystick(new Vector2(0f, 1f));
+			Engine.Run(1f);
+			Host.Joystick(Vector2.zero);
+			Input.Press("Jump");
+			Engine.Run(1f);
+		});
+	}
+
 	[Fact]
-	public void FootstepsEnemySoundsAndTheAnnouncerReachTheSoundStandIn() {
-		PlayLevelTwo();
-		PrefsKeysMain.setSoundOn(true);
-		string log = Logged(() => Engine.Run(1.5f));
-		Assert.Contains("[Sound] clap ", log);
-		Assert.DoesNotContain("[Sound] step ", log);
-		Host.Joystick(new Vector2(0f, 1f));
-		Assert.Contains("[Sound] step ", Logged(() => Engine.Run(1.5f)));
-		Assert.Contains("[Sound] levelCompleted ", Logged(() => UnpitchedSoundPlayer.Instance.playSound(UnpitchedSoundPlayer.SoundTypes.levelCompleted, 1, 1)));
-		PrefsKeysMain.setSoundOn(false);
-		Assert.DoesNotContain("[Sound] levelCompleted ", Logged(() => UnpitchedSoundPlayer.Instance.playSound(UnpitchedSoundPlayer.SoundTypes.levelCompleted, 1, 1)));
+	public void WithTheSoundOnStepsTheCharacterTheEnemiesAndMenuButtonsAreHeardAndWithItOffNone() {
+		string[] sounds = { "gui_click", "grassStep", "jumpCry", "growl", "clap" };
+		Engine.StartScene(Scenes.First);
+		Engine.Run(0.5f);
+		string heard = HeardInTheMenuAndLevelTwo();
+		foreach (string sound in sounds) Assert.Contains("[Sound] " + sound + " ", heard);
+
+		Application.LoadLevel(SceneManager.mainMenu);
+		Engine.Run(0.5f);
+		Send("SettingsButton", "OnClick");
+		Send("SoundControl", "OnClick");
+		Send("SettingsController", "exit");
+		heard = HeardInTheMenuAndLevelTwo();
+		foreach (string sound in sounds) Assert.DoesNotContain("[Sound] " + sound + " ", heard);
 	}
 }
