@@ -142,6 +142,21 @@ public static class LevelScene {
 		arrowObject.SetActive(true);
 	}
 
+	/// <summary>A trigger box on the Ignore Raycast layer that only the player sets off, calling the method on the
+	/// object (the trigger's own object when none); setUp adds the trigger's own parts before it wakes.</summary>
+	public static CustomTrigger PlayerTrigger(string name, Vector3 position, Vector3 size, GameObject callObject, string methodName, System.Action<GameObject> setUp = null) {
+		BoxCollider box = Box(name, position, size, IgnoreRaycastLayer);
+		box.isTrigger = true;
+		box.gameObject.SetActive(false);
+		CustomTrigger trigger = Add<CustomTrigger>(box.gameObject);
+		trigger.isTagRequired = true;
+		trigger.callObject = callObject ?? box.gameObject;
+		trigger.methodName = methodName;
+		if (setUp != null) setUp(box.gameObject);
+		box.gameObject.SetActive(true);
+		return trigger;
+	}
+
 	/// <summary>A sound area: a trigger on the Ignore Raycast layer that sight and bullets pass through.</summary>
 	public static SoundSpreadArea SoundArea(string name, Vector3 position, Vector3 size) {
 		BoxCollider box = Box(name, position, size, IgnoreRaycastLayer);
@@ -657,20 +672,6 @@ public static class LevelTwo {
 		go.SetActive(true);
 	}
 
-	/// <summary>A trigger box on the Ignore Raycast layer that only the player sets off, calling the method on the
-	/// object.</summary>
-	static CustomTrigger PlayerTrigger(string name, Vector3 position, GameObject callObject, string methodName) {
-		BoxCollider box = LevelScene.Box(name, position, new Vector3(8f, 3f, 2f), LevelScene.IgnoreRaycastLayer);
-		box.isTrigger = true;
-		box.gameObject.SetActive(false);
-		CustomTrigger trigger = LevelScene.Add<CustomTrigger>(box.gameObject);
-		trigger.isTagRequired = true;
-		trigger.callObject = callObject;
-		trigger.methodName = methodName;
-		box.gameObject.SetActive(true);
-		return trigger;
-	}
-
 	/// <summary>An unarmed NPC that stands in its clip until the level's scripting changes it; set on the player,
 	/// it comes up to it.</summary>
 	static NPC_AI Bystander(string name, Vector3 position) {
@@ -719,7 +720,7 @@ public static class LevelTwo {
 		CustomDisappear remover = new GameObject("GhostRemover").AddComponent<CustomDisappear>();
 		remover.objectToRemove = ghost;
 		remover.npcController = NPCController.Instance;
-		CustomTrigger hidden = PlayerTrigger("HiddenTrigger", new Vector3(24f, 1f, 13f), remover.gameObject, "removeNPC");
+		CustomTrigger hidden = LevelScene.PlayerTrigger("HiddenTrigger", new Vector3(24f, 1f, 13f), new Vector3(8f, 3f, 2f), remover.gameObject, "removeNPC");
 		hidden.otherObjectsToCall = new List<EventReceiverData> { new EventReceiverData { receiver = plasma, method = "changePlasmaLevel" } };
 		hidden.collider.enabled = false;
 
@@ -742,7 +743,7 @@ public static class LevelTwo {
 		changes.animationChanges = new List<ChangeNPCAnimation> { wave };
 		script.AddComponent<ToggleTrigger>().collidersToToggle = new List<Collider> { hidden.collider };
 		script.SetActive(true);
-		CustomTrigger corner = PlayerTrigger("CornerTrigger", new Vector3(24f, 1f, 4f), script, "proceedChangeAll");
+		CustomTrigger corner = LevelScene.PlayerTrigger("CornerTrigger", new Vector3(24f, 1f, 4f), new Vector3(8f, 3f, 2f), script, "proceedChangeAll");
 		corner.otherObjectsToCall = new List<EventReceiverData> { new EventReceiverData { receiver = script, method = "triggerOn" } };
 
 		GameObject door = new GameObject("SimpleDoor");
@@ -770,21 +771,15 @@ public static class LevelTwo {
 	/// <summary>A trigger by the side room that sets the walker on the player: ChangeStateParams gives its normal
 	/// state new parameters and switches it to chase.</summary>
 	static void ScriptedTrigger() {
-		BoxCollider box = LevelScene.Box("ScriptedTrigger", new Vector3(-15f, 1f, -15f), new Vector3(4f, 3f, 4f), LevelScene.IgnoreRaycastLayer);
-		box.isTrigger = true;
-		box.gameObject.SetActive(false);
-		CustomTrigger trigger = LevelScene.Add<CustomTrigger>(box.gameObject);
-		trigger.isTagRequired = true;
-		ChangeStateParams change = LevelScene.Add<ChangeStateParams>(box.gameObject);
-		change.aiToChange = GameObject.Find("Walker").GetComponent<NPC_AI>();
-		change.stateToModify = NPC_AI.AiState.Normal;
-		change.stateToSwitchTo = NPC_AI.AiState.Chase;
-		change.newStateParams.speed = 4f;
-		change.newStateParams.turnSpeed = 6f;
-		change.newStateParams.animationData.STATE_ANIMATION_NAME = "chase";
-		trigger.callObject = box.gameObject;
-		trigger.methodName = "changeStateParams";
-		box.gameObject.SetActive(true);
+		LevelScene.PlayerTrigger("ScriptedTrigger", new Vector3(-15f, 1f, -15f), new Vector3(4f, 3f, 4f), null, "changeStateParams", go => {
+			ChangeStateParams change = LevelScene.Add<ChangeStateParams>(go);
+			change.aiToChange = GameObject.Find("Walker").GetComponent<NPC_AI>();
+			change.stateToModify = NPC_AI.AiState.Normal;
+			change.stateToSwitchTo = NPC_AI.AiState.Chase;
+			change.newStateParams.speed = 4f;
+			change.newStateParams.turnSpeed = 6f;
+			change.newStateParams.animationData.STATE_ANIMATION_NAME = "chase";
+		});
 	}
 
 	/// <summary>An enemy that stands until it sees or hears the player, then chases it in combat mode up to six
@@ -922,14 +917,7 @@ public static class LevelThree {
 		GameObject activatorObject = Scenes.Inactive("BossActivator");
 		activatorObject.AddComponent<BossActivator>().siloToActivate = silo;
 		activatorObject.SetActive(true);
-		BoxCollider box = LevelScene.Box("BossTrigger", new Vector3(0f, 1f, -3f), new Vector3(20f, 4f, 1f), LevelScene.IgnoreRaycastLayer);
-		box.isTrigger = true;
-		box.gameObject.SetActive(false);
-		CustomTrigger trigger = box.gameObject.AddComponent<CustomTrigger>();
-		trigger.isTagRequired = true;
-		trigger.callObject = activatorObject;
-		trigger.methodName = "activateBoss";
-		box.gameObject.SetActive(true);
+		LevelScene.PlayerTrigger("BossTrigger", new Vector3(0f, 1f, -3f), new Vector3(20f, 4f, 1f), activatorObject, "activateBoss");
 	}
 
 	/// <summary>The HUD's boss life bar with its shield sign.</summary>

@@ -131,13 +131,13 @@ public static class Host {
 		return arg;
 	}
 
-	/// <summary>The object's active state, position and rotation, its components' public fields and the properties
-	/// of their own classes, the clips its Animation plays, what it drew last frame and its children's active state;
-	/// for RenderSettings, the fog, the skybox, the quality level and the frame rate.</summary>
 	/// <summary>The engine's base classes, whose properties (name, transform, the shortcuts) every component shares;
 	/// a renderer's material is left out too, since reading it makes the renderer's own copy, as in the engine.</summary>
 	static readonly Type[] EngineBases = { typeof(UnityEngine.Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
+	/// <summary>The object's active state, position and rotation, its components' public fields and the properties
+	/// of their own classes, the clips its Animation plays, what it drew last frame and its children's active state;
+	/// for RenderSettings, the fog, the skybox, the quality level and the frame rate.</summary>
 	public static string Show(string name) {
 		if (name == "RenderSettings") {
 			return "RenderSettings\n  fog = " + RenderSettings.fog + "\n  fogColor = " + RenderSettings.fogColor + "\n  fogStartDistance = " + Describe(RenderSettings.fogStartDistance)

@@ -86,7 +86,7 @@ public class EnemyWeapon : WeaponBase {
 			if(quality.getEnemyMuzzleFlash()) {
 				VisualEffectsSingleton.Instance.showMuzzleFlash(firstBarrel.position, firstBarrel.forward);
 			}
-		} else if(weaponStats.useFlare && (quality.getEnemyFlareImportant() || quality.getEnemyFlareNotImportant())) {
+		} else if(weaponStats.useFlare) {
 			VisualEffectsSingleton.Instance.showConventionalFlare(firstBarrel.position + firstBarrel.forward * weaponStats.flarePositionFromBarrel, firstBarrel, quality.getEnemyFlareImportant(), weaponStats.flareType, weaponStats.flareProbability, false);
 		}
 		if(!useBullet || weaponComponents.Bullet == null) {
