@@ -53,7 +53,7 @@ public static class LevelScene {
 		Quality();
 		new GameObject("FpsCounter").AddComponent<FpsCounter>();
 		new GameObject("NPCController").AddComponent<NPCController>();
-		MyFastSpawn spawn = Effects();
+		Effects();
 		Scenes.UnpitchedSounds();
 		new GameObject("SoundSpreadController").AddComponent<SoundSpreadController>();
 		new GameObject("EasyTouch").AddComponent<EasyTouch>();
@@ -82,7 +82,7 @@ public static class LevelScene {
 		touch.swipeEnabled = touch.simpleTouchEnabled = true;
 
 		Gui(guiObject, levelGuiObject, input, inputObject);
-		GameObject player = Player(spawn.transform, movement, out WeaponController weapons, out WalkingController walking);
+		GameObject player = Player(movement, out WeaponController weapons, out WalkingController walking);
 		CameraController cameras = CameraRig(player);
 		movement.walkController = walking;
 		movement.camController = cameras;
@@ -106,7 +106,7 @@ public static class LevelScene {
 		foreach (GameObject go in new[] { inputObject, movementObject, guiObject, levelGuiObject, progressObject }) go.SetActive(true);
 		SoundArea("SoundArea", Vector3.zero, new Vector3(58f, 6f, 58f));
 		if (number == 1) LevelOne(weapons.inventory.currentWeapon);
-		if (number == 2) LevelTwo.Build(spawn, player);
+		if (number == 2) LevelTwo.Build(player);
 		if (number == 3) LevelThree.Build(cinematic);
 		gameflowObject.SetActive(true);
 	}
@@ -195,7 +195,7 @@ public static class LevelScene {
 	}
 
 	/// <summary>The pool with its effect prefabs, the decal atlas and the effects front.</summary>
-	static MyFastSpawn Effects() {
+	static void Effects() {
 		GameObject go = Scenes.Inactive("MyFastSpawn");
 		MyFastSpawn spawn = Add<MyFastSpawn>(go);
 		spawn.bloodParticle = Prefab("BloodParticle");
@@ -211,7 +211,6 @@ public static class LevelScene {
 		effects.mAtlasRenderer = Add<FastDecalsAtlasRenderer>(new GameObject("DecalAtlas"));
 		effects.mAtlasRenderer.atlas.atlasItems = new FastDecalsAtlasItem[15];
 		effectsObject.SetActive(true);
-		return spawn;
 	}
 
 	/// <summary>A bullet prefab: it flies and hits.</summary>
@@ -282,7 +281,7 @@ public static class LevelScene {
 		return weapon;
 	}
 
-	static GameObject Player(Transform pool, MovementController movement, out WeaponController weapons, out WalkingController walking) {
+	static GameObject Player(MovementController movement, out WeaponController weapons, out WalkingController walking) {
 		GameObject player = Scenes.Inactive("Player");
 		player.tag = "Player";
 		player.layer = PlayerLayer;
@@ -465,7 +464,7 @@ public static class LevelScene {
 /// lying to be picked up; an activator trigger that starts a spawner and a turret in its silo, an enemy walking a path,
 /// doors between two sound areas, a scripted trigger that changes an enemy, and the scripted corner.</summary>
 public static class LevelTwo {
-	public static void Build(MyFastSpawn spawn, GameObject player) {
+	public static void Build(GameObject player) {
 		player.GetComponent<Footsteps>().groundType = Footsteps.GroundType.Grass;
 		LevelScene.Weapon("LyingGun", null, new Vector3(2f, 0.5f, -6f), LevelScene.Bullet("LyingGunBullet"), false, true).weaponID = PlayerWeapon.PlayerWeapons.LaserRifle;
 		FastSpawnObject gun = EnemyGun("EnemyGun");
@@ -480,7 +479,7 @@ public static class LevelTwo {
 		shooter.combatAI.weaponLeftAfterDeath.ammoToLeave = 2;
 		shooter.gameObject.SetActive(true);
 		Strafer(gun);
-		Walker(spawn);
+		Walker();
 		Intro();
 		Spawner();
 		Doors();
@@ -538,7 +537,7 @@ public static class LevelTwo {
 	}
 
 	/// <summary>An enemy walking a path of three points until it notices the player.</summary>
-	static void Walker(MyFastSpawn spawn) {
+	static void Walker() {
 		GameObject pathObject = Scenes.Inactive("WalkerPath");
 		FakeTweenPath path = LevelScene.Add<FakeTweenPath>(pathObject);
 		path.tweenPoints = new List<Transform> { LevelScene.Child("PathPoint1", pathObject.transform, new Vector3(-20f, 1f, 20f)).transform, LevelScene.Child("PathPoint2", pathObject.transform, new Vector3(-10f, 1f, 20f)).transform, LevelScene.Child("PathPoint3", pathObject.transform, new Vector3(-10f, 1f, 25f)).transform };
