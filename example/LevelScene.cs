@@ -19,7 +19,7 @@ public static class LevelScene {
 
 	public static AnimationClip Clip(string name, float length, params object[] events) {
 		AnimationClip clip = new AnimationClip(name, length);
-		if (name == "idle" || name == "walk" || name == "run" || name == "chase") clip.wrapMode = WrapMode.Loop;
+		if (name == "idle" || name == "walk" || name == "run" || name == "chase" || name == "attack") clip.wrapMode = WrapMode.Loop;
 		for (int i = 0; i + 1 < events.Length; i += 2) clip.AddEvent(new AnimationEvent((float)events[i], (string)events[i + 1]));
 		return clip;
 	}
@@ -111,8 +111,8 @@ public static class LevelScene {
 		gameflowObject.SetActive(true);
 	}
 
-	/// <summary>Level 1: the tutorial with its checkpoint, the navigation arrow, the laser it shows and a weapon to
-	/// find, and the arrow over the player's head; the gun holds the one round the tutorial's shoot step takes. Behind a wall beyond the weapon, out of
+	/// <summary>Level 1: the tutorial with its checkpoint, the navigation arrow, the laser it shows and a weapon of
+	/// another kind to find, and the arrow over the player's head; the gun holds the one round the tutorial's shoot step takes. Behind a wall beyond the weapon, out of
 	/// sight while the tutorial runs, the two enemies the objective counts.</summary>
 	static void LevelOne(PlayerWeapon gun) {
 		gun.weaponStats.ammoCapacity = 1;
@@ -123,6 +123,7 @@ public static class LevelScene {
 		tutorial.tutorialLaser.SetActive(false);
 		PlayerWeapon found = Weapon("WeaponToFind", null, new Vector3(6f, 0.5f, 5f), Bullet("WeaponToFindBullet"), false, true);
 		found.weaponStats.ammoCapacity = 6;
+		found.weaponID = PlayerWeapon.PlayerWeapons.LaserRifle;
 		tutorial.weaponToPickUp = found.transform;
 		go.SetActive(true);
 		Box("Cover", new Vector3(0f, 2f, 16f), new Vector3(30f, 4f, 1f));
@@ -446,6 +447,10 @@ public static class LevelScene {
 		levelGui.guiBindings = Add<GuiBindings>(new GameObject("GuiBindings"));
 		levelGui.guiBindings.inputController = input;
 		levelGui.loadingPanel = Scenes.Panel("LoadingPanel", null, true);
+		Transform settingsContent = gui.popupController.globalPopup.settingsPopup.transform.GetChild(0);
+		UIButton close = Scenes.Button("SettingsCloseButton", Scenes.SettingsControls(settingsContent), "closeSettings", settingsContent);
+		close.onClick.Add(new EventDelegate(levelGui.guiBindings, "updateSensitivityFromPrefs"));
+		close.onClick.Add(new EventDelegate(levelGui, "closeCurrentConfirmationPopup"));
 	}
 
 	/// <summary>A label anchor with its display: a label on a fading panel.</summary>
@@ -460,8 +465,8 @@ public static class LevelScene {
 	}
 }
 
-/// <summary>Level 2, on grass: a short intro, a kill objective, an enemy that chases and one that strafes, a weapon
-/// lying to be picked up; an activator trigger that starts a spawner and a turret in its silo, an enemy walking a path,
+/// <summary>Level 2, on grass: a short intro, a kill objective, an enemy that chases and one that strafes, one
+/// that runs away and one that attacks, a weapon lying to be picked up; an activator trigger that starts a spawner and a turret in its silo, an enemy walking a path,
 /// doors between two sound areas, a scripted trigger that changes an enemy, and the scripted corner.</summary>
 public static class LevelTwo {
 	public static void Build(GameObject player) {
@@ -480,6 +485,7 @@ public static class LevelTwo {
 		shooter.gameObject.SetActive(true);
 		Strafer(gun);
 		Walker();
+		RunnerAndAttacker();
 		Intro();
 		Spawner();
 		Doors();
@@ -559,7 +565,7 @@ public static class LevelTwo {
 		GameObject spawnerObject = Scenes.Inactive("Spawner");
 		NPCSpawner spawner = LevelScene.Add<NPCSpawner>(spawnerObject);
 		spawner.isRegularSpawner = true;
-		spawner.maxEnemiesOnTheScene = 5;
+		spawner.maxEnemiesOnTheScene = 12;
 		spawner.maxEnemiesToSpawn = 2;
 		spawner.timeBetweenSpawnTries = 0.2f;
 		spawner.minTimeBetweenSpawns = spawner.maxTimeBetweenSpawn = 0.5f;
@@ -671,15 +677,34 @@ public static class LevelTwo {
 		go.SetActive(true);
 	}
 
-	/// <summary>An unarmed NPC that stands in its clip until the level's scripting changes it; set on the player,
-	/// it comes up to it.</summary>
-	static NPC_AI Bystander(string name, Vector3 position) {
+	/// <summary>An unarmed NPC that stands in its clip until the level's scripting changes it, or, given a state
+	/// to change to when found, until it sees the player; set on the player, it comes up to it.</summary>
+	static NPC_AI Bystander(string name, Vector3 position, NPC_AI.AiState whenFound = NPC_AI.AiState.None) {
 		NPC_AI ai = Enemy(name, position, null, true);
 		ai.chasingStats.requiredSqrDistanceToCatchTarget = 1f;
 		NPCDetectionBehaviour detection = ai.defaultDetectionBehaviour;
-		detection.checkForTargetVisibility = detection.combatModeWhenFound = detection.combatModeWhenAlert = detection.combatModeWhenLost = false;
-		detection.stateToChangeWhenFound = detection.stateToChangeWhenAlert = detection.stateToChangeWhenLost = NPC_AI.AiState.None;
+		detection.combatModeWhenFound = detection.combatModeWhenAlert = detection.combatModeWhenLost = false;
+		detection.checkForTargetVisibility = whenFound != NPC_AI.AiState.None;
+		detection.stateToChangeWhenAlert = detection.stateToChangeWhenLost = NPC_AI.AiState.None;
+		detection.stateToChangeWhenFound = whenFound;
 		return ai;
+	}
+
+	/// <summary>Two unarmed NPCs by the player's start: one runs away from the player once it sees it, the other
+	/// stands facing it and attacks.</summary>
+	static void RunnerAndAttacker() {
+		NPC_AI runner = Bystander("Runner", new Vector3(-6f, 1f, -2f), NPC_AI.AiState.Run);
+		runner.runningStats.runningAwayEnabled = true;
+		runner.runningStats.speed = 3f;
+		runner.runningStats.turnSpeed = 6f;
+		runner.runningStats.animationData.STATE_ANIMATION_NAME = "run";
+		runner.GetComponent<Animation>().AddClip(LevelScene.Clip("run", 0.6f), "run");
+		runner.gameObject.SetActive(true);
+		NPC_AI attacker = Bystander("Attacker", new Vector3(5f, 1f, -4f), NPC_AI.AiState.Attack);
+		attacker.attackStats.turnSpeed = 6f;
+		attacker.attackStats.animationData.STATE_ANIMATION_NAME = "attack";
+		attacker.GetComponent<Animation>().AddClip(LevelScene.Clip("attack", 0.8f), "attack");
+		attacker.gameObject.SetActive(true);
 	}
 
 	/// <summary>The scripted corner along the east wall, walked into from the south. The first trigger wakes a
@@ -687,11 +712,9 @@ public static class LevelTwo {
 	/// on a second trigger, which removes a ghost and raises the plasma; then a simple door opens for whoever comes
 	/// near, a coin is taken and a drone dies when the player bumps into it.</summary>
 	static void ScriptedCorner() {
-		NPC_AI sleeper = Bystander("Sleeper", new Vector3(27f, 1f, 8f));
+		NPC_AI sleeper = Bystander("Sleeper", new Vector3(27f, 1f, 8f), NPC_AI.AiState.Chase);
 		sleeper.enabled = false;
 		sleeper.GetComponent<Rigidbody>().isKinematic = true;
-		sleeper.defaultDetectionBehaviour.checkForTargetVisibility = true;
-		sleeper.defaultDetectionBehaviour.stateToChangeWhenFound = NPC_AI.AiState.Chase;
 		ActivateNPC wake = sleeper.gameObject.AddComponent<ActivateNPC>();
 		sleeper.gameObject.SetActive(true);
 		NPC_AI guard = Bystander("Guard", new Vector3(21f, 1f, 8f));
@@ -767,17 +790,17 @@ public static class LevelTwo {
 		drone.gameObject.SetActive(true);
 	}
 
-	/// <summary>A trigger by the side room that sets the walker on the player: ChangeStateParams gives its normal
-	/// state new parameters and switches it to chase.</summary>
+	/// <summary>A trigger by the side room that stops the walker: ChangeStateParams gives its normal state new
+	/// parameters (facing the player, the idle clip) and switches it to that state.</summary>
 	static void ScriptedTrigger() {
 		LevelScene.PlayerTrigger("ScriptedTrigger", new Vector3(-15f, 1f, -15f), new Vector3(4f, 3f, 4f), null, "changeStateParams", go => {
 			ChangeStateParams change = LevelScene.Add<ChangeStateParams>(go);
 			change.aiToChange = GameObject.Find("Walker").GetComponent<NPC_AI>();
 			change.stateToModify = NPC_AI.AiState.Normal;
-			change.stateToSwitchTo = NPC_AI.AiState.Chase;
-			change.newStateParams.speed = 4f;
+			change.stateToSwitchTo = NPC_AI.AiState.Normal;
+			change.isFacing = true;
 			change.newStateParams.turnSpeed = 6f;
-			change.newStateParams.animationData.STATE_ANIMATION_NAME = "chase";
+			change.newStateParams.animationData.STATE_ANIMATION_NAME = "idle";
 		});
 	}
 

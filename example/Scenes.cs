@@ -172,11 +172,13 @@ public static class Scenes {
 	}
 
 	/// <summary>An NGUI button: a click runs the receiver's method and plays the UI click.</summary>
-	static void Button(string name, MonoBehaviour receiver, string method) {
-		GameObject go = Inactive(name);
-		go.AddComponent<UIButton>().onClick.Add(new EventDelegate(receiver, method));
+	public static UIButton Button(string name, MonoBehaviour receiver, string method, Transform parent = null) {
+		GameObject go = Inactive(name, parent);
+		UIButton button = go.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(receiver, method));
 		go.AddComponent<UIPlayUnpitchedSound>().soundType = UnpitchedSoundPlayer.SoundTypes.guiClick;
 		go.SetActive(true);
+		return button;
 	}
 
 	/// <summary>The announcer and UI sounds, played when the sound is on.</summary>
@@ -210,21 +212,27 @@ public static class Scenes {
 		go.SetActive(true);
 	}
 
-	/// <summary>Sound and replays as checkboxes, music and sensitivity as sliders, quality as a text field.</summary>
 	static void Settings() {
 		UnpitchedSounds();
-		GameObject go = Inactive("SettingsController");
-		SettingsController settings = go.AddComponent<SettingsController>();
-		settings.GameSound = Setting("Sound", typeof(UIToggle));
-		settings.GameMusic = Setting("Music", typeof(UISlider));
-		settings.GameQuality = Setting("Quality", null);
-		settings.GameSensitivity = Setting("Sensitivity", typeof(UISlider));
-		settings.GameEveryplay = Setting("Replays", typeof(UIToggle));
-		go.SetActive(true);
+		SettingsControls(null);
 	}
 
-	static SettingsGUIReceiverParent Setting(string name, System.Type control) {
-		GameObject parent = Inactive(name);
+	/// <summary>The settings controls, on the settings screen or in the pause menu's settings popup: sound and
+	/// replays as checkboxes, music and sensitivity as sliders, quality as a text field.</summary>
+	public static SettingsController SettingsControls(Transform parent) {
+		GameObject go = Inactive("SettingsController", parent);
+		SettingsController settings = go.AddComponent<SettingsController>();
+		settings.GameSound = Setting("Sound", typeof(UIToggle), parent);
+		settings.GameMusic = Setting("Music", typeof(UISlider), parent);
+		settings.GameQuality = Setting("Quality", null, parent);
+		settings.GameSensitivity = Setting("Sensitivity", typeof(UISlider), parent);
+		settings.GameEveryplay = Setting("Replays", typeof(UIToggle), parent);
+		go.SetActive(true);
+		return settings;
+	}
+
+	static SettingsGUIReceiverParent Setting(string name, System.Type control, Transform content) {
+		GameObject parent = Inactive(name, content);
 		GameObject child = new GameObject(name + "Control");
 		child.transform.parent = parent.transform;
 		if (control == typeof(UIToggle)) {

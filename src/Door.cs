@@ -1,17 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// A simple door: OpenDoor plays its open clip once.
+/// A simple door: OpenDoor plays its open clip.
 /// </summary>
 public class Door : MonoBehaviour {
 	public string openAnimationName = "open";
-	private bool opened = false;
 
 	public void OpenDoor() {
-		if(opened) {
-			return;
-		}
-		opened = true;
 		if(animation != null) {
 			animation.Play(openAnimationName);
 		}

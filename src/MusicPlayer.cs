@@ -44,9 +44,6 @@ public class MusicPlayer : MonoBehaviour {
 	}
 
 	public void changeLoop(int index) {
-		if(loops == null || index < 0 || index >= loops.Length) {
-			return;
-		}
 		if(index == currentLoop && source.isPlaying) {
 			return;
 		}

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// In the first scene: the first-run prefs and the levels unlocked by default, the launch count and the
-/// saved settings, once a launch. The launch is counted by the prefs initializer; the stats counter's clock
-/// runs from the launch.
+/// In the first scene, once a launch: the first-run prefs, the levels unlocked by default and the launch
+/// count; the stats counter's clock starts; the saved settings are applied.
 /// </summary>
 public class StartUpInitializer : MonoBehaviour {
 	public PrefsInitializer prefsInitializer;

@@ -92,7 +92,7 @@ namespace BrainCloud.LitJson {
 }
 
 public class BrainCloudWrapper {
-	const string ProfileKey = "brainCloud.profileId", AnonymousKey = "brainCloud.anonymousId", AuthTypeKey = "brainCloud.authenticationType";
+	const string ProfileKey = "brainCloud.profileId", AnonymousKey = "brainCloud.anonymousId";
 	static BrainCloudWrapper instance;
 	readonly BrainCloud.BrainCloudClient client = new BrainCloud.BrainCloudClient();
 
@@ -112,7 +112,6 @@ public class BrainCloudWrapper {
 			bool newUser = GetStoredAnonymousId() == "";
 			if (newUser) PlayerPrefs.SetString(AnonymousKey, Guid.NewGuid().ToString());
 			if (GetStoredProfileId() == "") PlayerPrefs.SetString(ProfileKey, Guid.NewGuid().ToString());
-			PlayerPrefs.SetString(AuthTypeKey, "Anonymous");
 			client.SetAuthenticated();
 			return "{\"status\":200,\"data\":{\"profileId\":\"" + GetStoredProfileId() + "\",\"newUser\":\"" + (newUser ? "true" : "false") + "\"}}";
 		}, success, failure, null);

@@ -32,14 +32,12 @@ public class EasyTouch : MonoBehaviour {
 }
 
 public class MovingJoystick {
-	public string joystickName;
 	public Vector2 joystickValue;
 }
 
 /// <summary>On_Manual moves the stick; the move messages go to receiverGameObject, On_JoystickMove each frame while
 /// the stick is off centre.</summary>
 public class EasyJoystick : MonoBehaviour {
-	public string JoystickName = "Joystick";
 	public Color areaColor = Color.white;
 	public Color touchColor = Color.white;
 	public Vector2 JoystickPositionOffset;
@@ -64,7 +62,7 @@ public class EasyJoystick : MonoBehaviour {
 		if (moving) Send("On_JoystickMove");
 	}
 	void Send(string message) {
-		if (receiverGameObject != null) receiverGameObject.SendMessage(message, new MovingJoystick { joystickName = JoystickName, joystickValue = touch }, SendMessageOptions.DontRequireReceiver);
+		if (receiverGameObject != null) receiverGameObject.SendMessage(message, new MovingJoystick { joystickValue = touch }, SendMessageOptions.DontRequireReceiver);
 	}
 }
 

@@ -9,7 +9,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour {
 	public Color color = Color.white;
 	public float alpha { get { return color.a; } set { color.a = value; } }
-	public int depth;
 }
 
 public class UILabel : UIWidget {

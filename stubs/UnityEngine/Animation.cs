@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -14,17 +13,12 @@ namespace UnityEngine {
 	public sealed class AnimationEvent {
 		public float time;
 		public string functionName;
-		public string stringParameter;
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 		public AnimationEvent() { }
 		public AnimationEvent(float time, string functionName) { this.time = time; this.functionName = functionName; }
 	}
 
 	public class AnimationClip : Object {
 		public float length;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public AnimationClip() { }
@@ -39,12 +33,10 @@ namespace UnityEngine {
 		public AnimationClip clip;
 		public float speed = 1f;
 		public float time;
-		public float weight = 1f;
 		public int layer;
 		public WrapMode wrapMode;
 		public bool enabled { get { return playing; } set { playing = value; } }
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour, IEnumerable {
@@ -87,7 +79,6 @@ namespace UnityEngine {
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
 
 		public bool Play() { return defaultClip != null && Play(clipNames[clips.IndexOf(defaultClip)]); }
-		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode) {
 			AnimationState s = this[animation];
@@ -107,10 +98,7 @@ namespace UnityEngine {
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public void Stop() { foreach (AnimationState s in States.Values) { s.playing = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.playing = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.playing) return true; return false; } }
 
@@ -155,17 +143,9 @@ namespace UnityEngine {
 		void SendEvent(AnimationEvent e) {
 			bool received = false;
 			foreach (Component c in go.components.ToArray()) {
-				if (!(c is MonoBehaviour) || c.destroyed) continue;
-				object arg = null;
-				MethodInfo[] found = Engine.Methods(c.GetType(), e.functionName);
-				if (found.Length == 0) continue;
-				ParameterInfo[] ps = found[0].GetParameters();
-				if (ps.Length == 1) {
-					Type t = ps[0].ParameterType;
-					arg = t == typeof(string) ? e.stringParameter : t == typeof(float) ? e.floatParameter : t == typeof(int) ? (object)e.intParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-				}
+				if (!(c is MonoBehaviour) || c.destroyed || Engine.Methods(c.GetType(), e.functionName).Length == 0) continue;
 				received = true;
-				Engine.Call(c, e.functionName, arg, ps.Length == 1);
+				Engine.Call(c, e.functionName, null, false);
 			}
 			if (!received) Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");
 		}

@@ -102,7 +102,6 @@ namespace UnityEngine {
 		static void FixedStep() {
 			float dt = Time.deltaTime;
 			Time.deltaTime = Time.fixedDeltaTime;
-			Time.fixedTime += Time.fixedDeltaTime;
 			Each("FixedUpdate");
 			Physics.Simulate(Time.fixedDeltaTime);
 			RunCoroutines(true);

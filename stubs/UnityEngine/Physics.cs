@@ -107,7 +107,6 @@ namespace UnityEngine {
 		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public int direction = 1;
 		internal override void Box(out Vector3 min, out Vector3 max) {
 			Vector3 c = transform.TransformPoint(center), s = transform.lossyScale;
 			float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.z));
@@ -129,7 +128,6 @@ namespace UnityEngine {
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if (isKinematic) return;
 			float dt = Time.fixedDeltaTime;

@@ -22,18 +22,13 @@ namespace UnityEngine {
 
 	public class Material : Object {
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Material() { }
 		public Material(Material source) {
 			name = source.name;
 			foreach (KeyValuePair<string, float> p in source.floats) floats[p.Key] = p.Value;
-			foreach (KeyValuePair<string, Color> p in source.colors) colors[p.Key] = p.Value;
 		}
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0f; }
 		public void SetFloat(string property, float value) { floats[property] = value; }
-		public Color GetColor(string property) { Color v; return colors.TryGetValue(property, out v) ? v : Color.white; }
-		public void SetColor(string property, Color value) { colors[property] = value; }
 	}
 
 	public class Renderer : Component {

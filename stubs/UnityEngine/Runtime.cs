@@ -12,9 +12,7 @@ namespace UnityEngine {
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		static float scale = 1f;
@@ -27,13 +25,12 @@ namespace UnityEngine {
 		internal static void BeginFrame(float step) {
 			frameCount++;
 			realtimeSinceStartup += step;
-			unscaledTime += step;
 			unscaledDeltaTime = step;
 			deltaTime = step * scale;
 			time += deltaTime;
 		}
 		internal static void ResetClock() {
-			time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = fixedTime = fixedAccumulator = 0f;
+			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = fixedAccumulator = 0f;
 			frameCount = 0;
 			scale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -78,10 +75,10 @@ namespace UnityEngine {
 
 	/// <summary>Kept in the file named by UNITY_PLAYERPREFS_FILE (default PlayerPrefs.txt), written on every change.</summary>
 	public static class PlayerPrefs {
-		static Dictionary<string, object> values;
+		static Dictionary<string, string> values;
 
 		static string FilePath { get { return Settings.Get("UNITY_PLAYERPREFS_FILE", "PlayerPrefs.txt"); } }
-		static Dictionary<string, object> Values {
+		static Dictionary<string, string> Values {
 			get {
 				if (values == null) Load();
 				return values;
@@ -89,24 +86,16 @@ namespace UnityEngine {
 		}
 		internal static void Reload() { values = null; }
 		static void Load() {
-			values = new Dictionary<string, object>();
+			values = new Dictionary<string, string>();
 			if (!File.Exists(FilePath)) return;
 			foreach (string line in File.ReadAllLines(FilePath, Encoding.UTF8)) {
 				string[] parts = line.Split('\t');
-				if (parts.Length != 3) continue;
-				string key = Unescape(parts[1]), raw = Unescape(parts[2]);
-				if (parts[0] == "i") values[key] = int.Parse(raw, CultureInfo.InvariantCulture);
-				else if (parts[0] == "f") values[key] = float.Parse(raw, CultureInfo.InvariantCulture);
-				else values[key] = raw;
+				if (parts.Length == 2) values[Unescape(parts[0])] = Unescape(parts[1]);
 			}
 		}
-		public static void Save() {
+		static void Save() {
 			StringBuilder sb = new StringBuilder();
-			foreach (KeyValuePair<string, object> p in Values) {
-				string type = p.Value is int ? "i" : (p.Value is float ? "f" : "s");
-				string raw = p.Value is float ? ((float)p.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(p.Value, CultureInfo.InvariantCulture);
-				sb.Append(type).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(raw)).Append('\n');
-			}
+			foreach (KeyValuePair<string, string> p in Values) sb.Append(Escape(p.Key)).Append('\t').Append(Escape(p.Value)).Append('\n');
 			File.WriteAllText(FilePath, sb.ToString(), Encoding.UTF8);
 		}
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
@@ -120,39 +109,22 @@ namespace UnityEngine {
 			}
 			return sb.ToString();
 		}
-		static void Set(string key, object value) { Values[key] = value; Save(); }
-		static T Get<T>(string key, T defaultValue) {
-			object v;
-			return Values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
-		}
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-		public static int GetInt(string key) { return Get(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
+		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static class Debug {
 		static void Write(string level, object message) { Console.WriteLine("[" + level + "] " + (message == null ? "Null" : message.ToString())); }
 		public static void Log(object message) { Write("Log", message); }
-		public static void Log(object message, Object context) { Write("Log", message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning", message); }
 		public static void LogError(object message) { Write("Error", message); }
-		public static void LogError(object message, Object context) { Write("Error", message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 	}
 
 	public enum KeyCode {
@@ -184,7 +156,7 @@ namespace UnityEngine {
 	}
 
 	public struct Resolution {
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	/// <summary>UNITY_SCREEN_WIDTH, UNITY_SCREEN_HEIGHT and UNITY_SCREEN_DPI; defaults 1280x720 at 320 dpi.</summary>
@@ -192,7 +164,7 @@ namespace UnityEngine {
 		public static int width = (int)Settings.GetFloat("UNITY_SCREEN_WIDTH", 1280f);
 		public static int height = (int)Settings.GetFloat("UNITY_SCREEN_HEIGHT", 720f);
 		public static float dpi = Settings.GetFloat("UNITY_SCREEN_DPI", 320f);
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 	}
 
 	public static class QualitySettings {
@@ -217,7 +189,6 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }
 
 namespace UnityEngine.Serialization {

@@ -70,14 +70,12 @@ namespace UnityEngine {
 			Vector3 r = localRot * Vector3.Scale(localScl, p) + localPos;
 			return parentTransform == null ? r : parentTransform.TransformPoint(r);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p) {
 			Vector3 local = parentTransform == null ? p : parentTransform.InverseTransformPoint(p);
 			Vector3 v = Quaternion.Inverse(localRot) * (local - localPos);
 			return new Vector3(localScl.x != 0f ? v.x / localScl.x : v.x, localScl.y != 0f ? v.y / localScl.y : v.y, localScl.z != 0f ? v.z / localScl.z : v.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : TransformDirection(translation); }

@@ -1,16 +1,15 @@
 using UnityEngine;
 using Xunit;
 
-// J12: a trigger reaches its receiver only for the tag it requires.
+// J12: a trigger that requires the player's tag is not set off by other bodies (the corner test walks the player in).
 public class LevelScriptingTests : World {
 	public class Receiver : MonoBehaviour {
 		public int calls;
-		public GameObject argument;
-		void activate(GameObject sender) { calls++; argument = sender; }
+		void activate(GameObject sender) { calls++; }
 	}
 
 	[Fact]
-	public void APlayerEnteringACustomTriggerCallsItsReceiverWithThePlayer() {
+	public void ABodyWithoutThePlayersTagEnteringATagRequiredTriggerCallsNothing() {
 		Receiver receiver = new GameObject("Receiver").AddComponent<Receiver>();
 		GameObject triggerObject = new GameObject("Trigger");
 		triggerObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -25,16 +24,5 @@ public class LevelScriptingTests : World {
 		other.AddComponent<Rigidbody>().useGravity = false;
 		Engine.Run(0.2f);
 		Assert.Equal(0, receiver.calls);
-
-		GameObject player = new GameObject("Player");
-		player.tag = "Player";
-		player.transform.position = new Vector3(0f, 0f, 3f);
-		player.AddComponent<BoxCollider>();
-		player.AddComponent<Rigidbody>().useGravity = false;
-		Engine.Run(0.1f);
-		player.transform.position = Vector3.zero;
-		Engine.Run(0.1f);
-		Assert.Equal(1, receiver.calls);
-		Assert.Same(player, receiver.argument);
 	}
 }

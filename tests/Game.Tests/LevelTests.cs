@@ -104,13 +104,14 @@ public class LevelTests : World {
 		Assert.Equal(3, weapons.inventory.currentWeapon.currentAmmo);
 	}
 
-	/// <summary>Level 1 played to its end: the weapon found is picked up, then both enemies are shot from behind
+	/// <summary>Level 1 played to its end: the weapon found is picked up with the gun still loaded, then both enemies are shot from behind
 	/// the cover; the last kill is a gun's. The enemies' shots do not kill the player.</summary>
 	void ShootBothEnemiesOfLevelOne() {
 		PlayerCombatStats stats = Player.GetComponent<PlayerCombatStats>();
 		stats.maxLife = stats.currentLife = 100000;
 		Player.transform.position = GameObject.Find("WeaponToFind").transform.position + Vector3.up * 0.5f;
 		Engine.Run(0.3f);
+		Assert.True(Scenes.Shown(Find<Transform>("PickUpWeaponButton")));
 		Send("LevelGUIController", "pickUpWeaponPressed");
 		Engine.Run(0.5f);
 		Player.transform.position = new Vector3(0f, 1f, 26f);
@@ -124,11 +125,13 @@ public class LevelTests : World {
 	}
 
 	[Fact]
-	public void KillingTheObjectiveShowsTheLastKillWinsUnlocksAndSavesTheNextLevelWhichLoadsThroughTheLoadingScene() {
+	public void KillingTheObjectiveShowsTheLastKillInSlowMotionWinsUnlocksAndSavesTheNextLevelWhichLoadsThroughTheLoadingScene() {
 		PlayLevel(1);
 		RealTime();
 		ShootBothEnemiesOfLevelOne();
 		Assert.Equal("2/2", Find<UILabel>("KillObjectiveLabel").text);
+		Assert.Equal(0.01f, Time.timeScale, 4);
+		Assert.Equal(0.0002f, Time.fixedDeltaTime, 6);
 		Engine.Run(1.8f);
 		Transform head = GameObject.Find("Enemy2").GetComponent<NPC_AI>().headTransform;
 		Assert.InRange((Camera.main.transform.position - head.position).magnitude, 0.9f, 1.1f);
@@ -160,7 +163,7 @@ public class LevelTests : World {
 	}
 
 	[Fact]
-	public void PauseStopsTimeAndResumeRestoresItRestartAndQuitAskFirst() {
+	public void PauseStopsTimeItsSettingsSaveResumeRestoresItRestartAndQuitAskFirst() {
 		PlayLevel(2);
 		Send("LevelGUIController", "pausePressed");
 		Engine.Run(0.3f);
@@ -171,13 +174,22 @@ public class LevelTests : World {
 		Assert.Equal("0/2", Find<UILabel>("KillObjectiveLabel").text);
 		Send("GuiBindings", "settingsPressed");
 		Assert.True(Scenes.Shown(Find<Transform>("SettingsPopup")));
-		Send("LevelGUIController", "closeCurrentConfirmationPopup");
+		Assert.True(Find<UIToggle>("SoundControl").value);
+		Send("SoundControl", "OnClick");
+		Send("SettingsCloseButton", "OnClick");
+		Engine.Run(0.3f);
+		Assert.False(Scenes.Shown(Find<Transform>("SettingsPopup")));
+		Assert.Equal(0f, PrefsKeysMain.getSoundVolume(1f));
 
 		Send("GuiBindings", "resumePressed");
 		Engine.Run(0.5f);
 		Assert.True(Time.timeScale > 0f);
 		Assert.False(Scenes.Shown(Find<Transform>("PausePopup")));
 		Assert.True(Scenes.Shown(Find<Transform>("ShootButton")));
+		RealTime();
+		Host.Joystick(new Vector2(0f, 1f));
+		Assert.DoesNotContain("[Sound] grassStep ", Logged(() => Engine.Run(1f)));
+		Host.Joystick(Vector2.zero);
 
 		Send("GuiBindings", "restartPressed");
 		Assert.True(Scenes.Shown(Find<Transform>("RestartConfirmationPopup")));
@@ -197,7 +209,7 @@ public class LevelTests : World {
 	}
 
 	[Fact]
-	public void TimeFollowsTheMovementWhenEnabledAndSlowsForTheLastKill() {
+	public void TimeFollowsTheMovementWhenEnabled() {
 		PlayLevel(1);
 		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
 		Host.Joystick(new Vector2(0f, 1f));
@@ -211,11 +223,6 @@ public class LevelTests : World {
 		Engine.Run(1f);
 		Host.Joystick(Vector2.zero);
 		Assert.Equal(TimeController.Instance.minTimeScale, Time.timeScale, 3);
-
-		RealTime();
-		ShootBothEnemiesOfLevelOne();
-		Assert.Equal(0.01f, Time.timeScale, 4);
-		Assert.Equal(0.0002f, Time.fixedDeltaTime, 6);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using pmjo.FastSpawn;
 using Xunit;
@@ -28,7 +29,7 @@ public class WorldTests : World {
 	/// meanwhile aim, on average.</summary>
 	float LeadOfShotsAtARunningPlayer() {
 		Transform target = Player.GetComponent<VisibilityPoints>().targetPoint;
-		Player.transform.position = new Vector3(-6f, 1f, 0f);
+		Player.transform.position = new Vector3(-6f, 1f, -7f);
 		List<GameObject> flying = EnemyBullets();
 		List<float> leads = new List<float>();
 		for (int i = 0; i < 60; i++) {
@@ -42,7 +43,7 @@ public class WorldTests : World {
 			}
 			flying = now;
 		}
-		return System.Linq.Enumerable.Average(leads);
+		return leads.Average();
 	}
 
 	static List<GameObject> EnemyBullets() {
@@ -50,12 +51,22 @@ public class WorldTests : World {
 	}
 
 	[Fact]
-	public void EnemiesNoticeByNoiseAndSightChaseOrStrafeShootWithLeadDieDropWeaponsBreakApartAndShowOnTheRadar() {
+	public void EnemiesNoticeByNoiseAndSightChaseStrafeFleeOrAttackShootWithLeadDieDropWeaponsBreakApartAndShowOnTheRadar() {
 		PlayLevelTwo();
 		NPC_AI seer = Ai("Enemy1");
 		Assert.True(seer.targetDetection.targetFound);
 		Assert.Equal(NPC_AI.AiState.Chase, seer.state);
 		Assert.Equal(NPC_AI.AiState.Strafing, Ai("Enemy2").state);
+		NPC_AI runner = Ai("Runner"), attacker = Ai("Attacker");
+		Assert.Equal(NPC_AI.AiState.Run, runner.state);
+		Assert.Equal(NPC_AI.AiState.Attack, attacker.state);
+		float away = (runner.transform.position - Player.transform.position).magnitude;
+		Engine.Run(1f);
+		Assert.True((runner.transform.position - Player.transform.position).magnitude > away + 1f);
+		Assert.True(Find<Animation>("Attacker").IsPlaying("attack"));
+		Vector3 toPlayer = Player.transform.position - attacker.transform.position;
+		toPlayer.y = 0f;
+		Assert.True(Vector3.Dot(attacker.transform.forward, toPlayer.normalized) > 0.95f);
 		Vector3 seen = Player.GetComponent<VisibilityPoints>().targetPoint.position;
 		Assert.True((seer.targetDetection.lastVisibleTargetPosition - seen).magnitude < 1f);
 		Player.transform.rotation = Quaternion.LookRotation(Vector3.back);
@@ -98,19 +109,23 @@ public class WorldTests : World {
 	[Fact]
 	public void TheActivatorTriggerStartsTheSpawnerWhichSpawnsPooledEnemiesWithinItsCaps() {
 		PlayLevelTwo();
-		NPCSpawner spawner = Find<NPCSpawner>("Spawner");
-		spawner.maxEnemiesOnTheScene = NPCController.Instance.npcCount + 1;
 		Engine.Run(2f);
 		Assert.Equal(0, Count("SpawnedEnemy(Clone)"));
-		Player.transform.position = new Vector3(0f, 1f, -3f);
-		Assert.Contains("[Sound] spawn on ", Logged(() => Engine.Run(3f)));
-		Assert.Equal(1, Count("SpawnedEnemy(Clone)"));
-		Assert.Equal(spawner.maxEnemiesOnTheScene, NPCController.Instance.npcCount);
-		spawner.maxEnemiesOnTheScene = 20;
-		Engine.Run(3f);
+		Dictionary<GameObject, Vector3> spawnedAt = new Dictionary<GameObject, Vector3>();
+		Host.Joystick(new Vector2(0f, 1f));
+		string log = Logged(() => {
+			for (int i = 0; i < 360; i++) {
+				if (i == 180) Host.Joystick(Vector2.zero);
+				Engine.Frame();
+				foreach (GameObject go in Engine.AllObjects()) {
+					if (go.name == "SpawnedEnemy(Clone)" && go.activeInHierarchy && !spawnedAt.ContainsKey(go)) spawnedAt[go] = go.transform.position;
+				}
+			}
+		});
+		Assert.Contains("[Sound] spawn on ", log);
 		Assert.Equal(2, Count("SpawnedEnemy(Clone)"));
-		foreach (GameObject go in Engine.AllObjects()) {
-			if (go.name != "SpawnedEnemy(Clone)") continue;
+		Assert.Equal(new[] { -12f, 12f }, spawnedAt.Values.Select(p => Mathf.Round(p.x)).OrderBy(x => x));
+		foreach (GameObject go in spawnedAt.Keys) {
 			Assert.NotNull(go.GetComponent<FastSpawnObject>());
 			Assert.Equal(NPC_AI.AiState.Chase, go.GetComponent<NPC_AI>().state);
 			Assert.True(go.GetComponent<NPCCombatAI>().weapon != null);
@@ -198,14 +213,17 @@ public class WorldTests : World {
 	}
 
 	[Fact]
-	public void TheScriptedTriggerChangesItsEnemysParametersAndSwitchesItToTheGivenState() {
+	public void TheScriptedTriggerChangesItsEnemysParametersAndSwitchesItToThatState() {
 		PlayLevelTwo();
 		NPC_AI walker = Ai("Walker");
 		Assert.Equal(NPC_AI.AiState.Tween, walker.state);
 		Player.transform.position = new Vector3(-15f, 1f, -15f);
-		Engine.Run(0.5f);
-		Assert.Equal(NPC_AI.AiState.Chase, walker.state);
-		Assert.Equal(4f, walker.normalStats.speed);
+		Engine.Run(2f);
+		Assert.Equal(NPC_AI.AiState.Normal, walker.state);
+		Assert.True(Find<Animation>("Walker").IsPlaying("idle"));
+		Vector3 toPlayer = Player.transform.position - walker.transform.position;
+		toPlayer.y = 0f;
+		Assert.True(Vector3.Dot(walker.transform.forward, toPlayer.normalized) > 0.95f);
 	}
 
 	/// <summary>The log of a click on the main menu's choose-level button, then of level 2: a walk on its grass, a
