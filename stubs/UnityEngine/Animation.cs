@@ -98,7 +98,6 @@ namespace UnityEngine {
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 		public void Stop() { foreach (AnimationState s in States.Values) { s.playing = false; s.time = 0f; } }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.playing) return true; return false; } }
 
