@@ -466,8 +466,9 @@ public static class LevelScene {
 }
 
 /// <summary>Level 2, on grass: a short intro, a kill objective, an enemy that chases and one that strafes, one
-/// that runs away and one that attacks, a weapon lying to be picked up; an activator trigger that starts a spawner and a turret in its silo, an enemy walking a path,
-/// doors between two sound areas, a scripted trigger that changes an enemy, and the scripted corner.</summary>
+/// that runs away and one that attacks, a weapon lying to be picked up; an activator trigger that starts a spawner
+/// and a turret in its silo, an enemy walking a path, doors between two sound areas, a scripted trigger that changes
+/// an enemy, and the scripted corner.</summary>
 public static class LevelTwo {
 	public static void Build(GameObject player) {
 		player.GetComponent<Footsteps>().groundType = Footsteps.GroundType.Grass;
