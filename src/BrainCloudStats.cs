@@ -239,9 +239,8 @@ public class BrainCloudStats : MonoBehaviour
 		{
 			string readStr = responseJsonData[key]["value"].ToString();
 			float parsed = valueToReplace;
-			// Parsing follows the device's current culture, so the decimal separator must match
-			// it.
-			if( float.TryParse(readStr, out parsed))
+			// The server writes a point as the decimal separator, whatever the device's culture.
+			if( float.TryParse(readStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out parsed))
 			{
 				return parsed;
 			}

@@ -20,8 +20,7 @@ public class ChangeNPCAnimation : MonoBehaviour {
 	private Animation animationToChange;
 	
 	/// <summary>
-	/// With no AI assigned, only requireNPCActive blocks the change, yet actualChangeAnimation
-	/// still reads thisAI.animation.
+	/// With no AI assigned there is no animation to change, so nothing is played.
 	/// </summary>
 	public void changeAnimation() {
 
@@ -45,7 +44,7 @@ public class ChangeNPCAnimation : MonoBehaviour {
 	}
 	
 	private void actualChangeAnimation() {
-		animationToChange = thisAI.animation;
+		animationToChange = thisAI != null ? thisAI.animation : null;
 		if(animationToChange == null) {
 			return;
 		}
@@ -72,7 +71,7 @@ public class ChangeNPCAnimation : MonoBehaviour {
 		// CancelInvoke with no arguments clears every pending Invoke on this component, not only
 		// this one.
 		CancelInvoke();
-		animationToChange = thisAI.animation;
+		animationToChange = thisAI != null ? thisAI.animation : null;
 		if(animationToChange == null) {
 			return;
 		}

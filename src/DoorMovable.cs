@@ -45,7 +45,8 @@ public class DoorMovable : MonoBehaviour
 	
 	public void openDoors()
 	{	
-		if(open)
+		// A door that is open or already opening is left as it is.
+		if(open || (moving && isOpening))
 		{
 			return;
 		}

@@ -109,7 +109,7 @@ public class EnemyRadar : MonoBehaviour
 		}
 		else if(angleBetweenPlayerAndEnemy >= -60)
 		{
-			returnAlpha += (angleBetweenPlayerAndEnemy+30) / 120 / 1.5f;
+			returnAlpha += (angleBetweenPlayerAndEnemy+90-30) / 120 / 1.5f;
 		}
 		else
 		{

@@ -51,13 +51,15 @@ public class GameflowController : GameflowControllersBase {
 	}
 	
 	/// <summary>
-	/// Counts elapsed time upward only while unpaused; the display gets the value before this
-	/// frame's delta is added.
+	/// Counts elapsed time upward only while unpaused and no count-down runs; the display gets the
+	/// value before this frame's delta is added.
 	/// </summary>
 	void Update() {
 		if (!GameState.Instance.pausedGame) {
 			GuiController.Instance.setTimer(currentTime);
-			currentTime+=Time.deltaTime;
+			if (!IsInvoking("countTime")) {
+				currentTime+=Time.deltaTime;
+			}
 		}
 	}
 	
@@ -177,7 +179,7 @@ public class GameflowController : GameflowControllersBase {
 	}
 	/// <summary>
 	/// Calls countTime every second after one second, counting down from currentTime, the same
-	/// field Update counts up.
+	/// field Update counts up until then.
 	/// </summary>
 	public void startTimer() {
 		InvokeRepeating("countTime",1.0f,1.0f);
@@ -214,7 +216,7 @@ public class GameflowController : GameflowControllersBase {
 			pauseGame();
 		}
 	}
-	public void pauseGame() {
+	public override void pauseGame() {
 		GameState.Instance.pausedGame=true;
 		GuiController.Instance.GuiReceiver.saveCurrentHudState();
 		GuiController.Instance.GuiReceiver.hideHUD();
@@ -232,7 +234,7 @@ public class GameflowController : GameflowControllersBase {
 	/// During an unfinished tutorial, resuming restarts the tutorial and leaves pausedGame set;
 	/// otherwise it undoes pauseGame step by step.
 	/// </summary>
-	public void resumeGame() {
+	public override void resumeGame() {
 		if(TutorialSingleton.Instance!=null && !PrefsKeysMain.getTutorialFinished() && !TutorialSingleton.tutorialFinished) {
 			GuiController.Instance.hideHUD();
 			TutorialSingleton.Instance.startTutorial(this);	

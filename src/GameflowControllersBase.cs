@@ -15,8 +15,8 @@ public class GameflowControllersBase : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// These members are not virtual, so a call through a base reference runs this version, not the
-	/// derived one.
+	/// These members, but for pauseGame and resumeGame, are not virtual, so a call through a base
+	/// reference runs this version, not the derived one.
 	/// </summary>
 	public void setPlayerObject(GameObject go) { 
 		Debug.LogWarning("GameflowController.setPlayerObject function not set, using parent method which does nothing."+
@@ -55,7 +55,7 @@ public class GameflowControllersBase : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// It calls the base pauseGame and resumeGame, which only log.
+	/// It calls the derived controller's pauseGame and resumeGame where it writes them.
 	/// </summary>
 	public void togglePause() {
 		if(GameState.Instance.pausedGame) {
@@ -65,7 +65,7 @@ public class GameflowControllersBase : MonoBehaviour {
 		}
 	}
 	
-	public void pauseGame() {
+	public virtual void pauseGame() {
 		Debug.LogWarning("GameflowController.pauseGame() function not set, using parent method which does nothing."+
 			"To make this method work create it in GameFlowController. It should pause the game and change GameState");
 	}
@@ -81,7 +81,7 @@ public class GameflowControllersBase : MonoBehaviour {
 			"To make this method work create it in GameFlowController. It should hide hud");
 	}
 	
-	public void resumeGame() {
+	public virtual void resumeGame() {
 		Debug.LogWarning("GameflowController. resumeGame() function not set, using parent method which does nothing."+
 			"To make this method work create it in GameFlowController. It should resume game, restore time and show proper hud or other GUI stuff");
 	}

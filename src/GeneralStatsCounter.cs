@@ -15,9 +15,8 @@ public class GeneralStatsCounter : MonoBehaviour
 			{
 				GameObject g = GameObject.Find("GeneralStatsCounter");
 				
-				DontDestroyOnLoad(g);
-				
 				if(g != null) {
+					DontDestroyOnLoad(g);
 					instance = g.GetComponent<GeneralStatsCounter>();
 					
 					if(instance == null) {
@@ -99,8 +98,11 @@ public class GeneralStatsCounter : MonoBehaviour
 	
 	void OnApplicationQuit()
 	{
-		// Saves the open span on quit.
-		saveTimeActive();
+		// Saves the open span on quit; a pause has already saved its span.
+		if(isCountingTime == true)
+		{
+			saveTimeActive();
+		}
 	}
 	
 	void OnApplicationFocus(bool focus)

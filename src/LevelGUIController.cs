@@ -329,6 +329,7 @@ public class LevelGUIController : GuiReceiver
 		// button.
 		StopCoroutine("sendShootPressedSignal");
 		guiBindings.shootReleased();
+		shootButtonPressed = false;
 	}
 
 	public override void hidePauseButton() {	

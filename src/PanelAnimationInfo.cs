@@ -109,10 +109,10 @@ public class PanelAnimationInfo : MonoBehaviour {
 		if (ScaleAnimation) {
 			scaleTween(show, forceFastShow);
 		}
-		// A panel with no effect chosen falls back to fading, but only from the next call on,
-		// since the fade step above has already been skipped.
+		// A panel with no effect chosen falls back to fading, from this call on.
 		if (!Fade && !ScaleAnimation && SlideFrom == SlideAnimation.none) {
 			Fade = true;
+			alphaTween(show, forceFastShow);
 		}
 
 		// Throws if additionalAnimationsToRun is null; these children get the same show flag and
@@ -439,9 +439,9 @@ public class PanelAnimationInfo : MonoBehaviour {
 		}
 		
 		animation.clip = animation.GetClip("shake");
-		// Speed 1/timeScale keeps the shake at real-time pace when the game is slowed; a timeScale
-		// of 0 gives an infinite speed.
-		animation["shake"].speed = (1F/Time.timeScale);
+		// Speed 1/timeScale keeps the shake at real-time pace when the game is slowed; at a
+		// timeScale of 0 the speed stays 1.
+		animation["shake"].speed = Time.timeScale > 0 ? (1F/Time.timeScale) : 1F;
 		animation.Play("shake");
 		if (useAnimationSound) {
 			UnpitchedSoundPlayer.Instance.playSound(soundOnAnimationStart);

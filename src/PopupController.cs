@@ -40,8 +40,11 @@ public class PopupController : MonoBehaviour {
 			}
 		} else {
 			// A confirmation popup goes over the current popup when the current Priority is at
-			// least its own; this path replaces any shown confirmation without hiding it.
+			// least its own; it replaces any shown confirmation, which is hidden first.
 			if(currentPopup.Data.Priority >= popup.Data.Priority && popup.Data.ConfirmationPopup) {
+				if(confirmationPopup != null) {
+					confirmationPopup.hidePopup();
+				}
 				confirmationPopup = popup;
 				StaticHelpers.Log("PopupController, addPopupToQueue(), showConfirmationPopup");
 				confirmationPopup.showPopup();
@@ -94,9 +97,8 @@ public class PopupController : MonoBehaviour {
 				currentPopup.showPopup();
 			}
 		} else {
-			// An empty queue also clears confirmationPopup, even when one is still shown.
+			// A confirmation still shown stays referenced, so it can be answered and hidden.
 			currentPopup = null;
-			confirmationPopup = null;
 		}
 	}
 	

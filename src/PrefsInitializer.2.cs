@@ -219,11 +219,17 @@ public class MainPrefsInitializer : MonoBehaviour {
 					// The device quality is applied only on this first-run path.
 					qualityInit.applyQualityIfDifferent(deviceQuality); // Initial will not check, as of reloading a level.
 				}
-				minimumQuality = replaysMinimumQualityAndroid;
+				if (Application.platform == RuntimePlatform.Android) {
+					minimumQuality = replaysMinimumQualityAndroid;
+				} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+					minimumQuality = replaysMinimumQualityIOS;
+				} else {
+					minimumQuality = replaysMinimumQualityOther;
+				}
 			}
 		}
-		// Compares against the level that is active now, which line 202 may just have changed. The
-		// result is stored only if the replays key is missing.
+		// Compares against the level that is active now, which applyQualityIfDifferent may just have
+		// changed. The result is stored only if the replays key is missing.
 		if (QualitySettings.GetQualityLevel() >= minimumQuality) {
 			isReplayPossible = true;
 		}

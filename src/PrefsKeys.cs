@@ -485,6 +485,9 @@ public static class PrefsKeys {
 			case StuffKey.Used:
 				key += stuff_used;
 				break;
+			case StuffKey.Initialized:
+				key += stuff_initialized;
+				break;
 		}                    
 		
 		return key;

@@ -293,8 +293,9 @@ public class QualityController : MonoBehaviour {
 		}
 
 
-        // With no entries, frame rate and render settings are left untouched.
-        if (ActiveListOfLevelParams == null || ActiveListOfLevelParams.Count == 0) {
+        // With no entry for the level, frame rate and render settings are left untouched, as the
+        // getters give false past the list's end.
+        if (ActiveListOfLevelParams == null || ActiveListOfLevelParams.Count <= qualityLevel) {
             return;
         }
 
@@ -306,7 +307,6 @@ public class QualityController : MonoBehaviour {
 			Application.targetFrameRate = 60;
 		}
 
-        // qualityLevel must be below the list count here.
         setQualityParams(ActiveListOfLevelParams[qualityLevel]);
     }
 

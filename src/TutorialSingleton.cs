@@ -74,6 +74,7 @@ public class TutorialSingleton : MonoBehaviour {
         }
 
         levelWithTutorial = true;
+        SWIPE_DISTANCE_TO_PASS = Screen.width / 2.5f;
     }
     
     /// <summary>
@@ -181,10 +182,9 @@ public class TutorialSingleton : MonoBehaviour {
     float swipeDistance;
     float moveDistance;
     /// <summary>
-    /// Read when the component is created. Example: a 1280-pixel-wide screen needs more than 512
-    /// pixels of swipe.
+    /// Set in Awake. Example: a 1280-pixel-wide screen needs more than 512 pixels of swipe.
     /// </summary>
-    float SWIPE_DISTANCE_TO_PASS = Screen.width / 2.5f;
+    float SWIPE_DISTANCE_TO_PASS;
     bool swipeTutorialStarted, swipeTutorialDone, shootTutorialDone, handTutorialDone, moveTutorialDone, pickUpWeaponTutorialDone;
     
     public void processSwipe (Vector2 move) {

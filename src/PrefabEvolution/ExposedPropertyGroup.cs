@@ -21,18 +21,20 @@ namespace PrefabEvolution
             {
                 if (!expandedLoaded)
                 {
-                    // When Id has no entry, TryGetValue sets expanded to false. A group that has
-                    // never been set reads as collapsed, despite the true initializer.
-                    expandedDict.TryGetValue(Id, out expanded);
+                    // When Id has no entry, expanded keeps its true initializer.
+                    bool stored;
+                    if (expandedDict.TryGetValue(Id, out stored))
+                    {
+                        expanded = stored;
+                    }
                     expandedLoaded = true;
                 }
                 return expanded;
             }
 			set
 			{
-				// Before the getter has run, this compares against the initial true, not the
-				// stored state.
-				if (value == expanded) return;
+				// Compares against the stored state, loading it first if the getter has not run.
+				if (value == Expanded) return;
                 if (!expandedDict.ContainsKey(Id))
                 {
                     expandedDict.Add(Id,true);

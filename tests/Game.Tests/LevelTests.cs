@@ -165,6 +165,7 @@ public class LevelTests : World {
 	[Fact]
 	public void PauseStopsTimeItsSettingsSaveResumeRestoresItRestartAndQuitAskFirst() {
 		PlayLevel(2);
+		Send("LevelGUIController", "shootPressed");
 		Send("LevelGUIController", "pausePressed");
 		Engine.Run(0.3f);
 		Assert.Equal(0f, Time.timeScale);
@@ -190,6 +191,9 @@ public class LevelTests : World {
 		Host.Joystick(new Vector2(0f, 1f));
 		Assert.DoesNotContain("[Sound] grassStep ", Logged(() => Engine.Run(1f)));
 		Host.Joystick(Vector2.zero);
+		int ammo = Find<PlayerWeapon>("Gun").currentAmmo;
+		Shoot();
+		Assert.Equal(ammo - 1, Find<PlayerWeapon>("Gun").currentAmmo);
 
 		Send("GuiBindings", "restartPressed");
 		Assert.True(Scenes.Shown(Find<Transform>("RestartConfirmationPopup")));
@@ -267,5 +271,10 @@ public class LevelTests : World {
 		Engine.Run(0.5f);
 		Assert.False(Scenes.Shown(Find<Transform>("PausePopup")));
 		Assert.True(Scenes.Shown(Find<Transform>("RateUsPopup")));
+		gui.showRestartGameConfirmationPopup();
+		gui.hideCurrentPopup();
+		gui.hideCurrentConfirmationPopup();
+		Engine.Run(0.5f);
+		Assert.False(Scenes.Shown(Find<Transform>("RestartConfirmationPopup")));
 	}
 }

@@ -89,11 +89,9 @@ public class SmallJobsTests : World {
 	[Fact]
 	public void ExposedGroupsShareTheirExpandedFlagByIdAndTheWrapperAndHideFlagHelpersChangeOnlyTheirOwnState() {
 		ExposedPropertyGroup first = new ExposedPropertyGroup { Id = 41 };
-		ExposedPropertyGroup second = new ExposedPropertyGroup { Id = 41 };
-		Assert.False(second.Expanded);
+		Assert.True(first.Expanded);
 		first.Expanded = false;
-		first.Expanded = true;
-		Assert.True(new ExposedPropertyGroup { Id = 41 }.Expanded);
+		Assert.False(new ExposedPropertyGroup { Id = 41 }.Expanded);
 
 		GameObject go = new GameObject("Wrapped");
 		GameObjectWrapper wrapper = new GameObjectWrapper(go);

@@ -66,6 +66,17 @@ public class StartUpTests : World {
 		Assert.Equal(2, PrefsKeysMain.getLaunchCnt());
 	}
 
+	[Theory]
+	[InlineData(RuntimePlatform.Android, false)]
+	[InlineData(RuntimePlatform.IPhonePlayer, true)]
+	public void TheFirstRunTurnsReplaysOnFromThePlatformsMinimumQuality(RuntimePlatform platform, bool replays) {
+		RuntimePlatform before = Application.platform;
+		Application.platform = platform;
+		try { Start(); } finally { Application.platform = before; }
+		Assert.Equal(1, QualitySettings.GetQualityLevel());
+		Assert.Equal(replays, PrefsKeysMain.getReplaysOn());
+	}
+
 	[Fact]
 	public void OfflineAFailedSignInOnResumeLeavesThePlayerInTheLevel() {
 		Environment.SetEnvironmentVariable("BRAINCLOUD_FAIL", "1");

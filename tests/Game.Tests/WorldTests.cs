@@ -170,10 +170,13 @@ public class WorldTests : World {
 		DoorMovable door = Find<DoorMovable>("DoorWing");
 		Assert.True(door.closed);
 		Player.transform.position = new Vector3(15f, 1f, -20f);
-		Engine.Run(1f);
+		Engine.Run(0.3f);
+		BoxCollider visitor = LevelScene.Box("Visitor", new Vector3(16f, 1f, -20f), Vector3.one, LevelScene.EnemyLayer);
+		visitor.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		Engine.Run(0.35f);
 		Assert.True(door.open);
 		Assert.Single(side.mergedAreas);
-		Player.transform.position = new Vector3(0f, 1f, -10f);
+		Player.transform.position = visitor.transform.position = new Vector3(0f, 1f, -10f);
 		Engine.Run(2.5f);
 		Assert.True(door.closed);
 		Assert.Empty(side.mergedAreas);
