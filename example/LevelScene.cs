@@ -296,7 +296,7 @@ public static class LevelScene {
 		stats.walkStats = Add<WalkingStats>(player);
 		stats.walkStats.data.WALK_SPEED = 3f;
 		stats.walkStats.data.RUN_SPEED = 5f;
-		stats.walkStats.data.ACCELERATION = 20f;
+		stats.walkStats.data.ACCELERATION = 100f;
 		stats.walkStats.data.JUMP_SPEED = 5f;
 		stats.walkStats.data.DOUBLE_JUMP_SPEED = 5f;
 		stats.walkStats.data.ROTATE_SPEED = 10f;

@@ -201,6 +201,7 @@ public class CameraController : MonoBehaviour
             {
                 cameraCinematic.desactivateAndEndFollow();
             }
+            cameraCinematicActive = false;
 
             }
     }

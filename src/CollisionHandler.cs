@@ -16,6 +16,8 @@ public class CollisionHandler : MonoBehaviour {
 	public float stillCollisionCheckTime = 0.1f;
 	public float stillCollisionMinTime = 0.2f; 
 	
+	private int groundContacts;
+	
 	void Awake() {
 		charStats = gameObject.GetComponent<CharacterStats>();
 	}
@@ -31,6 +33,7 @@ public class CollisionHandler : MonoBehaviour {
 		// Bit test of the collider's layer against the mask; any other contact only stamps a time
 		// and asks whether the jump may end.
 		if ( (1 << layer & groundMask.value) != 0) {
+			groundContacts++;
 			MoveState.Instance.IsGrounded = true;
 			moveController.tryToEndJump();
 		} else {
@@ -57,12 +60,14 @@ public class CollisionHandler : MonoBehaviour {
 	}
 	
 	void OnCollisionExit (Collision collision) {
-		// Any contact leaving a ground layer clears grounded, even while another ground collider
-		// is still touching.
+		// Grounded is cleared when the last ground collider still touching is left.
 		int layer = collision.gameObject.layer;
 		
 		if ( (1 << layer & groundMask.value) != 0) {
-			MoveState.Instance.IsGrounded = false;
+			groundContacts--;
+			if (groundContacts == 0) {
+				MoveState.Instance.IsGrounded = false;
+			}
 		}
 	}
 }

@@ -54,7 +54,7 @@ public class KeyboardInputReceiver : MonoBehaviour {
 	  }
 
 	  if(jumpEnabled && Input.GetButtonDown("Jump")) {
-			// Jump input is dropped entirely while doubleJumpEnabled is false.
+			// While doubleJumpEnabled is false every press is a single jump.
 			if(doubleJumpEnabled) {
 				float currentTime = Time.time;
 				// A second press within doubleJumpTime seconds double jumps; the reset to -50
@@ -66,6 +66,8 @@ public class KeyboardInputReceiver : MonoBehaviour {
 					lastJumpTime=currentTime;
 					inputController.jump();
 				}
+			} else {
+				inputController.jump();
 			}
 		}
 		

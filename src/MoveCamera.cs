@@ -176,7 +176,7 @@ public class MoveCamera : MonoBehaviour  {
 						rotationY = maximumY;
 					} else {
 						//recalculate rotationY
-						rotationY = minimumY;
+						rotationY = 360+minimumY;
 					}
 				}
 			} else {

@@ -69,12 +69,13 @@ public class MoveCamera1stPerson : MoveCamera  {
 
 	public void endRotation(Vector2 deltaPosition) {
 		MoveState.Instance.IsRotating = false;
-		// Clears the yaw delta so the player stops turning once the swipe ends.
-		if(rotatePlayerHorizontalyInsteadOfCamera && playerTransform != null)
-			rotationVector = Vector3.zero;
 		if (shouldProcessLastMove) {
 			rotate(deltaPosition);
 		}
+		// Clears the yaw delta, after the last move, so the player stops turning once the swipe
+		// ends.
+		if(rotatePlayerHorizontalyInsteadOfCamera && playerTransform != null)
+			rotationVector = Vector3.zero;
 	}
 
 	public Vector3 RotationVector {

@@ -91,7 +91,7 @@ public class MoveCamera3rdPerson : MoveCamera {
 		
 		if (MoveState.Instance.UseShortCamera) {
 			wantedPosition = 
-					rotatingCentralPoint.position - rotatingCentralPoint.forward*constantDistance;
+					rotatingCentralPoint.position - rotatingCentralPoint.forward*shortDistance;
 		}
 		Vector3 look2Camera = (wantedPosition - lookAtPoint.position).normalized;
 		if (MoveState.Instance.RaycastsAllowed) {
@@ -123,7 +123,7 @@ public class MoveCamera3rdPerson : MoveCamera {
 		prevRotationX = rotatingCentralPoint.rotation.eulerAngles.y;
 		prevRotationY = rotatingCentralPoint.rotation.eulerAngles.x;
 		targetRotationX = rotateAroundTransform.eulerAngles.y;
-        targetRotationY = prevRotationY;
+        targetRotationY = startRotationY;
 
 		
 		

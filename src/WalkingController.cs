@@ -146,6 +146,7 @@ public class WalkingController : MonoBehaviour, MoveInterface {
 							
 							prevMove = decceleratedMove;
 							nextVelocity = playerTransform.forward * lastDeltaMove.y + playerTransform.right * lastDeltaMove.x;
+							nextVelocity.y = playerRigidbody.velocity.y;
 						}
 					}
 					
@@ -230,9 +231,9 @@ public class WalkingController : MonoBehaviour, MoveInterface {
 					}
 					float futureSpeed = modifiedMoveValue.y * stats.data.RUN_SPEED;
 					
-					// Speed ramps up only when it grows in the same direction; slowing or
-					// reversing takes the new speed at once.
-					if (Mathf.Abs(futureSpeed) > Mathf.Abs(prevMove) && prevMove * futureSpeed > 0) {
+					// Speed ramps up only when it grows in the same direction or from a standstill;
+					// slowing or reversing takes the new speed at once.
+					if (Mathf.Abs(futureSpeed) > Mathf.Abs(prevMove) && prevMove * futureSpeed >= 0) {
 						float desiredSpeed = futureSpeed;
 						// For example, prevMove 4, acceleration 2 and deltaTime 0.02 give 4.04,
 						// capped at the requested speed.
@@ -331,7 +332,7 @@ public class WalkingController : MonoBehaviour, MoveInterface {
 				return;
 			}
 		}
-		MoveState.Instance.isMoving = true;
+		MoveState.Instance.isMoving = modifiedMoveValue != Vector2.zero;
 	}
 	
 	public void endMove() {
@@ -545,6 +546,7 @@ public class WalkingController : MonoBehaviour, MoveInterface {
 				- stats.climbCentralPoint.position);
 			climbEndCorrected = ladder.endPoint.position + (playerTransform.position 
 				- stats.climbCentralPoint.position);
+			climbStartCorrectedPlayersBase = climbStartCorrected;
 			if (playerTransform.position.y > climbStartCorrectedPlayersBase.y) {
 				climbStartCorrectedPlayersBase += 
 					(climbEndCorrected - climbStartCorrected) * (playerTransform.position.y - climbStartCorrected.y) / (climbEndCorrected.y - climbStartCorrected.y);

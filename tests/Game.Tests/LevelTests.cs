@@ -38,8 +38,19 @@ public class LevelTests : World {
 	[Fact]
 	public void TheJoystickAndKeysMoveAndJumpThePlayerAndSwipesTurnTheCameraThatFollows() {
 		PlayLevel(1);
-		RealTime();
 		Vector3 start = Player.transform.position;
+		LevelScene.Box("Mat", start + new Vector3(0f, -1.5f, 0f), new Vector3(2f, 1f, 2f));
+		Host.Swipe(new Vector2(0f, -150f));
+		float pitch = GameObject.Find("CameraPivot").transform.eulerAngles.x;
+		Assert.InRange(pitch, 5f, 31f);
+		Host.Joystick(new Vector2(0f, 1f));
+		Engine.Run(0.1f);
+		Assert.InRange(Player.GetComponent<Rigidbody>().velocity.magnitude, 0.5f, 4f);
+		RealTime();
+		Engine.Run(1f);
+		Assert.True(MoveState.Instance.IsGrounded);
+		Assert.True(GameObject.Find("CameraPivot").transform.eulerAngles.x < pitch / 2f);
+		start = Player.transform.position;
 		Host.Joystick(new Vector2(0.5f, 1f));
 		Engine.Run(0.3f);
 		Host.Joystick(Vector2.zero);
@@ -62,11 +73,16 @@ public class LevelTests : World {
 		Assert.True(Player.transform.position.y > start.y + 0.2f);
 		Engine.Run(3f);
 		Assert.InRange(Player.transform.position.y, start.y - 0.1f, start.y + 0.1f);
+		Object.FindObjectOfType<KeyboardInputReceiver>().doubleJumpEnabled = false;
+		Input.Press("Jump");
+		Engine.Run(0.2f);
+		Assert.True(Player.transform.position.y > start.y + 0.2f);
 
 		float yaw = GameObject.Find("CameraPivot").transform.eulerAngles.y;
 		Host.Swipe(new Vector2(200f, 0f));
 		Assert.NotEqual(yaw, GameObject.Find("CameraPivot").transform.eulerAngles.y);
 		Assert.True((GameObject.Find("FollowPoint").transform.position - Player.transform.position).magnitude < 1f);
+
 	}
 
 	[Fact]
