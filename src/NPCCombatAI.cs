@@ -125,7 +125,9 @@ public class NPCCombatAI : MonoBehaviour {
 		
 		if(turrets != null && turrets.Count > 0){
 			for(int i = 0; i < turrets.Count; i++){
-				turrets[i].die();
+				if(turrets[i] != null){
+					turrets[i].die();
+				}
 			}
 		}
 		if(shield.shield != null){
@@ -266,7 +268,7 @@ public class NPCCombatAI : MonoBehaviour {
 			// Lead: target velocity times bullet travel time, scaled by a random factor. Example:
 			// 4 units/s sideways, 20 units away, weaponPower 40 gives 0.5 s of travel and 2 units
 			// of lead; a 0.5 factor leaves 1 unit.
-			SingleMovement movement = ai.TargetVisibility.getMovementInTime(0.15f);
+			SingleMovement movement = ai.TargetVisibility.getMovementInTime(timeOfLeadCalculation);
 			Vector3 speed  = movement.step / movement.timeDelta;
 			float timeOfMovement = (realTargetPosition - weapon.weaponPosition.position).magnitude /
 				weapon.weaponStats.weaponPower;
@@ -346,7 +348,7 @@ public class NPCCombatAI : MonoBehaviour {
 			wpn.setSoundEmitter(soundEmitter);
 		}
 		// A weapon that dissolves with the enemy gets its renderer added to the death fade.
-		if(weapon.getsDestroyedWithNPC){
+		if(weapon != null && weapon.getsDestroyedWithNPC){
 			NPCDeath deathController = gameObject.GetComponent<NPCDeath>();
 			if(deathController){
 				deathController.addRenderer(weapon.renderer);
@@ -388,6 +390,7 @@ public class NPCCombatAI : MonoBehaviour {
 	
 	public void activateShield(){
 		if(shield.shield == null){return;}
+		shield.LifeWhenShieldWasActivated = stats.currentLife;
 		shield.shield.activateShield();
 		stats.lifeDisplayer.showShield();
 		// The shield lasts a random base time plus extra time for each point of life below

@@ -47,7 +47,7 @@ public class NPCCombatStats : MonoBehaviour, DamageReceiverInterface {
 				combatAI.die(bulletThatHit);
 			}
 			
-		} else {
+		} else if(combatAI){
 			combatAI.alertHit();
 		}
 		return currentLife;

@@ -78,7 +78,9 @@ public class NPCController : MonoBehaviour {
 		int count = npcs.Count;
 		if(count == 0){return;}
 		for(int i = 0; i < count; i++){
-			npcs[i].setPlayerObject(playerTf);
+			if(npcs[i] != null){
+				npcs[i].setPlayerObject(playerTf);
+			}
 		}
 	}
 	

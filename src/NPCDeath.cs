@@ -48,9 +48,9 @@ public class NPCDeath : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		if(hit){
-			currentFlashTime += ((Time.deltaTime * Time.timeScale) / flashTime);
+			currentFlashTime += (Time.deltaTime / flashTime);
 		} else if(dead){
-			currentToBlackTime += ((Time.deltaTime * Time.timeScale) / toBlackTime);
+			currentToBlackTime += (Time.deltaTime / toBlackTime);
 			// The first renderer is read as the reference, so it must be present and not null.
 			if(renderers[0].material.GetFloat(CUTOFF_PROPERTY) <= 0){
 				if(ai){
@@ -58,8 +58,8 @@ public class NPCDeath : MonoBehaviour {
 				}
 				return;
 			}
-			// deltaTime times timeScale means slow motion slows the fade twice over.
-			float minus = renderers[0].material.GetFloat(CUTOFF_PROPERTY) + (((Time.deltaTime * Time.timeScale) / ALPHA_STEP) * CUTOFF_DIRECTION);
+			// deltaTime is already scaled, so slow motion slows the fade once.
+			float minus = renderers[0].material.GetFloat(CUTOFF_PROPERTY) + ((Time.deltaTime / ALPHA_STEP) * CUTOFF_DIRECTION);
 			
 			for(int i = 0; i < renderers.Count; i++){
 				if(renderers[i] != null){

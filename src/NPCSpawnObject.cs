@@ -140,8 +140,11 @@ public class NPCSpawnObject
 	     	objectSpawned = null;
         }
 
-        // With no source set objectSpawned is null and this line throws before the null check
-        // below.
+        // With no source set nothing is spawned.
+        if (objectSpawned == null)
+        {
+            return null;
+        }
         var corpseTransform = objectSpawned.transform;
 
 		if (parentTransform_ != null && objectSpawned != null)

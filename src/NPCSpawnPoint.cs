@@ -135,7 +135,8 @@ public class NPCSpawnPoint : MonoBehaviour {
 		{
 			collidersWithinSpawnPoint.Remove(col);
 
-			if (collidersWithinSpawnPoint.Count < 1)
+			// A point whose limit is used up stays off.
+			if (collidersWithinSpawnPoint.Count < 1 && NPCLeftToSpawn != 0)
 			{
 				activate();
 			}

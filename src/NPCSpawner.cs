@@ -92,7 +92,8 @@ public class NPCSpawner : MonoBehaviour
             return;
         }
 		StaticHelpers.Log ("TryToSpawn 3");
-        if (objectsLeftToSpawn <= 0)
+        // Nothing is left to spawn once the total or every type is used up.
+        if (objectsLeftToSpawn <= 0 || npcObjects.Count == 0)
         {
             return;
         }
@@ -182,7 +183,7 @@ public class NPCSpawner : MonoBehaviour
          GameObject objectSpawned = objToSpawnData.spawnNPCObject(spawnPoint.spawnPosition, null);
          spawnPoint.ShowSpawnAndGetActive();
 
-         var npcScript = objectSpawned.GetComponent<NPC_AI>();
+         var npcScript = objectSpawned != null ? objectSpawned.GetComponent<NPC_AI>() : null;
          if (npcScript != null)
          {
              objToSpawnData.enemiesLeftOfThisType--;

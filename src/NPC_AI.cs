@@ -195,18 +195,18 @@ public class NPC_AI : MonoBehaviour
 
 		goToPosition = myTransform.position; // to prevent problems if something is used before starting some coroutine
 
-		// A None state set in the inspector keeps Normal as the default.
+		// A None state set in the inspector keeps Normal as the default, and enters it.
 		if(state != AiState.None)
 		{
 			defaultState = state;
 		}
-		changeState(state);
+		changeState(defaultState);
 	}
 
 	/// <summary>
 	/// Pool reuse path. Start does not run again for a reused object, so the registration and speed
-	/// setup are redone here. The speeds read the current values, which may have been overwritten
-	/// by the last state.
+	/// setup are redone here. The speeds read the current values: the spawn's override, or the
+	/// defaults that OnUnspawn restored.
 	/// </summary>
 	public void refreshDataAfterSpawn()
 	{
@@ -372,7 +372,10 @@ public class NPC_AI : MonoBehaviour
 
 		isJumpActive = false;
 
-		audioSource = audio; // if object feature an AudioSource, the audio will be played from its position
+		if(audioSource == null)
+		{
+			audioSource = audio; // if object feature an AudioSource, the audio will be played from its position
+		}
 
 
 		// This must happen before anything below schedules new Invokes, or the checks from the old
@@ -1677,9 +1680,8 @@ public class NPC_AI : MonoBehaviour
 			if(followStats.randomFollow)
 			{
 				Vector2 insideCircle = Random.insideUnitCircle;
-				// Because startPosition.y goes into the offset before normalizing, the offset is
-				// not purely horizontal when startPosition.y is not zero.
-				goToPosition = followStats.followObject.position + new Vector3(insideCircle.x,startPosition.y,insideCircle.y).normalized*followStats.followRandomRadius;
+				// The offset is horizontal, around the followed object.
+				goToPosition = followStats.followObject.position + new Vector3(insideCircle.x,0f,insideCircle.y).normalized*followStats.followRandomRadius;
 			}
 			else
 			{
@@ -1962,7 +1964,7 @@ public class NPC_AI : MonoBehaviour
 		{
 			Vector2 circlePos = Random.insideUnitCircle;
 			goToPosition = myTransform.position + (myTransform.position - target.position).normalized*runningStats.runRandomRadius
-				+ new Vector3(circlePos.x,myTransform.position.y, circlePos.y).normalized*runningStats.runRandomRadius;
+				+ new Vector3(circlePos.x,0f, circlePos.y).normalized*runningStats.runRandomRadius;
 		}
 		else if(movementType == MovementType.Flying)
 		{
@@ -2142,6 +2144,9 @@ public class NPC_AI : MonoBehaviour
 	private void OnUnspawn()
 	{
 		StaticHelpers.Log(gameObject.name + " just got unspawned!");
+		// The next spawn reads its defaults from speed and turnSpeed, which the last state changed.
+		speed = defaultSpeed;
+		turnSpeed = defaultTurnSpeed;
 		if(deathAnimatior != null)
 		{
 			deathAnimatior.reset();

@@ -153,6 +153,10 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 		if(towerWeapons == null || towerWeapons.Count ==0){
 			attachWeapons();
 		}
+		// Without a spawn point marked main, the first weapon is the one used for lead and aiming.
+		if(towerWeapon == null && towerWeapons != null && towerWeapons.Count > 0){
+			towerWeapon = towerWeapons[0];
+		}
 		
 		audioIsPlayingX = false;
 		audioIsPlayingY = false;
@@ -188,7 +192,9 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 		
 		// This runs after setTarget, which may have replaced target with its visibility point.
 		// With no target assigned and no Player found, target is null here.
-		realTargetPositon = target.position;
+		if(target != null){
+			realTargetPositon = target.position;
+		}
 		
 		currentLife = startLife;
 		
@@ -346,9 +352,10 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 				stillReached = false;
 			}else{
 				// When the turret doesn't move to a rest rotation, Still counts as reached at
-				// once; with desactivateOnStillReached this goes on to Inactive before
-				// currentState is set to Still.
+				// once; with desactivateOnStillReached this goes on to Inactive, which is kept.
+				currentState = newState;
 				processStillReached();
+				return;
 			}
 			break;
 		
@@ -373,12 +380,14 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 		if(currentState == State.Inactive){
 			activate();
 		}
-		// Damage or visibility drives the turret into Aiming. The visibility check is then
-		// restarted at the slower aiming period, replacing whatever period was running before.
-		if(currentState != State.Aiming){
+		// Damage or visibility drives the turret into Aiming, unless it is still Inactive while its
+		// silo opens. The visibility check is then restarted at the slower aiming period, replacing
+		// whatever period was running before, and a state change scheduled at a loss is dropped.
+		if(currentState != State.Aiming && currentState != State.Inactive){
 			changeState(State.Aiming);
 		}
 		if(currentState == State.Aiming){			
+			CancelInvoke("changeStateAfterLost");
 			CancelInvoke("checkTargetVisibility");
 			InvokeRepeating("checkTargetVisibility",seakingParameters.aimingVisibilityTime,seakingParameters.aimingVisibilityTime);			
 		}
@@ -474,8 +483,7 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 			}else{
 				newTargetDirection.y = Random.Range(rotationParameters.maxXrotation,rotationParameters.minXrotation);
 			}			
-			// Quaternion.y here is a raw quaternion component, not an angle in degrees.
-			newTargetDirection.y -= horizontalTransform.parent.rotation.y;
+			newTargetDirection.y -= horizontalTransform.parent.rotation.eulerAngles.y;
 		}else{
 			newTargetDirection.y = Random.Range(-180f,180f);
 		}
@@ -562,8 +570,7 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 	void rotateTowardsTargetTransform(){		
 		realTargetPositon = target.position;
 		// Lead needs VisibilityPoints for the motion sample and a main weapon for the projectile
-		// speed. The count check doesn't ensure towerWeapon is set, and it is only set when an
-		// isMain spawn point exists.
+		// speed; with any weapon, Start has set towerWeapon.
 		if(modifyTargetByLead && targetVisibility != null && towerWeapons != null && towerWeapons.Count>0){			
 			SingleMovement step = targetVisibility.getMovementInTime(leadTime);
 			Vector3 realRoute = step.step/step.timeDelta;			

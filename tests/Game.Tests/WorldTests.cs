@@ -111,6 +111,11 @@ public class WorldTests : World {
 		PlayLevelTwo();
 		Engine.Run(2f);
 		Assert.Equal(0, Count("SpawnedEnemy(Clone)"));
+		NPCSpawnPoint[] points = { Find<NPCSpawnPoint>("SpawnPoint1"), Find<NPCSpawnPoint>("SpawnPoint2") };
+		foreach (NPCSpawnPoint point in points) {
+			point.maxObjectsToSpawn = 1;
+			point.Awake();
+		}
 		Dictionary<GameObject, Vector3> spawnedAt = new Dictionary<GameObject, Vector3>();
 		Host.Joystick(new Vector2(0f, 1f));
 		string log = Logged(() => {
@@ -129,7 +134,9 @@ public class WorldTests : World {
 			Assert.NotNull(go.GetComponent<FastSpawnObject>());
 			Assert.Equal(NPC_AI.AiState.Chase, go.GetComponent<NPC_AI>().state);
 			Assert.True(go.GetComponent<NPCCombatAI>().weapon != null);
+			Assert.True((go.transform.position - spawnedAt[go]).magnitude > 3f);
 		}
+		Assert.DoesNotContain(points, point => point.isActive);
 	}
 
 	[Fact]
@@ -142,6 +149,12 @@ public class WorldTests : World {
 		Player.transform.position = nearby;
 		Player.transform.rotation = Quaternion.LookRotation(Vector3.right);
 		Shoot();
+		Aim("Turret");
+		Send("LevelGUIController", "shootPressed");
+		Send("LevelGUIController", "shootReleased");
+		Engine.Run(0.2f);
+		Assert.False(GameObject.Find("Silo").GetComponent<Silo>().IsOpen);
+		Assert.Equal(TowerController.State.Inactive, turret.currentState);
 		Engine.Run(1.5f);
 		Assert.True(GameObject.Find("Silo").GetComponent<Silo>().IsOpen);
 		Assert.Equal(TowerController.State.Aiming, turret.currentState);
