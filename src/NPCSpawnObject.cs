@@ -147,7 +147,7 @@ public class NPCSpawnObject
         }
         var corpseTransform = objectSpawned.transform;
 
-		if (parentTransform_ != null && objectSpawned != null)
+		if (parentTransform_ != null)
         {
 			corpseTransform.parent = parentTransform_;
         }
