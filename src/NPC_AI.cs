@@ -583,11 +583,11 @@ public class NPC_AI : MonoBehaviour
 			
 				if(sqrDist>sqrDist2)
 				{
-					strafeStats.MoveDirectionType = moveDirection.Left;
+					strafeStats.MoveDirectionType = moveDirection.Right;
 				}
 				else
 				{
-					strafeStats.MoveDirectionType = moveDirection.Right;
+					strafeStats.MoveDirectionType = moveDirection.Left;
 				}
 
 				StaticHelpers.Log("NPC_AI.changeToStrafe.path not null");
