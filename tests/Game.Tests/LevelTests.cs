@@ -82,7 +82,6 @@ public class LevelTests : World {
 		Host.Swipe(new Vector2(200f, 0f));
 		Assert.NotEqual(yaw, GameObject.Find("CameraPivot").transform.eulerAngles.y);
 		Assert.True((GameObject.Find("FollowPoint").transform.position - Player.transform.position).magnitude < 1f);
-
 	}
 
 	[Fact]
