@@ -142,7 +142,7 @@ public class BrainCloudConnect : MonoBehaviour {
 	// the coroutine is stopped in loadNextSceneAfterConnector
 	public IEnumerator checkIfTimeoutReached()
 	{
-		while(Time.time < (timeAuthenticateStarted + 7))
+		while(Time.time < (timeAuthenticateStarted + ConfigData.HARD_TIMEOUT_BACKEND))
 		{
 			yield return null;
 		}

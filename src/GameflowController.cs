@@ -164,7 +164,7 @@ public class GameflowController : GameflowControllersBase {
 			objective,
 			10, //fontsize
 			Color.white, //text color
-			3,
+			LabelController.SHORT_DISPLAY_TIME,
 			false,
 			LabelController.LabelAnchors.Center,60,
 			false,false,false,true,0.3f
@@ -383,7 +383,7 @@ public class GameflowController : GameflowControllersBase {
 	}
 	
 	public void loadMainMenu() {
-		Application.LoadLevel("MainMenu");
+		Application.LoadLevel(SceneManager.mainMenu);
 	}
 	
 	///

@@ -43,10 +43,10 @@ public class LabelDisplayController : MonoBehaviour {
 		
 		// Font size is clamped to 20..120, e.g. 150 becomes 120 and 8 becomes 20; the clamp writes
 		// back into the LabelData.
-		if(label.CurrentSize > 120) {
-			label.CurrentSize = 120;
-		} else if(label.CurrentSize < 20) {
-			label.CurrentSize = 20;
+		if(label.CurrentSize > LabelController.MAX_SIZE) {
+			label.CurrentSize = LabelController.MAX_SIZE;
+		} else if(label.CurrentSize < LabelController.MIN_SIZE) {
+			label.CurrentSize = LabelController.MIN_SIZE;
 		}
 		
 		//Setup

@@ -84,7 +84,7 @@ public class LevelStatsManager : MonoBehaviour
 		
 		// Ticks are 100 ns each, so dividing by 10,000,000 gives seconds. If lastPlayedTime is 0,
 		// the difference is the whole tick-second count.
-		long t = System.DateTime.Now.Ticks/10000000;
+		long t = System.DateTime.Now.Ticks/System.TimeSpan.TicksPerSecond;
 		secondsFromLastPlayed = t - activeLevelData.levelPrefs.lastPlayedTime;
 		
 		activeLevelData.levelPrefs.lastPlayedTime = t;

@@ -27,7 +27,7 @@ public class PopupCallbackManager : MonoBehaviour {
 		// Level time is stopped and saved before the scene changes, or it would be lost with the
 		// scene.
 		LevelStatsManager.Instance.stopCountingTimeAndSave();
-		Application.LoadLevel("MainMenu");
+		Application.LoadLevel(SceneManager.mainMenu);
 	}
 	
 	public static void restartGameConfirmationYesPressed(object[] args) {

@@ -93,7 +93,7 @@ public class TutorialSingleton : MonoBehaviour {
     public void swipeTutorial() {
         // [FC42ff]...[-] is NGUI colour markup: the text between takes that colour, then the
         // previous colour returns.
-        GuiController.Instance.showLabel("[FC42ff]" + Localization.Get(StringKeys.WELCOME_TO_HOT_TRIGGER_TUTORIAL) + "[-]", 10, Color.white, 3, false, LabelController.LabelAnchors.Center);
+        GuiController.Instance.showLabel("[FC42ff]" + Localization.Get(StringKeys.WELCOME_TO_HOT_TRIGGER_TUTORIAL) + "[-]", 10, Color.white, LabelController.SHORT_DISPLAY_TIME, false, LabelController.LabelAnchors.Center);
         // Started by name, so the coroutine can be stopped with the same string.
         StartCoroutine("swipeTutorialCoroutine", 2f);
     }
@@ -173,7 +173,7 @@ public class TutorialSingleton : MonoBehaviour {
         GuiController.Instance.showShootButton();
         GuiController.Instance.showCrosshair();
         GuiController.Instance.showJoystick();
-        GuiController.Instance.showLabel(Localization.Get(StringKeys.GO_FIND_YOURSELF_A_WEAPON), 10, Color.white, 3, false, LabelController.LabelAnchors.Center);
+        GuiController.Instance.showLabel(Localization.Get(StringKeys.GO_FIND_YOURSELF_A_WEAPON), 10, Color.white, LabelController.SHORT_DISPLAY_TIME, false, LabelController.LabelAnchors.Center);
         // The 3-second delay matches the 3-second label above.
         StartCoroutine("finishTutorial", 3f);
     }

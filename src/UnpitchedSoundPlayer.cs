@@ -212,7 +212,7 @@ public class UnpitchedSoundPlayer : MonoBehaviour {
     AudioClip randomClipWithLabel(List<AudioClip>clipList, SoundTypes type) {
         AudioClip randomClipToPlay = randomClip(clipList, type);
         // The clip's name is used as the localization key for the label.
-        GuiController.Instance.showLabel(Localization.Get(randomClipToPlay.name), 10, Color.white, 1, true, LabelController.LabelAnchors.Center, 50, true, false, false, true);          
+        GuiController.Instance.showLabel(Localization.Get(randomClipToPlay.name), 10, Color.white, 1, true, LabelController.LabelAnchors.Center, LabelController.LOW_PRIORITY, true, false, false, true);          
         
         return randomClipToPlay;
     }
