@@ -172,9 +172,8 @@ public class CinematicContrroller : MonoBehaviour
 	IEnumerator showEnemyDeathAnimation()
 	{
 		float startTime = Time.realtimeSinceStartup;
-		float enemyDeathAnimationTime = LOOK_AT_ENEMY_HEAD_ANIMATION_TIME;
 		
-		while(Time.realtimeSinceStartup < startTime + enemyDeathAnimationTime)
+		while(Time.realtimeSinceStartup < startTime + LOOK_AT_ENEMY_HEAD_ANIMATION_TIME)
 		{
 			yield return null;
 		}

@@ -345,10 +345,6 @@ public class LevelParams
 	
 	public string makeString()
 	{
-		string tmp = "unknown";
-		
-		tmp = type.ToString() + "_" + number + "_" + partNumber;
-		
-		return tmp;
+		return type.ToString() + "_" + number + "_" + partNumber;
 	}
 }

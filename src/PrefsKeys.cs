@@ -405,8 +405,7 @@ public static class PrefsKeys {
 		// ignoring case, and a stored name that matches no LevelType makes Enum.Parse throw.
 		string typeString = SimpleCrypt.GetString(baseKey + levelSub_type, "FirstChapter");
 		
-		LevelType type = LevelType.FirstChapter;
-		type = (LevelType) Enum.Parse(typeof(LevelType), typeString, true);
+		LevelType type = (LevelType) Enum.Parse(typeof(LevelType), typeString, true);
 		
 		int number = SimpleCrypt.GetInt(baseKey + levelSub_number, 0);
 		int partNumber = SimpleCrypt.GetInt(baseKey + levelSub_floor, 0);
@@ -461,9 +460,7 @@ public static class PrefsKeys {
 	/// Example: Hat, 4 gives "Hat_4". The same number under another type is a separate item.
 	/// </summary>
 	private static string getStuffMainKey(StuffType type, int number) {
-		string result = type.ToString() + "_" + number;
-
-		return result;
+		return type.ToString() + "_" + number;
 	}
 	
 	/// <summary>

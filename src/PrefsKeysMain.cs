@@ -174,7 +174,7 @@ public static class PrefsKeysMain
 	public static void saveCurrentLaunchTime(){
 		// Local clock time in whole seconds since 0001-01-01, for example 63,500,000,000, kept as
 		// a string because it is too large for an int.
-		string rightNow = ((long) System.DateTime.Now.Ticks/System.TimeSpan.TicksPerSecond).ToString();
+		string rightNow = (System.DateTime.Now.Ticks/System.TimeSpan.TicksPerSecond).ToString();
 		SimpleCrypt.SetString(currentLaunchTime, rightNow);
 	}
 

@@ -22,7 +22,7 @@ public class SettingsGUIReceiverSlider : MonoBehaviour, SettingsGUIReceiver {
 		if(intValue == 0 || intValue == 1) {
 			setSliderValue(intValue);
 		} else {
-			showWarning((float) intValue);
+			showWarning(intValue);
 		}
 	}
 	
