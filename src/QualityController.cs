@@ -40,16 +40,16 @@ public class QualityController : MonoBehaviour {
 
                 if (go != null)
                 {
-                    var audioManager_ = go.GetComponent<QualityController>();
+                    var controller_ = go.GetComponent<QualityController>();
 
-                    if (audioManager_ != null)
+                    if (controller_ != null)
                     {
-                        instance = audioManager_;
+                        instance = controller_;
                     }
                     else
                     {
-                        audioManager_ = go.AddComponent<QualityController>();
-                        instance = audioManager_;
+                        controller_ = go.AddComponent<QualityController>();
+                        instance = controller_;
                     }
                 }
                 else
