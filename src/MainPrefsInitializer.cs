@@ -1,5 +1,4 @@
 using UnityEngine;
-using PrefabEvolution;
 
 /// <summary>
 /// This is absolutely essential to deletes the entire PlayerPrefs.
