@@ -8,8 +8,8 @@ public class CollisionHandler : MonoBehaviour {
 	
 	private CharacterStats charStats;
 	public MovementController moveController;
-	public LayerMask groundMask = (int)0;
-	public LayerMask climbMask = (int)0;
+	public LayerMask groundMask = 0;
+	public LayerMask climbMask = 0;
 	
 	public LayerMask collectibleLayers;
 	

@@ -25,8 +25,8 @@ public class JoyStickScale : MonoBehaviour {
 	/// inches.
 	/// </summary>
 	void Start() {
-        float width = ((float)Screen.width) / Screen.dpi;
-        float height = ((float)Screen.height) / Screen.dpi;
+        float width = Screen.width / Screen.dpi;
+        float height = Screen.height / Screen.dpi;
         double diag = Mathf.Sqrt(Mathf.Pow(width, 2) + Mathf.Pow(height, 2));
 
         // A zero offset counts as unset and gets a default, so a real zero offset cannot be set in

@@ -142,7 +142,7 @@ public class MoveCamera : MonoBehaviour  {
 		foreach (Vector2 t in deltaPositions) {
 			avgDeltaPosition += t;
 		}
-		avgDeltaPosition = avgDeltaPosition/(float) deltaPositions.Count;
+		avgDeltaPosition = avgDeltaPosition/deltaPositions.Count;
 		
 		if (deltaPositions.Count < 4) {
 			avgDeltaPosition *= 0.7f;

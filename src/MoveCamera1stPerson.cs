@@ -95,7 +95,7 @@ public class MoveCamera1stPerson : MoveCamera  {
 		foreach (Vector2 t in deltaPositions) {
 			avgDeltaPosition += t;
 		}
-		avgDeltaPosition = avgDeltaPosition/(float) deltaPositions.Count;
+		avgDeltaPosition = avgDeltaPosition/deltaPositions.Count;
 		
 		if (deltaPositions.Count < 4) {
 			avgDeltaPosition *= 0.9f;

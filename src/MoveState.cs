@@ -27,7 +27,7 @@ public class MoveState : MonoBehaviour {
 	public bool isMoving = false;
 	public bool isRotating = false;
 	private bool useShortCamera = false;
-	public int minimumQualityForRaycasts = (int)0;
+	public int minimumQualityForRaycasts = 0;
 	private bool raycastsAllowed = true;
 	
 	public bool isGrounded = false;
