@@ -9,7 +9,7 @@ public class KeyboardInputReceiver : MonoBehaviour {
 
 	bool wasMovingPreviousFrame;
 
-	float sqrt2;
+	float halfSqrt2;
 
 	public bool moveEnabled = true;
 	public bool jumpEnabled = true;
@@ -23,9 +23,8 @@ public class KeyboardInputReceiver : MonoBehaviour {
 	public string horizontalMainAxis = "HorizontalMain";
 	
 	void Start() {
-		// Despite the name this is sqrt(2)/2, about 0.707, scaling a diagonal from length 1.41 to
-		// 1.
-		sqrt2 = Mathf.Sqrt(2f)/2;
+		// sqrt(2)/2, about 0.707, scales a diagonal from length 1.41 to 1.
+		halfSqrt2 = Mathf.Sqrt(2f)/2;
 		wasMovingPreviousFrame=false;
 	}
 	
@@ -38,7 +37,7 @@ public class KeyboardInputReceiver : MonoBehaviour {
 		moveLeft = Input.GetAxis(horizontalMainAxis);
 		if(moveUp!=0 || moveLeft!=0) {
 			if(moveUp!=0 && moveLeft!=0) {
-				inputController.move(new Vector2(moveLeft,moveUp)*sqrt2);
+				inputController.move(new Vector2(moveLeft,moveUp)*halfSqrt2);
 			} else {
 				inputController.move(new Vector2(moveLeft,moveUp));
 			}

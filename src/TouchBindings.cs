@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TouchBindings : MonoBehaviour
 {
-    bool test_RESTART=false;
+    bool restartRequested=false;
 	public InputController inputController;
 
     public float doubleJumpTime = 0.3f;
@@ -100,10 +100,10 @@ public class TouchBindings : MonoBehaviour
     {
         // The flag lets only the first call reload the level, so repeated presses before the load
         // finishes do nothing more.
-        if (!test_RESTART)
+        if (!restartRequested)
         {
             Application.LoadLevel(Application.loadedLevelName);
         }
-        test_RESTART = true;
+        restartRequested = true;
     }
 }
