@@ -120,9 +120,9 @@ public class EnemyRadar : MonoBehaviour
 		
 		// Within 50 units the alpha gains 0.125 plus up to 0.375 scaled by squared distance, so
 		// nearer enemies add less. At 25 units the gain is 0.125 + 0.25 * 0.375, about 0.22.
-		if(distanceFromPlayer < 50*50)
+		if(distanceFromPlayer < MAX_DISTANCE*MAX_DISTANCE)
 		{
-			returnAlpha += 0.125f + distanceFromPlayer / (50 * 50) * (0.5f - 0.125f);
+			returnAlpha += 0.125f + distanceFromPlayer / (MAX_DISTANCE * MAX_DISTANCE) * (0.5f - 0.125f);
 		}
 		
 		if(returnAlpha > 1)
