@@ -24,8 +24,7 @@ public class ChangeStateParams : MonoBehaviour {
 	/// switch state.
 	/// </summary>
 	public void changeStateParams() {
-		NPC_AI.AiState state = stateToModify;
-		switch(state) {
+		switch(stateToModify) {
 			case NPC_AI.AiState.Normal:
 				aiToChange.normalStats.audio = newStateParams.audio;
 				aiToChange.normalStats.useAlternateAnimation = newStateParams.useAlternateAnimation;

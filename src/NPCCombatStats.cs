@@ -57,7 +57,7 @@ public class NPCCombatStats : MonoBehaviour, DamageReceiverInterface {
 		modifyLifeByValue(-dmg, bullet);
 		if(lifeDisplayer != null){
 			// Shows the fraction left, e.g. 30 of 120 shows 0.25.
-			lifeDisplayer.updateLife((float)currentLife/(float)maxLife);
+			lifeDisplayer.updateLife((float)currentLife/maxLife);
 			if(currentLife <= 0){
 				lifeDisplayer.hideProgressBar();
 			}

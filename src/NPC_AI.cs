@@ -1711,8 +1711,7 @@ public class NPC_AI : MonoBehaviour
 		
 		
 
-		float speedFactorNow = (goToPosition - myTransform.position).magnitude/ followStats.constantFollowFrequency; 
-		followStats.TempFollowSpeed = speedFactorNow;
+		followStats.TempFollowSpeed = (goToPosition - myTransform.position).magnitude/ followStats.constantFollowFrequency; 
 
 		// The animation rate is computed from the uncapped speed, so it can run faster than the
 		// movement once the cap applies below.
@@ -2217,8 +2216,7 @@ public class NPC_AI : MonoBehaviour
 
 	public void overrideStateData(NPCStateOverrideData newData)
 	{
-		AiState stateToReplace = newData.state;
-		getBaseStateStats(stateToReplace).replaceWithNewData(newData.newStateStatsSerializable, 
+		getBaseStateStats(newData.state).replaceWithNewData(newData.newStateStatsSerializable, 
 		                                                     newData.replaceAnimations, 
 		                                                     newData.replaceAudio, 
 		                                                     newData.replaceCombat, 
