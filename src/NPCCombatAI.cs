@@ -152,15 +152,15 @@ public class NPCCombatAI : MonoBehaviour {
 		if(wpnLeft.dropPosition == null){
 			wpnLeft.dropPosition = myTransform;
 		}
-		GameObject a;
+		GameObject weaponObject;
 		if(wpnLeft.weaponThorwAwayFastPrefab != null){
-			a = MyFastSpawn.Instance.SpawnObject(wpnLeft.weaponThorwAwayFastPrefab, wpnLeft.dropPosition.position, wpnLeft.dropPosition.rotation).gameObject;
+			weaponObject = MyFastSpawn.Instance.SpawnObject(wpnLeft.weaponThorwAwayFastPrefab, wpnLeft.dropPosition.position, wpnLeft.dropPosition.rotation).gameObject;
 		} else if(wpnLeft.weaponThrowAwayPrefab != null){
-			a = (GameObject)Instantiate(wpnLeft.weaponThrowAwayPrefab, wpnLeft.dropPosition.position, wpnLeft.dropPosition.rotation);
+			weaponObject = (GameObject)Instantiate(wpnLeft.weaponThrowAwayPrefab, wpnLeft.dropPosition.position, wpnLeft.dropPosition.rotation);
 		} else {
 			return;
 		}
-		PlayerWeapon pWpn = a.GetComponent<PlayerWeapon>();
+		PlayerWeapon pWpn = weaponObject.GetComponent<PlayerWeapon>();
 		if(pWpn != null){
 			pWpn.spawn(wpnLeft.ammoToLeave, wpnLeft.timeActiveAfterDrop);
 		}
@@ -326,23 +326,23 @@ public class NPCCombatAI : MonoBehaviour {
 		if(weapon != null){
 			weapon.disappear();
 		}
-		GameObject a;
+		GameObject weaponObject;
 		if(weaponFastPrefab != null){
-			a = MyFastSpawn.Instance.SpawnObject(weaponFastPrefab, myTransform.position,
+			weaponObject = MyFastSpawn.Instance.SpawnObject(weaponFastPrefab, myTransform.position,
 				myTransform.rotation).gameObject;
 		} else if(weaponPrefab != null){
 			// Instantiated without a position, since the weapon is reparented and reset to zero
 			// locally just below.
-			a = (GameObject)Instantiate(weaponPrefab as GameObject);
+			weaponObject = (GameObject)Instantiate(weaponPrefab);
 		} else {
 			return;
 		}
-		Transform weaponTransform  = a.transform;
+		Transform weaponTransform  = weaponObject.transform;
 		weaponTransform.parent = weaponParent;
 		weaponTransform.localRotation = Quaternion.identity;
 		weaponTransform.localPosition = Vector3.zero;
 		weaponTransform.localScale = Vector3.one;
-		EnemyWeapon wpn = a.GetComponentInChildren<EnemyWeapon>();
+		EnemyWeapon wpn = weaponObject.GetComponentInChildren<EnemyWeapon>();
 		weapon = wpn;
 		if(wpn != null){
 			wpn.setSoundEmitter(soundEmitter);

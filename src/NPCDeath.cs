@@ -59,11 +59,11 @@ public class NPCDeath : MonoBehaviour {
 				return;
 			}
 			// deltaTime is already scaled, so slow motion slows the fade once.
-			float minus = renderers[0].material.GetFloat(CUTOFF_PROPERTY) + ((Time.deltaTime / ALPHA_STEP) * CUTOFF_DIRECTION);
+			float cutoff = renderers[0].material.GetFloat(CUTOFF_PROPERTY) + ((Time.deltaTime / ALPHA_STEP) * CUTOFF_DIRECTION);
 			
 			for(int i = 0; i < renderers.Count; i++){
 				if(renderers[i] != null){
-					renderers[i].material.SetFloat(CUTOFF_PROPERTY, minus);
+					renderers[i].material.SetFloat(CUTOFF_PROPERTY, cutoff);
 				}
 			}
 		}

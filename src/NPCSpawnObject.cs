@@ -145,11 +145,11 @@ public class NPCSpawnObject
         {
             return null;
         }
-        var corpseTransform = objectSpawned.transform;
+        var spawnedTransform = objectSpawned.transform;
 
 		if (parentTransform_ != null)
         {
-			corpseTransform.parent = parentTransform_;
+			spawnedTransform.parent = parentTransform_;
         }
 
         // Only colliders get the new tag, and inactive children are skipped by

@@ -126,7 +126,7 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 	public bool modifyTargetByLead = true;
 	public float minLeadFactor = 0.3f;
 	public float maxLeadFactor = 1.0f;
-	private float tempLeadFactor = 0.3f;
+	private float currentLeadFactor = 0.3f;
 	private float desiredLeadFactor = 0.3f;
 	public float leadChangeSpeed = 1.0f;
 	public float leadTime = 0.2f;
@@ -198,7 +198,7 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 		
 		currentLife = startLife;
 		
-		tempLeadFactor = minLeadFactor;
+		currentLeadFactor = minLeadFactor;
 		desiredLeadFactor = maxLeadFactor;
 
 		if(isActive){
@@ -221,7 +221,7 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 		// Each spawn point instantiates a prefab under its parent with zero local position and
 		// rotation and unit scale. The last isMain entry becomes the weapon used for lead and
 		// aiming.
-		GameObject weaponObj = (GameObject)Instantiate(wpn.weaponPrefab as GameObject);
+		GameObject weaponObj = (GameObject)Instantiate(wpn.weaponPrefab);
 		Transform weaponTransform =  weaponObj.transform;
 		weaponTransform.parent = wpn.weaponParent;
 		weaponTransform.localRotation = Quaternion.identity;
@@ -578,21 +578,21 @@ public class TowerController : MonoBehaviour, DamageReceiverInterface {
 			// The lead factor moves toward desiredLeadFactor at leadChangeSpeed per second. Once
 			// it reaches that value, a new random goal between minLeadFactor and maxLeadFactor is
 			// drawn, which keeps the aim drifting.
-			if(desiredLeadFactor>tempLeadFactor){
-				tempLeadFactor+=Time.deltaTime*leadChangeSpeed;
-				if(tempLeadFactor > desiredLeadFactor){
-					tempLeadFactor = desiredLeadFactor;
+			if(desiredLeadFactor>currentLeadFactor){
+				currentLeadFactor+=Time.deltaTime*leadChangeSpeed;
+				if(currentLeadFactor > desiredLeadFactor){
+					currentLeadFactor = desiredLeadFactor;
 					changeLeadFactor();
 				}
 			}else{
-				tempLeadFactor-=Time.deltaTime*leadChangeSpeed;
-				if(tempLeadFactor < desiredLeadFactor){
-					tempLeadFactor = desiredLeadFactor;
+				currentLeadFactor-=Time.deltaTime*leadChangeSpeed;
+				if(currentLeadFactor < desiredLeadFactor){
+					currentLeadFactor = desiredLeadFactor;
 					changeLeadFactor();
 				}
 			}			
 			realRoute*=time;
-			realRoute*=tempLeadFactor;			
+			realRoute*=currentLeadFactor;			
 			realTargetPositon+=realRoute;
 			
 		}		
