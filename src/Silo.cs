@@ -257,8 +257,7 @@ public class Silo : MonoBehaviour
             SoundPlayer.playCustomSoundLoop(liftSoundLoop, liftAudioSource);
         }
 
-        // The flag flips even when the source was null earlier in the frame would not reach here,
-        // so it tracks each call exactly.
+        // Flips on every call that reaches here, so it follows the loop started or stopped above.
         isLiftPlaying = !isLiftPlaying;
     }
 
