@@ -174,8 +174,8 @@ public class TutorialSingleton : MonoBehaviour {
         GuiController.Instance.showCrosshair();
         GuiController.Instance.showJoystick();
         GuiController.Instance.showLabel(Localization.Get(StringKeys.GO_FIND_YOURSELF_A_WEAPON), 10, Color.white, LabelController.SHORT_DISPLAY_TIME, false, LabelController.LabelAnchors.Center);
-        // The 3-second delay matches the 3-second label above.
-        StartCoroutine("finishTutorial", 3f);
+        // The delay matches the label above.
+        StartCoroutine("finishTutorial", LabelController.SHORT_DISPLAY_TIME);
     }
 
     const float MOVE_DISTANCE_TO_PASS = 75;
